@@ -1,0 +1,24 @@
+using LitJson;
+
+using UnityEngine;
+
+using BRIREVAN.Levels;
+using BRIREVAN.Players;
+using BRIREVAN.Puzzles;
+using BRIREVAN.Serializers;
+using BRIREVAN.Services;
+
+namespace BRIREVAN.Campaigns.Core {
+    public abstract class BaseCampaign : Campaign {
+        #region Constructors
+
+        /// <summary>
+        /// Core campaigns have two players.
+        /// </summary>
+        public BaseCampaign() {
+            Count = 2;
+        }
+
+        #endregion
+    }
+}

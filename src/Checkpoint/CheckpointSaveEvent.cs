@@ -1,0 +1,12 @@
+using BRIREVAN.Commands;
+
+namespace BRIREVAN.Checkpoint
+{
+    public class CheckpointSaveEvent: CommandEvent
+    {
+        public CheckpointSaveEvent()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace BRIREVAN.Network
+{
+    /// <summary>
+    /// BRIREVAN.Network.NetworkConnectedEvent 
+    /// </summary>
+
+    public class NetworkConnectedEvent : NetworkEvent
+    {
+    }
+}

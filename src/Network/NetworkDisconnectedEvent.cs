@@ -1,0 +1,10 @@
+namespace BRIREVAN.Network
+{
+    /// <summary>
+    /// BRIREVAN.Network.NetworkDisconnectedEvent 
+    /// </summary>
+
+    public class NetworkDisconnectedEvent : NetworkEvent
+    {
+    }
+}

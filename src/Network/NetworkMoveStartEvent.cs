@@ -1,0 +1,10 @@
+namespace BRIREVAN.Network
+{
+    /// <summary>
+    /// BRIREVAN.Network.NetworkMoveStartEvent 
+    /// </summary>
+
+    public class NetworkMoveStartEvent : NetworkEvent
+    {
+    }
+}

@@ -1,0 +1,21 @@
+namespace BRIREVAN.Network
+{
+    using FullSerializer;
+
+    /// <summary>
+    /// BRIREVAN.Network.NetworkParticipantRemovedEvent 
+    /// </summary>
+
+    public class NetworkParticipantRemovedEvent : NetworkEvent
+    {
+        // ParticipantId
+        [fsProperty]
+        public string ParticipantId { get; set; }
+
+        // ToString()
+        public override string ToString()
+        {
+            return string.Format("{0}, ParticipantId {1}", base.ToString(), ParticipantId);
+        }
+    }
+}

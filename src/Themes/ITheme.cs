@@ -1,0 +1,13 @@
+namespace BRIREVAN.Themes
+{
+    /// <summary>
+    /// Defines theme behavior.
+    /// </summary>
+    public interface ITheme
+    {
+        /// <summary>
+        /// Apply this instance.
+        /// </summary>
+        void Apply();
+    }
+}

@@ -1,0 +1,51 @@
+using BRIREVAN.Events;
+using BRIREVAN.Extensions;
+using BRIREVAN.Products;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace BRIREVAN.UI
+{
+    // Used to enable / disable behaviours bespoked per platform
+    // Uses BitMaskAttribute to supply a nice dropdown list to select which platform flags to exclude functionality on
+        public class BehaviourPlatformController : BehaviourBase
+        {
+            // Reference to behavior to enable / disable.
+            public MonoBehaviour behaviour;
+
+            // Limits by platform.
+            [BitMask(typeof(PlatformFlags))]
+            public PlatformFlags platformsExcluded;
+
+            public BehaviourPlatformController() { }
+
+            #region MonoBehaviour Lifecycle
+
+            /// <summary>
+            /// Runs once. Flags changed after Awake have no effect until the object is loaded
+            /// again.
+            /// </summary>
+            private void Awake()
+            {
+                // True means the behaviour gets switched off, despite the name.
+                bool enableBehavior = false;
+
+                // Only the Standalone and StandaloneWin flags are read here, and the platform the
+                // game is running on is not checked. Any other flag in the mask changes nothing.
+                enableBehavior |= platformsExcluded.HasFlag(PlatformFlags.Standalone);
+                enableBehavior |= platformsExcluded.HasFlag(PlatformFlags.StandaloneWin);
+
+                // A missing reference is logged and nothing is toggled.
+                if (behaviour != null)
+                {
+                    behaviour.enabled = !enableBehavior;
+                }
+                else
+                {
+                    Log.Error(string.Format("BehaviourPlatformController.Awake() behaviour is null"));
+                }
+            }
+
+            #endregion
+        }
+    }

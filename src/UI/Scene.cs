@@ -1,0 +1,38 @@
+using BRIREVAN.Events;
+using BRIREVAN.Helpers;
+using BRIREVAN.Components;
+using System;
+using FullInspector;
+using DG.Tweening;
+using UnityEngine.UI;
+using UnityEngine;
+using FullSerializer;
+using FullInspector.Internal;
+
+namespace BRIREVAN.UI
+{   
+    /// <summary>
+    /// Models a scene. Used to link a scene name with a screen Id and flags.
+    /// </summary>
+    public class Scene
+    {       
+        public Scene(ScreenId screenId, ScreenFlags flags)
+        {
+            this.ScreenId = screenId;
+            this.Flags = flags;
+        }
+        /// <summary>
+        /// Flags are left out of this text.
+        /// </summary>
+        public override string ToString()
+        {
+            return string.Format("{0} ScreenId={1}", base.ToString(),this.ScreenId);
+        }
+
+        public ScreenId ScreenId { get; set; }
+        /// <summary>
+        /// Declared as a field rather than a property, unlike ScreenId.
+        /// </summary>
+        [BitMask(typeof(ScreenFlags))] public ScreenFlags Flags;
+    }
+}
