@@ -14,6 +14,7 @@ using BRIREVAN.Events.UI;
 using BRIREVAN.Extensions;
 using BRIREVAN.SocialPlatforms;
 using BRIREVAN.UI;
+using Screen = UnityEngine.Screen;
 using BRIREVAN.Audio;
 using BRIREVAN.Products;
 using BRIREVAN.Scenes;
@@ -22,7 +23,6 @@ using BRIREVAN.Video;
 using BRIREVAN.Commands;
 using BRIREVAN.Store;
 using Rewired;
-using Rewired.Data.Mapping;
 
 
 namespace BRIREVAN

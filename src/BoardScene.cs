@@ -36,7 +36,7 @@ namespace BRIREVAN
 		{
 			get
 			{
-				return (Game.Controller);
+				return (Game.Controller as IBoard);
 			}
 		}
 

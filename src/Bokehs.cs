@@ -78,12 +78,12 @@ namespace BRIREVAN
             const float yMin = -1.0f;
             const float yMax = 4.5f;
             #endregion
-            float scale = Random.Range(scaleMin, scaleMax);
+            float scale = UnityEngine.Random.Range(scaleMin, scaleMax);
             var scaleVector = new Vector3(scale, scale, scale);
             prefab.transform.localScale = scaleVector;
 
-            float x = Random.Range(xMin, xMax);
-            float y = Random.Range(yMin, yMax);
+            float x = UnityEngine.Random.Range(xMin, xMax);
+            float y = UnityEngine.Random.Range(yMin, yMax);
 
             // Positions are in world space within x -3..3 and y -1..4.5, at z 0.
             prefab.transform.position = new Vector3(x, y, 0.0f);
@@ -91,34 +91,34 @@ namespace BRIREVAN
             if (sprite != null)
             {
                 // A zero duration sets the starting alpha immediately.
-                yield return StartCoroutine(sprite.FadeTo(Random.Range(alphaMin, alphaMax), 0.0f, easeType));
+                yield return StartCoroutine(sprite.FadeTo(UnityEngine.Random.Range(alphaMin, alphaMax), 0.0f, easeType));
             }
             else
             {
-                yield return StartCoroutine(prefab.transform.FadeTo(Random.Range(alphaMin, alphaMax), 0.0f, easeType));
+                yield return StartCoroutine(prefab.transform.FadeTo(UnityEngine.Random.Range(alphaMin, alphaMax), 0.0f, easeType));
             }
 
             while (IsRunning)
             {
                 // The integer Random.Range excludes its maximum, so the pause is a whole 2 to 5
                 // seconds.
-                yield return WaitFor.Seconds(Random.Range(2, 6));
+                yield return WaitFor.Seconds(UnityEngine.Random.Range(2, 6));
 
-                scale = Random.Range(scaleMin, scaleMax);
+                scale = UnityEngine.Random.Range(scaleMin, scaleMax);
                 var scaler = StartCoroutine(AutoMotion.Auto.ScaleTo(prefab.transform, new Vector3(scale, scale, scale), duration, easeType));
 
                 Coroutine fader;
                 if (sprite != null)
                 {
-                    fader = StartCoroutine(sprite.FadeTo(Random.Range(alphaMin, alphaMax), duration, easeType));
+                    fader = StartCoroutine(sprite.FadeTo(UnityEngine.Random.Range(alphaMin, alphaMax), duration, easeType));
                 }
                 else
                 {
-                    fader = StartCoroutine(prefab.transform.FadeTo(Random.Range(alphaMin, alphaMax), duration, easeType));
+                    fader = StartCoroutine(prefab.transform.FadeTo(UnityEngine.Random.Range(alphaMin, alphaMax), duration, easeType));
                 }
 
-                x = Random.Range(xMin, xMax);
-                y = Random.Range(yMin, yMax);
+                x = UnityEngine.Random.Range(xMin, xMax);
+                y = UnityEngine.Random.Range(yMin, yMax);
                 var mover = StartCoroutine(AutoMotion.Auto.MoveTo(prefab.transform, new Vector2(x, y), duration, easeType));
 
                 // Waits for scale, fade and move to finish before the next pause. The loop ends

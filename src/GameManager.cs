@@ -5,6 +5,7 @@ namespace BRIREVAN {
  using BRIREVAN.Commands;
  using BRIREVAN.Controllers.Game;
  using BRIREVAN.Events;
+ using BRIREVAN.Boards;
  using BRIREVAN.Events.GameEditor;
  using BRIREVAN.Events.UI;
  using BRIREVAN.Lib;

@@ -1,6 +1,7 @@
 namespace BRIREVAN
 {
     using System;
+    using EventHandler=BRIREVAN.Events.EventHandler;
     using System.IO;
     using System.Diagnostics;
     using BRIREVAN.Events;

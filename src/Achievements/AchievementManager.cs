@@ -7,7 +7,6 @@ using BRIREVAN.Events;
 using BRIREVAN.Extensions;
 using BRIREVAN.Leaderboards;
 using BRIREVAN.Localization;
-using BRIREVAN.Tutorials;
 using BRIREVAN.SocialPlatforms;
 using BRIREVAN.SocialPlatforms.IOS;
 

@@ -1,5 +1,4 @@
 using BRIREVAN.Events;
-using BRIREVAN.Services;
 
 namespace BRIREVAN.Analytics
 {

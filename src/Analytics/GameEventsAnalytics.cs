@@ -1,6 +1,5 @@
 using BRIREVAN.Extensions;
 using BRIREVAN.Events;
-using BRIREVAN.Services;
 
 namespace BRIREVAN.Analytics
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using BRIREVAN.Events;
 using BRIREVAN.Events.UI;
 using BRIREVAN.Extensions;
-using BRIREVAN.Services;
 
 namespace BRIREVAN.Analytics
 {

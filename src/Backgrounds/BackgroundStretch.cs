@@ -1,4 +1,5 @@
 using System;
+using EventHandler=BRIREVAN.Events.EventHandler;
 using UnityEngine;
 using BRIREVAN.Events;
 using BRIREVAN.Extensions;

@@ -231,16 +231,16 @@ namespace BRIREVAN.Boards
         {
             switch(e.State)
             {
-                case Huds.GameState.New:
+                case GameState.New:
                     break;
-                case Huds.GameState.Ready:
+                case GameState.Ready:
                     break;
-                case Huds.GameState.LevelUp:
+                case GameState.LevelUp:
                     break;
-                case Huds.GameState.NewLevel:
+                case GameState.NewLevel:
                     this.waitDuration += 1.0f;
                     break;
-                case Huds.GameState.GameOver:
+                case GameState.GameOver:
                     break;
             }
         }

@@ -74,9 +74,9 @@ namespace BRIREVAN.Boards
         {
             switch (e.State)
             {
-                case Huds.GameState.New:
+                case GameState.New:
                     break;
-                case Huds.GameState.Ready:
+                case GameState.Ready:
                     break;
             }
         }

@@ -54,7 +54,7 @@ namespace BRIREVAN.Boards
                 // Null at the board edge, where that side has no neighbour.
                 if (to != null)
                 {
-                    if (board.ValidMove(from, to) != Validation.None)
+                    if (board.ValidMove(from, to) != BoardMove.None)
                     {
                         toList.Add(board.Tokens[to.Key]);
                     }

@@ -4,6 +4,8 @@ using System.Linq;
 using UnityEngine;
 
 using BRIREVAN.Events;
+
+using BRIREVAN.Boards;
 using BRIREVAN.Extensions;
 using BRIREVAN.Levels;
 using BRIREVAN.Players;
@@ -363,7 +365,7 @@ namespace BRIREVAN.Campaigns
             return _level.Id;
         }
 
-        public virtual int GotoLevelIndex(int index, LevelKind kind = LevelKind.Level)
+        public virtual int GotoLevelIndex(int index, LevelKind kind = LevelKind.Campaign)
         {
 
             List<ILevel> _levels = LevelsByKind(kind);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using BRIREVAN.Commands;
 using BRIREVAN.Events;
+using BRIREVAN.Boards;
 
 
 namespace BRIREVAN.Checkpoint
@@ -100,7 +101,8 @@ namespace BRIREVAN.Checkpoint
             {
                 switch(e.State)
                 {
-                    case CommandPlayerState.None:
+                    case CommandPlayerState.Disabled:
+                    case CommandPlayerState.Unloaded:
                         Listening = true;
                         break;
                     default:

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using BRIREVAN.Events;
+using BRIREVAN.Boards;
 
 namespace BRIREVAN.Cloud
 {

@@ -107,7 +107,7 @@ namespace BRIREVAN.Commands
 			, typeof(GamePlayCommandEvent).ToString()
 			, typeof(BRIREVAN.Boards.BoardMoveCommandEvent).ToString()
 			, typeof(BRIREVAN.Events.UI.MenuOpenEvent).ToString()
-			, typeof(BRIREVAN.Events.UI.LoadSceneCommandEvent).ToString()
+			, typeof(BRIREVAN.Scenes.LoadSceneCommandEvent).ToString()
 			, typeof(BRIREVAN.Checkpoint.CheckpointLoadGameEvent).ToString()
 			, typeof(BRIREVAN.Checkpoint.CheckpointLoadControllerEvent).ToString()
 		};

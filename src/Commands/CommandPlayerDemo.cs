@@ -6,7 +6,6 @@ using BRIREVAN.Events;
 using BRIREVAN.Events.UI;
 using BRIREVAN.Extensions;
 using BRIREVAN.Leaderboards;
-using BRIREVAN.Components;
 using BRIREVAN.Scenes;
 
 namespace BRIREVAN.Commands

@@ -1,6 +1,7 @@
 using BRIREVAN.Boards;
 using BRIREVAN.Campaigns;
 using BRIREVAN.Players;
+using BRIREVAN.Tokens;
 using UnityEngine;
 
 namespace BRIREVAN.Events
@@ -19,6 +20,9 @@ namespace BRIREVAN.Events
         public ICampaign Campaign { get; set; }
         public int Score { get; set; }
         public IPlayer Player { get; set; }
+        public bool ScoreSourceBonus { get; set; }
+        public Token TokenSource { get; set; }
+        public Token Token { get; set; }
 
         //
         // UI

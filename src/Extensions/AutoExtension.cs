@@ -241,7 +241,7 @@ namespace BRIREVAN.Extensions
         /// Waits up to duration seconds but ends on the frame any key or mouse button goes down. A
         /// duration of zero or less returns without waiting a frame.
         /// </summary>
-        public static IEnumerator WaitAtMost(float duration)
+        public static IEnumerator WaitAtMost(this float duration)
         {
             while (duration > 0 && !Input.anyKeyDown)
             {

@@ -4,6 +4,7 @@ using System.Linq;
 
 namespace BRIREVAN.Extensions
 {
+    using Random = System.Random;
     public static class DictionaryExtension
     {
         /// <summary>

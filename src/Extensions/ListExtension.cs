@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 namespace BRIREVAN.Extensions
 {
+    using Random = System.Random;
     public static class ListExtension
     {
         /// <summary>

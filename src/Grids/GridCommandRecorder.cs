@@ -1,14 +1,8 @@
 using BRIREVAN.Commands;
 using BRIREVAN.Events;
-using BRIREVAN.IO;
-using BRIREVAN.LitSerializer.Events;
 using BRIREVAN.Players;
 using BRIREVAN.Boards;
 using BRIREVAN.Tokens;
-using BRIREVAN.Decks;
-using BRIREVAN.Rules;
-using BRIREVAN.Times;
-using Sirenix.OdinInspector;
 using UnityEngine;
 using Event = BRIREVAN.Events.Event;
 

@@ -1,6 +1,5 @@
 using BRIREVAN.Colors;
 using BRIREVAN.Events;
-using Sirenix.OdinInspector;
 using TMPro;
 using UnityEngine;
 using Event = BRIREVAN.Events.Event;

@@ -1,13 +1,12 @@
 using UnityEngine;
 using System.Collections;
 using BRIREVAN.Events;
-using BRIREVAN.Logging;
+using BRIREVAN.Boards;
 using BRIREVAN.Levels;
 using BRIREVAN.Campaigns;
 using BRIREVAN.Tips;
 using Newtonsoft.Json;
 using BRIREVAN.Tokens;
-using Sirenix.OdinInspector;
 using BRIREVAN.Localization;
 using System.Linq;
 using BRIREVAN.Players;

@@ -4,12 +4,14 @@ namespace BRIREVAN.Huds
     using BRIREVAN.Actions;
     using BRIREVAN.Colors;
     using BRIREVAN.Events;
+    using BRIREVAN.Boards;
     using BRIREVAN.Extensions;
     using BRIREVAN.Sprites;
     using BRIREVAN.Tips;
-    using BRIREVAN.Tweens;
     using BRIREVAN.UI;
+    using UI = BRIREVAN.Events.UI;
     using System;
+    using EventHandler=BRIREVAN.Events.EventHandler;
     using System.Collections;
     using System.Collections.Generic;
     using System.Linq;

@@ -1,6 +1,7 @@
 namespace BRIREVAN.Huds
 {
     using BRIREVAN.Events;
+    using Poker = BRIREVAN.Events.Poker;
     using UnityEngine;
     using TMPro;
 

@@ -8,7 +8,6 @@ using BRIREVAN.Levels;
 using BRIREVAN.Scrollers;
 using BRIREVAN.SocialPlatforms;
 using TMPro;
-using UnityCommon;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -98,7 +97,7 @@ namespace BRIREVAN.Leaderboards {
 			checkboxPerfectGame.isOn = false;
 			Leaderboards = new List<LeaderboardSerializer>();
 			foreach(LeaderboardHandler leaderboardHandler in AchievementManager.Instance.leaderboardHandlers.Values) {
-				if(leaderboardHandler.group == LeaderboardGroup.None) {
+				if(leaderboardHandler.group == LeaderboardGroup.Combined) {
 					LeaderboardSerializer leaderboardSerializer = leaderboardHandler.description;
 					Leaderboards.Add(leaderboardSerializer);
 				}

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using BRIREVAN.Random;
-using BRIREVAN.Layouts.Grid;
 
 namespace BRIREVAN.Levels
 {

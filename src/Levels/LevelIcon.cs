@@ -199,7 +199,7 @@ namespace BRIREVAN.Levels
                 texture = new Texture2D(w, h, TextureFormat.ARGB32, false);
 
                 // clear the icon
-                var backgroundColor = transparent ? Color.clear : new Color32(236, 230, 208, 255);
+                var backgroundColor = transparent ? Color.clear : (Color)new Color32(236, 230, 208, 255);
                 // Every pixel is set first, because cells with no token are skipped below and
                 // would otherwise keep whatever a new texture holds.
                 for (int y = 0; y < h; ++y)

@@ -247,7 +247,7 @@ namespace BRIREVAN.Levels
                         // means state was set during the reset.
                         if (ShuffleBag == null)
                         {
-                            ShuffleBag = new ShuffleBag();
+                            ShuffleBag = new ShuffleBag(null);
                         }
                         else
                         {
@@ -277,7 +277,7 @@ namespace BRIREVAN.Levels
                             ShuffleBag bag = ShuffleBags.Find((s) => { return s.Id == bagId; });
                             if (bag == null)
                             {
-                                bag = new ShuffleBag(json: jBags[i].ToJson());
+                                bag = new ShuffleBag(null, jBags[i].ToJson());
                                 ShuffleBags.Add(bag);
                             }
                             else

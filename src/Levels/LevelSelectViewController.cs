@@ -1,7 +1,6 @@
 using EnhancedUI.EnhancedScroller;
 using Newtonsoft.Json;
 using BRIREVAN.Campaigns;
-using BRIREVAN.IO;
 using BRIREVAN.Localization;
 using BRIREVAN.Products;
 using BRIREVAN.Scrollers;

@@ -66,9 +66,9 @@ namespace BRIREVAN.Levels
 		{
 			var scaleTo = new Vector3(1.8f, 1.8f, 1.8f);
             // Not yielded, so the color change runs in parallel with both scale steps.
-            StartCoroutine(this.ColorTo(colors.enabledColor, animationDuration, EaseType.linear));
-			yield return StartCoroutine(Auto.ScaleTo(transform, scaleTo, animationDuration / 2.0f, EaseType.linear));
-			yield return StartCoroutine(Auto.ScaleTo(transform, Vector3.one, animationDuration / 2.0f, EaseType.linear));
+            StartCoroutine(this.ColorTo(colors.enabledColor, animationDuration, EaseType.Linear));
+			yield return StartCoroutine(Auto.ScaleTo(transform, scaleTo, animationDuration / 2.0f, EaseType.Linear));
+			yield return StartCoroutine(Auto.ScaleTo(transform, Vector3.one, animationDuration / 2.0f, EaseType.Linear));
 		}
 		#endregion
 		#region Presentation

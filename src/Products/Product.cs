@@ -6,8 +6,6 @@ using BRIREVAN.Events;
 using BRIREVAN.Themes;
 using BRIREVAN.Ads;
 using BRIREVAN.Network;
-using BRIREVAN.Blocks;
-using BRIREVAN.Tiles;
 using BRIREVAN.Analytics;
 using BRIREVAN.Achievements;
 using BRIREVAN.Audio;

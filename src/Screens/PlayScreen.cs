@@ -1,5 +1,4 @@
 using UnityEngine.UI;
-using BRIREVAN.EventSystems;
 using BRIREVAN.UI;
 
 namespace BRIREVAN.Screens

@@ -239,7 +239,7 @@ namespace BRIREVAN.Scrollers
         {
             switch (e.State)
             {
-                case ViewControllerState.Uninitialized:
+                case ViewControllerState.None:
                     break;
                 case ViewControllerState.Loading:
                     break;

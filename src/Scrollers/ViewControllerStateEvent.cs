@@ -2,6 +2,7 @@ namespace BRIREVAN.Scrollers
 {
     using BRIREVAN.Events;
     using UnityEngine;
+    using Event = BRIREVAN.Events.Event;
 
     /// <summary>
     /// View controller state change event.

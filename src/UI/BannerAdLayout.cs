@@ -13,11 +13,11 @@ namespace BRIREVAN.UI
         public override void CalculateLayoutInputVertical()
         {
             float height;
-            if (Screen.height >= 720)
+            if (UnityEngine.Screen.height >= 720)
             {
                 height = 90f - borderSize;
             }
-            else if (Screen.height >= 400)
+            else if (UnityEngine.Screen.height >= 400)
             {
                 height = 50f - borderSize;
             }

@@ -4,6 +4,8 @@ namespace BRIREVAN.UI
 
     using BRIREVAN.Events;
 
+    using BRIREVAN.Boards;
+
     [RequireComponent(typeof(SelectableController))]
     public class BoardStateSelectability : EventHandler
     {

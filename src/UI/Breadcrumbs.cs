@@ -2,6 +2,7 @@ using BRIREVAN.Events;
 using BRIREVAN.Events.UI;
 using BRIREVAN.Products;
 using System;
+using EventHandler=BRIREVAN.Events.EventHandler;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,7 @@
 using BRIREVAN.Events;
 using BRIREVAN.Events.UI;
 using System;
+using EventHandler=BRIREVAN.Events.EventHandler;
 using UnityEngine;
 using UnityEngine.UI;
 

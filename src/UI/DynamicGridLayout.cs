@@ -1,6 +1,4 @@
 using BRIREVAN.Events;
-using BRIREVAN.Helpers;
-using FullInspector;
 using DG.Tweening;
 using UnityEngine.UI;
 using UnityEngine;
@@ -73,7 +71,7 @@ namespace BRIREVAN.UI
         {
             bool vert;
 
-            if (Screen.width > Screen.height)
+            if (UnityEngine.Screen.width > UnityEngine.Screen.height)
             {
                 vert = verticalWhen == ScreenOrientation.Landscape ? true : false;
             }

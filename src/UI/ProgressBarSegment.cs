@@ -1,6 +1,4 @@
 using BRIREVAN.Events;
-using BRIREVAN.Helpers;
-using FullInspector;
 using DG.Tweening;
 using UnityEngine.UI;
 using UnityEngine;

@@ -1,13 +1,9 @@
 using BRIREVAN.Events;
-using BRIREVAN.Helpers;
-using BRIREVAN.Components;
 using System;
-using FullInspector;
 using DG.Tweening;
 using UnityEngine.UI;
 using UnityEngine;
 using FullSerializer;
-using FullInspector.Internal;
 
 namespace BRIREVAN.UI
 {   

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BRIREVAN.Events;
-using FullInspector;
 using FullSerializer;
 
 namespace BRIREVAN.UI

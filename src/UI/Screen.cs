@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using BRIREVAN.Events;
 using BRIREVAN.Events.UI;
-using BRIREVAN.Timer;
 using System;
 using BRIREVAN.Achievements;
 using Rewired;

@@ -1,7 +1,6 @@
 using System.Linq;
 using BRIREVAN.Extensions;
 using BRIREVAN.Events;
-using BRIREVAN.Services;
 
 namespace BRIREVAN.Analytics.Jugo
 {

@@ -7,9 +7,7 @@ using BRIREVAN.Events;
 using BRIREVAN.Extensions;
 using BRIREVAN.Levels;
 using BRIREVAN.Players;
-using BRIREVAN.Services;
 using BRIREVAN.Tokens;
-using BRIREVAN.Utilities;
 using UnityEngine;
 
 namespace BRIREVAN.Boards.Booby

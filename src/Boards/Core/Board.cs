@@ -3,15 +3,12 @@ using System.Collections.Generic;
 using BRIREVAN.Campaigns;
 using BRIREVAN.Extensions;
 using BRIREVAN.Players;
-using BRIREVAN.Services;
 using BRIREVAN.Levels;
 using UnityEngine;
 using BRIREVAN.Tokens;
-using BRIREVAN.Utilities;
 using System.Linq;
 using BRIREVAN.Commands;
 using BRIREVAN.Events;
-using BRIREVAN.Services.Analytics;
 
 namespace BRIREVAN.Boards.Core
 {

@@ -9,6 +9,7 @@ using BRIREVAN.Serializers;
 using BRIREVAN.Tips;
 using BRIREVAN.Events;
 using BRIREVAN.Events.Jugo;
+using BRIREVAN.Tokens;
 
 namespace BRIREVAN.Boards.Jugo
 {
@@ -644,7 +645,7 @@ namespace BRIREVAN.Boards.Jugo
 		{
 			if (e.Board.State == BoardState.Ready || e.Board.State == BoardState.Move) {
 				// Just display the move requested
-				if (e.Board.ValidMove (From, To) != BoardMoveType.None) {
+				if (e.Board.ValidMove (From, To) != BoardMove.None) {
 					List<Coordinate> moveRequested = new List<Coordinate>();
 					moveRequested.Add (From);
 					moveRequested.Add (To);

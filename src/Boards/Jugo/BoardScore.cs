@@ -221,7 +221,7 @@ namespace BRIREVAN.Boards.Jugo {
 			}
 
 			// This is reached only after the last token's pulse has finished.
-			board.BoardState = BoardState.Resolved;
+			board.State = BoardState.Resolved;
 			Events.Raise(new BoardScoreBonusDoneEvent());
 
 			yield break;

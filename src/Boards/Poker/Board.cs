@@ -364,7 +364,7 @@ namespace BRIREVAN.Boards.Poker {
                 yield return lastScaler;
             }
 
-            yield return WaitFor.Seconds(0.75f);
+            yield return BRIREVAN.WaitFor.Seconds(0.75f);
 
             foreach (Token token in _tokens) {
                 lastScaler = StartCoroutine(AutoMotion.Auto.ScaleTo(token.transform, scaleOriginal, animations.highlightDuration, animations.highlightEaseType));

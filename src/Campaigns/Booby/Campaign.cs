@@ -4,7 +4,6 @@ using UnityEngine;
 using BRIREVAN.Levels;
 using LitJson;
 using BRIREVAN.Products;
-using Game = BRIREVAN.Games.Zen.Game;
 using BRIREVAN.Players;
 using BRIREVAN.Events;
 

@@ -4,9 +4,7 @@ using UnityEngine;
 
 using BRIREVAN.Levels;
 using BRIREVAN.Players;
-using BRIREVAN.Puzzles;
 using BRIREVAN.Serializers;
-using BRIREVAN.Services;
 
 namespace BRIREVAN.Campaigns.Core {
     public abstract class BaseCampaign : Campaign {

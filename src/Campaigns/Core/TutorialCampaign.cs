@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using BRIREVAN.Levels;
-using BRIREVAN.Puzzles;
 using BRIREVAN.Serializers;
 
 namespace BRIREVAN.Campaigns.Core {

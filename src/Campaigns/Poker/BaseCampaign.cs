@@ -5,9 +5,7 @@ using UnityEngine;
 
 using BRIREVAN.Levels;
 using BRIREVAN.Players;
-using BRIREVAN.Puzzles;
 using BRIREVAN.Serializers;
-using BRIREVAN.Services;
 
 namespace BRIREVAN.Campaigns.Poker {
     public abstract class BaseCampaign : Campaign {

@@ -1,6 +1,5 @@
 using BRIREVAN.Events;
 using BRIREVAN.Levels;
-using BRIREVAN.Puzzles;
 using BRIREVAN.Serializers;
 
 namespace BRIREVAN.Campaigns.Poker {

@@ -1,5 +1,4 @@
 using BRIREVAN.Levels;
-using BRIREVAN.Puzzles;
 using BRIREVAN.Serializers;
 
 namespace BRIREVAN.Campaigns.Poker {

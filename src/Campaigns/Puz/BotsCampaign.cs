@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using BRIREVAN.Events;
 using BRIREVAN.Levels;
 using BRIREVAN.Serializers;
-using BRIREVAN.Services;
 
 namespace BRIREVAN.Campaigns.Puz {
     public class BotsCampaign : BaseCampaign {

@@ -21,7 +21,7 @@ namespace BRIREVAN.Campaigns.Zen {
         #region Methods 1/2
 
         // No jump to game button
-        public override int GotoLevelIndex(int index, LevelKind kind = LevelKind.User) {
+        public override int GotoLevelIndex(int index, LevelKind kind = LevelKind.Workshop) {
             // Any index is accepted without a bounds check; the level is reset, then renumbered.
             Level.Reset();
             Level.Number = index;

@@ -6,6 +6,7 @@ using UnityEngine;
 
 namespace BRIREVAN.Campaigns.Zen
 {
+    using Random = UnityEngine.Random;
     public class CampaignTipText: BaseText
     {
         public CampaignTipText()

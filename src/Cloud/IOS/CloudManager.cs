@@ -1,4 +1,5 @@
 using BRIREVAN.Events;
+using BRIREVAN.Network;
 using BRIREVAN.Serializers;
 using System;
 using System.ComponentModel;

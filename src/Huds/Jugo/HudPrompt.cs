@@ -1,6 +1,5 @@
 namespace BRIREVAN.Huds.Jugo
 {
-    using BRIREVAN.Calendar;
     using BRIREVAN.Events;
     using BRIREVAN.Localization;
     using BRIREVAN.UI;

@@ -1,11 +1,10 @@
 using System;
-using LibNoise.Operator;
 using BRIREVAN.Random;
 using BRIREVAN.Tokens;
 using UnityEngine;
 
 namespace BRIREVAN.Levels.Booby {
-	public class NorthCirclesLevel : RandomLevel {
+	public class NorthCirclesLevel : Zen.RandomLevel {
 		public NorthCirclesLevel(int number) : base(number) {
 		}
 		public NorthCirclesLevel(LevelMetadata metadata) : base(metadata) {

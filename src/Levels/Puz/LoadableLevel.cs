@@ -1,4 +1,3 @@
-using BRIREVAN.Utils;
 using BRIREVAN.Extensions;
 using BRIREVAN.Tokens;
 using BRIREVAN.Random;

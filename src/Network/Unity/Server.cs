@@ -35,7 +35,7 @@ namespace BRIREVAN.Network.Unity {
             NetworkServer.RegisterHandler(MsgType.Connect, OnConnect);
             NetworkServer.RegisterHandler(MsgType.Disconnect, OnDisconnect);
             NetworkServer.RegisterHandler(MsgType.Error, OnError);
-            NetworkServer.RegisterHandler((short)Protocol.Control.Message, OnMessage);
+            NetworkServer.RegisterHandler(Protocol.Control, OnMessage);
 
             ConnectionConfig connectionConfig = new ConnectionConfig();
             // Channel ids are given out in the order channels are added. The int values of
@@ -82,14 +82,14 @@ namespace BRIREVAN.Network.Unity {
                 channel = Protocol.Channels.ReliableFragmented;
             }
             if (connection != null) {
-                connection.SendByChannel((short)Protocol.Control.Message, msg, (int)channel);
+                connection.SendByChannel(Protocol.Control, msg, (int)channel);
             } else {
-                NetworkServer.SendByChannelToAll((short)Protocol.Control.Message, msg, (int)channel);
+                NetworkServer.SendByChannelToAll(Protocol.Control, msg, (int)channel);
             }
         }
 
         private void OnMessage(NetworkMessage msg) {
-            ControlMessage message = msg.ReadMessage<Network.ControlMessage>();
+            ControlMessage message = msg.ReadMessage<ControlMessage>();
             string eventAsJson = Zip.DecompressString(message.message);
             NetworkEvent e = Serializers.JsonSerializer.Deserialize <NetworkEvent > (eventAsJson);
             Events.Raise(e);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Networking;
-using UnityEngine.Networking.Match;
 using System.Linq;
 
 namespace BRIREVAN.Network.Unity {

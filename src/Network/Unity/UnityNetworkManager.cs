@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 
 namespace BRIREVAN.Network.Unity {
-    public class UnityNetworkManager : NetworkManager {
+    public class UnityNetworkManager : UnityEngine.Networking.NetworkManager {
         public UnityNetworkManager() {
         }
 
@@ -19,7 +19,7 @@ namespace BRIREVAN.Network.Unity {
             autoCreatePlayer = false;
 
             // Internal method:  NetworkManager.Awake()
-            Type mt = typeof(NetworkManager);
+            Type mt = typeof(UnityEngine.Networking.NetworkManager);
             MethodInfo mi = mt.GetMethod("Awake", BindingFlags.NonPublic | BindingFlags.Instance);
             mi?.Invoke(this, null);
         }

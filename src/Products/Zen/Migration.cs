@@ -25,7 +25,7 @@ namespace BRIREVAN.Products.Zen {
 		public override void Migrate() {
 			// Each step reads keys the step before it wrote, so the steps always run oldest first,
 			// and a version matched here also runs every later step.
-			SemVersion from = SemVersion.Parse(this.From.version);
+			SemVersion from = SemVersion.Parse(this.From.version, SemVersionStyles.Any);
 
 			if (this.From.version != this.To.version) {
 				try {
@@ -36,11 +36,11 @@ namespace BRIREVAN.Products.Zen {
 						this.Migrate200To206();
 						this.Migrate206To208();
 					}
-					else if (from < "2.0.6") {
+					else if (from.ComparePrecedenceTo(SemVersion.Parse("2.0.6", SemVersionStyles.Any)) < 0) {
 						this.Migrate200To206();
 						this.Migrate206To208();
 					}
-					else if (from < "2.0.8") {
+					else if (from.ComparePrecedenceTo(SemVersion.Parse("2.0.8", SemVersionStyles.Any)) < 0) {
 						this.Migrate206To208();
 					}
 				}

@@ -6,6 +6,7 @@ namespace BRIREVAN.Screens.Zen
     using BRIREVAN.Events.UI;
     using BRIREVAN.Localization;
     using BRIREVAN.UI;
+    using Screen = BRIREVAN.UI.Screen;
     using System;
     using System.Collections.Generic;
     using System.Linq;

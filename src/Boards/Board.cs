@@ -1,0 +1,955 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using LitJson;
+using UnityEngine;
+using BRIREVAN.Campaigns;
+using BRIREVAN.Controllers.Game;
+using BRIREVAN.Events;
+using BRIREVAN.Extensions;
+using BRIREVAN.Levels;
+using BRIREVAN.Players;
+using BRIREVAN.Tokens;
+
+namespace BRIREVAN.Boards
+{
+    /// <summary>
+    /// Base of the grid boards: a width x height grid of tiles keyed "x:y" (column:row, row 0 at
+    /// the south edge), one token per active tile. Subclasses decide what a valid move and a match
+    /// are; the base keeps the tokens and regions, runs moves and raises the board events.
+    /// </summary>
+    public abstract class Board : GameController, IBoard, IGameController
+    {
+        #region Fields
+
+        /// <summary>
+        /// The board of the running scene.
+        /// </summary>
+        public static Board Instance { get; private set; }
+
+        public BoardAnimations animations = new BoardAnimations();
+
+        /// <summary>
+        /// Prefab of one token; CreateTokens places a copy on each active tile.
+        /// </summary>
+        public GameObject tokenPrefab;
+
+        /// <summary>
+        /// Distance between tile centres, in local units.
+        /// </summary>
+        public float tileSize = 1f;
+
+        /// <summary>
+        /// Shortest run of identical tokens in a match region that counts as a match.
+        /// </summary>
+        public int maxMatch = 3;
+
+        [SerializeField]
+        protected int width = 8;
+
+        [SerializeField]
+        protected int height = 8;
+
+        /// <summary>
+        /// Axis of the last swap.
+        /// </summary>
+        protected BoardAxis lastMove;
+
+        /// <summary>
+        /// Tokens selected this turn; turn-by-turn boards (ManualSelection) match only these.
+        /// </summary>
+        protected Dictionary<string, Token> tiles = new Dictionary<string, Token>();
+
+        BoardState state;
+
+        #endregion
+
+        #region Properties
+
+        public Dictionary<string, Token> Tokens { get; protected set; } = new Dictionary<string, Token>();
+
+        public List<string> ActiveTiles { get; set; } = new List<string>();
+
+        /// <summary>
+        /// Tiles whose tokens may be moved.
+        /// </summary>
+        public List<string> MoveRegion { get; set; } = new List<string>();
+
+        /// <summary>
+        /// Every tile of MatchRegions.
+        /// </summary>
+        public List<string> MatchRegion { get; set; } = new List<string>();
+
+        public List<string> HighlightedTiles { get; set; } = new List<string>();
+
+        /// <summary>
+        /// The lines matches are looked for in: by default every file (column), then every rank
+        /// (row).
+        /// </summary>
+        public List<List<string>> MatchRegions { get; set; } = new List<List<string>>();
+
+        public IEnumerable<List<string>> Ranks
+        {
+            get { return MatchRegions.Where(region => MatchAxis(region) == BoardAxis.Rank); }
+        }
+
+        public IEnumerable<List<string>> Files
+        {
+            get { return MatchRegions.Where(region => MatchAxis(region) == BoardAxis.File); }
+        }
+
+        public List<List<Coordinate>> Moves
+        {
+            get { return GetMoves(); }
+        }
+
+        public BoardState State
+        {
+            get { return state; }
+            set
+            {
+                state = value;
+                Events.Raise(new BoardStateEvent() { Board = this, Campaign = Campaign, State = value });
+            }
+        }
+
+        public BoardPhase Phase { get; protected set; }
+
+        public bool Moved { get; protected set; }
+
+        public SwipeAction SwipeAction { get; protected set; }
+
+        /// <summary>
+        /// Direction of the last swipe; a ManualFill board refills from it.
+        /// </summary>
+        public Compass SwipeDirection { get; protected set; }
+
+        public CoordinateSelection CoordinateSelection { get; set; }
+
+        public BoardCursor Cursor { get; protected set; } = new BoardCursor();
+
+        public bool EditorMode
+        {
+            get { return Game.EditorMode; }
+        }
+
+        public ICampaign Campaign
+        {
+            get { return Game.Campaign; }
+        }
+
+        public ILevel Level
+        {
+            get { return Campaign.Level; }
+        }
+
+        /// <summary>
+        /// The player whose turn it is.
+        /// </summary>
+        public IPlayer Player
+        {
+            get { return Campaign.Player; }
+        }
+
+        public GameRules Rules
+        {
+            get
+            {
+                var campaign = Campaign as Campaigns.Campaign;
+                return campaign != null ? campaign.Rules : GameRules.None;
+            }
+        }
+
+        #endregion
+
+        #region Lifecycle
+
+        protected virtual void Awake()
+        {
+            Instance = this;
+        }
+
+        /// <summary>
+        /// Builds the board, then announces it as the game's controller.
+        /// </summary>
+        protected virtual void Start()
+        {
+            CreateTokens();
+            CreateRegions();
+            CreateCoordinateSelection();
+            // Next issue: resume from the checkpoint (CheckpointLoadControllerEvent) before a new layout.
+            CreateInitialLayout();
+            Events.Raise(new GameControllerInitializeEvent() { Controller = this });
+            Events.Raise(new GameControllerInitializedEvent() { Controller = this });
+            State = BoardState.Ready;
+        }
+
+        protected virtual void Update()
+        {
+            if (State == BoardState.Ready || State == BoardState.Select)
+            {
+                HandleInput();
+            }
+        }
+
+        protected virtual void OnDestroy()
+        {
+            Events.Raise(new GameControllerDestroyEvent());
+            if (Instance == this)
+            {
+                Instance = null;
+            }
+        }
+
+        public override void SubscribeEvents()
+        {
+            Events.AddListener<TokenTouchDownEvent>(OnTokenTouchDown);
+            Events.AddListener<BoardPickupEvent>(OnBoardPickup);
+            Events.AddListener<BoardMoveCommandEvent>(OnBoardMoveCommandEvent);
+            Events.AddListener<TokenSetOwnerEvent>(OnTokenSetOwner);
+        }
+
+        public override void UnsubscribeEvents()
+        {
+            Events.RemoveListener<TokenTouchDownEvent>(OnTokenTouchDown);
+            Events.RemoveListener<BoardPickupEvent>(OnBoardPickup);
+            Events.RemoveListener<BoardMoveCommandEvent>(OnBoardMoveCommandEvent);
+            Events.RemoveListener<TokenSetOwnerEvent>(OnTokenSetOwner);
+        }
+
+        #endregion
+
+        #region Construction
+
+        /// <summary>
+        /// Makes every tile of the grid active and places a token on each.
+        /// </summary>
+        protected virtual void CreateTokens()
+        {
+            ActiveTiles = new List<string>();
+            Tokens = new Dictionary<string, Token>();
+            for (int row = 0; row < height; ++row)
+            {
+                for (int column = 0; column < width; ++column)
+                {
+                    var coordinate = new Coordinate(column, row);
+                    ActiveTiles.Add(coordinate.Key);
+                    Tokens[coordinate.Key] = CreateToken(coordinate);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A copy of tokenPrefab at the coordinate, or null when there is no prefab.
+        /// </summary>
+        protected virtual Token CreateToken(Coordinate coordinate)
+        {
+            if (tokenPrefab == null)
+            {
+                Log.Error(string.Format("Board.CreateToken({0}) no tokenPrefab", coordinate));
+                return null;
+            }
+            GameObject go = Instantiate(tokenPrefab);
+            go.transform.parent = transform;
+            Token token = go.GetComponent<Token>();
+            token.Location = LocationAt(coordinate);
+            return token;
+        }
+
+        /// <summary>
+        /// Match regions are every file, then every rank; every active tile may move.
+        /// </summary>
+        protected virtual void CreateRegions()
+        {
+            MatchRegions = new List<List<string>>();
+            for (int column = 0; column < width; ++column)
+            {
+                MatchRegions.Add(Enumerable.Range(0, height).Select(row => new Coordinate(column, row).Key).ToList());
+            }
+            for (int row = 0; row < height; ++row)
+            {
+                MatchRegions.Add(Enumerable.Range(0, width).Select(column => new Coordinate(column, row).Key).ToList());
+            }
+            MatchRegion = MatchRegions.SelectMany(region => region).Distinct().ToList();
+            MoveRegion = ActiveTiles.ToList();
+            HighlightedTiles = new List<string>();
+        }
+
+        /// <summary>
+        /// A swap selects two coordinates.
+        /// </summary>
+        protected virtual void CreateCoordinateSelection()
+        {
+            CoordinateSelection = new CoordinateSelection(2);
+        }
+
+        /// <summary>
+        /// Deals a token from the level's bag onto every active tile.
+        /// </summary>
+        protected virtual void CreateInitialLayout()
+        {
+            // Next issue: lay out Level.Layout ("tokens" keyed x:y) when the level has one.
+            HighlightedTiles.Clear();
+            Fill(new List<List<string>>() { ActiveTiles.ToList() }, false);
+        }
+
+        /// <summary>
+        /// Local position of a tile's centre.
+        /// </summary>
+        protected virtual Vector3 LocationAt(Coordinate coordinate)
+        {
+            return new Vector3(coordinate.X * tileSize, coordinate.Y * tileSize, 0f);
+        }
+
+        #endregion
+
+        #region Queries
+
+        public Token TokenAt(Coordinate coordinate)
+        {
+            Token token;
+            return coordinate != null && Tokens.TryGetValue(coordinate.Key, out token) ? token : null;
+        }
+
+        /// <summary>
+        /// Where the token lies, or null when it is not on this board.
+        /// </summary>
+        public Coordinate CoordinateAt(Token token)
+        {
+            foreach (var pair in Tokens)
+            {
+                if (pair.Value != null && pair.Value == token)
+                {
+                    return new Coordinate(pair.Key);
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The tile distance steps away in the direction, or null off the active tiles.
+        /// </summary>
+        public Coordinate CoordinateAt(Coordinate coordinate, Compass direction, int distance = 1)
+        {
+            if (coordinate == null)
+            {
+                return null;
+            }
+            int x = coordinate.X;
+            int y = coordinate.Y;
+            switch (direction)
+            {
+                case Compass.North: y += distance; break;
+                case Compass.South: y -= distance; break;
+                case Compass.East: x += distance; break;
+                case Compass.West: x -= distance; break;
+            }
+            var result = new Coordinate(x, y);
+            return ActiveTiles.Contains(result.Key) ? result : null;
+        }
+
+        /// <summary>
+        /// File when every key shares a column, otherwise Rank.
+        /// </summary>
+        public BoardAxis MatchAxis(List<string> keys)
+        {
+            var columns = keys.Select(key => new Coordinate(key).X).Distinct().Count();
+            return columns == 1 ? BoardAxis.File : BoardAxis.Rank;
+        }
+
+        /// <summary>
+        /// The latest selected coordinate, or null.
+        /// </summary>
+        public Coordinate SelectedCoordinate()
+        {
+            return CoordinateSelection != null ? CoordinateSelection.Last : null;
+        }
+
+        /// <summary>
+        /// Selects a coordinate; selecting a neighbour of the previous selection plays the move
+        /// between them.
+        /// </summary>
+        public virtual void SelectedCoordinate(Coordinate coordinate)
+        {
+            Coordinate previous = SelectedCoordinate();
+            if (previous != null && AreNeighbors(previous, coordinate))
+            {
+                CoordinateSelection.Clear();
+                Events.Raise(new BoardMoveCommandEvent() { Handled = false, Board = this, Campaign = Campaign, Player = Player, From = previous, To = coordinate });
+                return;
+            }
+            CoordinateSelection.Add(coordinate);
+        }
+
+        /// <summary>
+        /// Plays a short pulse on the token at the coordinate.
+        /// </summary>
+        public void PulseToken(Coordinate coordinate, TokenPulseKind kind)
+        {
+            Token token = TokenAt(coordinate);
+            if (token != null)
+            {
+                StartCoroutine(Punch(token));
+            }
+        }
+
+        IEnumerator Punch(Token token)
+        {
+            float duration = animations.cursorPositionDuration / 2;
+            yield return StartCoroutine(AutoMotion.Auto.ScaleTo(token.transform, token.designScale * animations.cursorPositionScaleFactor, duration, animations.cursorPositionEaseType));
+            yield return StartCoroutine(AutoMotion.Auto.ScaleTo(token.transform, token.designScale, duration, animations.cursorPositionEaseType));
+        }
+
+        /// <summary>
+        /// True when no token is busy; with allowMoving, tokens still travelling count as ready.
+        /// </summary>
+        public bool AreTokensReady(bool allowMoving)
+        {
+            return Tokens.Values.All(token => token == null || token.State == TokenState.Ready || (allowMoving && token.State == TokenState.Moving));
+        }
+
+        /// <summary>
+        /// True when the two coordinates are orthogonal neighbours.
+        /// </summary>
+        protected bool AreNeighbors(Coordinate from, Coordinate to)
+        {
+            return from != null && to != null && Math.Abs(from.X - to.X) + Math.Abs(from.Y - to.Y) == 1;
+        }
+
+        #endregion
+
+        #region Moves
+
+        /// <summary>
+        /// A swap of two neighbouring tokens inside the move region (the match region with
+        /// SwapInMatchAreaOnly); None otherwise, and for a null coordinate.
+        /// </summary>
+        public virtual BoardMove ValidMove(Coordinate from, Coordinate to)
+        {
+            if (!AreNeighbors(from, to))
+            {
+                return BoardMove.None;
+            }
+            List<string> region = Rules.HasFlag(GameRules.SwapInMatchAreaOnly) ? MatchRegion : MoveRegion;
+            if (!region.Contains(from.Key) || !region.Contains(to.Key) || TokenAt(from) == null || TokenAt(to) == null)
+            {
+                return BoardMove.None;
+            }
+            return BoardMove.Swap;
+        }
+
+        /// <summary>
+        /// Every valid move from each tile of the move region to its north and east neighbours,
+        /// both ways.
+        /// </summary>
+        protected virtual List<List<Coordinate>> GetMoves()
+        {
+            var moves = new List<List<Coordinate>>();
+            foreach (string key in MoveRegion)
+            {
+                var from = new Coordinate(key);
+                foreach (var direction in new[] { Compass.North, Compass.East })
+                {
+                    var to = CoordinateAt(from, direction);
+                    if (to == null)
+                    {
+                        continue;
+                    }
+                    if (ValidMove(from, to) != BoardMove.None)
+                    {
+                        moves.Add(new List<Coordinate>() { from, to });
+                    }
+                    if (ValidMove(to, from) != BoardMove.None)
+                    {
+                        moves.Add(new List<Coordinate>() { to, from });
+                    }
+                }
+            }
+            return moves;
+        }
+
+        /// <summary>
+        /// Swaps the two tokens, announces the move as a handled BoardMoveCommandEvent and
+        /// resolves it.
+        /// </summary>
+        public virtual void Swap(Coordinate from, Coordinate to)
+        {
+            // Next issue: animate the swap (animations.swapDuration) before resolving.
+            Token fromToken = TokenAt(from);
+            Token toToken = TokenAt(to);
+            Tokens[from.Key] = toToken;
+            Tokens[to.Key] = fromToken;
+            if (toToken != null) toToken.Location = LocationAt(from);
+            if (fromToken != null) fromToken.Location = LocationAt(to);
+            tiles[from.Key] = toToken;
+            tiles[to.Key] = fromToken;
+            lastMove = from.X == to.X ? BoardAxis.File : BoardAxis.Rank;
+            Moved = true;
+            Phase = BoardPhase.Move;
+            Events.Raise(new BoardMoveCommandEvent() { Handled = true, Board = this, Campaign = Campaign, Player = Player, From = from, To = to });
+            StartCoroutine(ResolveMove());
+        }
+
+        /// <summary>
+        /// Moves on to the next phase: resolve a move or selection, fill after a resolution, or
+        /// go to the next level.
+        /// </summary>
+        public virtual void AdvancePhase()
+        {
+            switch (Phase)
+            {
+                case BoardPhase.Move:
+                case BoardPhase.Select:
+                    StartCoroutine(ResolveMove());
+                    break;
+                case BoardPhase.Resolve:
+                    State = BoardState.Filling;
+                    break;
+                case BoardPhase.LevelUp:
+                    State = BoardState.LevelingUp;
+                    StartCoroutine(GotoLevelIndex(Level.Number + 1));
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Resolves the move just played, then levels up, ends the game when no move is left, or
+        /// announces the resolved move and waits for the next one.
+        /// </summary>
+        public IEnumerator ResolveMove()
+        {
+            Phase = BoardPhase.Resolve;
+            yield return StartCoroutine(DoResolveMove());
+            tiles.Clear();
+            Phase = BoardPhase.None;
+            // Next issue: magic squares (BoardMagicSquareEvent) and the level bonus states.
+            if (Level.IsLevelUp)
+            {
+                Phase = BoardPhase.LevelUp;
+                State = BoardState.LevelUp;
+                Events.Raise(new BoardLevelUpEvent() { Campaign = Campaign, Level = Level });
+                yield break;
+            }
+            if (Moves.Count == 0)
+            {
+                yield return StartCoroutine(GameOver());
+                yield break;
+            }
+            Events.Raise(new MoveResolvedEvent() { Board = this });
+            State = BoardState.Ready;
+        }
+
+        /// <summary>
+        /// The matching, clearing and refilling of one move.
+        /// </summary>
+        protected virtual IEnumerator DoResolveMove()
+        {
+            yield break;
+        }
+
+        public virtual IEnumerator GameOver()
+        {
+            State = BoardState.GameOver;
+            Events.Raise(new BoardGameOverEvent() { Board = this, Campaign = Campaign });
+            yield break;
+        }
+
+        #endregion
+
+        #region Matching and filling
+
+        /// <summary>
+        /// Runs of at least maxMatch identical tokens (kind, flavor and number) along each match
+        /// region; keys missing from the dictionary break a run.
+        /// </summary>
+        public virtual List<List<string>> Matches(Dictionary<string, TokenSerializer> tokenSerializers)
+        {
+            var results = new List<List<string>>();
+            foreach (List<string> region in MatchRegions)
+            {
+                var run = new List<string>();
+                TokenSerializer first = null;
+                foreach (string key in region.Concat(new[] { string.Empty }))
+                {
+                    TokenSerializer current;
+                    tokenSerializers.TryGetValue(key, out current);
+                    if (current != null && first != null && current.Kind == first.Kind && current.Flavor == first.Flavor && current.Number == first.Number)
+                    {
+                        run.Add(key);
+                        continue;
+                    }
+                    if (run.Count >= maxMatch)
+                    {
+                        results.Add(run);
+                    }
+                    run = new List<string>();
+                    first = current;
+                    if (current != null)
+                    {
+                        run.Add(key);
+                    }
+                }
+            }
+            return results;
+        }
+
+        /// <summary>
+        /// Matches among the tokens present; missing tokens are left out.
+        /// </summary>
+        public List<List<string>> Matches(Dictionary<string, Token> tokens)
+        {
+            var tokenSerializers = new Dictionary<string, TokenSerializer>();
+            foreach (var pair in tokens)
+            {
+                if (pair.Value != null)
+                {
+                    tokenSerializers[pair.Key] = new TokenSerializer(pair.Value);
+                }
+            }
+            return Matches(tokenSerializers);
+        }
+
+        public void HighlightRegion(List<List<string>> regions)
+        {
+            // Next issue: show a marker on each highlighted tile.
+            HighlightedTiles = HighlightedTiles.Union(regions.SelectMany(region => region)).ToList();
+        }
+
+        /// <summary>
+        /// Shrinks the tokens of the regions away.
+        /// </summary>
+        public IEnumerator AnimateDisappear(List<List<string>> regions)
+        {
+            Coroutine last = null;
+            foreach (string key in regions.SelectMany(region => region).Distinct())
+            {
+                Token token = Tokens[key];
+                if (token != null)
+                {
+                    last = StartCoroutine(AutoMotion.Auto.ScaleTo(token.transform, Vector3.zero, animations.clearDuration, animations.clearEaseType));
+                }
+            }
+            if (last != null)
+            {
+                yield return last;
+            }
+        }
+
+        /// <summary>
+        /// Empties the tiles of the regions.
+        /// </summary>
+        public void Clear(List<List<string>> regions)
+        {
+            // Next issue: remove the tokens so that Fill drops new ones in from the direction.
+            foreach (string key in regions.SelectMany(region => region).Distinct())
+            {
+                if (Tokens[key] != null)
+                {
+                    Tokens[key].transform.localScale = Vector3.zero;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Deals new tokens from the level's bag onto the tiles of the regions.
+        /// </summary>
+        public void Fill(List<List<string>> regions, bool animate, Compass direction = Compass.South)
+        {
+            // Next issue: gravity from direction and the spawn points' own bags, animated.
+            foreach (string key in regions.SelectMany(region => region).Distinct())
+            {
+                Token token = Tokens[key];
+                TokenSerializer next = Level.ShuffleBag != null ? Level.ShuffleBag.Next() : null;
+                if (token == null || next == null)
+                {
+                    continue;
+                }
+                token.Serializer = new TokenSerializer(next);
+                token.transform.localScale = token.designScale;
+            }
+        }
+
+        /// <summary>
+        /// Clears the highlighted tiles.
+        /// </summary>
+        public IEnumerator AnimateHighlightClear()
+        {
+            // Next issue: fade the highlight markers (animations.highlightClearDuration).
+            HighlightedTiles.Clear();
+            yield break;
+        }
+
+        /// <summary>
+        /// Fades every token to animations.fadeToTarget.
+        /// </summary>
+        public IEnumerator FadeTo()
+        {
+            foreach (Token token in Tokens.Values)
+            {
+                if (token != null && token.sprite != null)
+                {
+                    StartCoroutine(token.sprite.FadeTo(animations.fadeToTarget, animations.fadeToDuration, animations.fadeToEaseType));
+                }
+            }
+            yield return new WaitForSeconds(animations.fadeToDuration);
+        }
+
+        #endregion
+
+        #region Waiting
+
+        public IEnumerator WaitFor(BoardState boardState)
+        {
+            while (State != boardState)
+            {
+                yield return null;
+            }
+        }
+
+        public IEnumerator WaitFor(List<BoardState> boardStates)
+        {
+            while (!boardStates.Contains(State))
+            {
+                yield return null;
+            }
+        }
+
+        public virtual IEnumerator WaitForTokens(bool allowMoving = true)
+        {
+            while (!AreTokensReady(allowMoving))
+            {
+                yield return null;
+            }
+        }
+
+        #endregion
+
+        #region Input and events
+
+        /// <summary>
+        /// Reads the pointer each frame while the board takes moves.
+        /// </summary>
+        protected virtual void HandleInput()
+        {
+        }
+
+        protected virtual void OnSwipeStart(Gesture gesture)
+        {
+        }
+
+        protected virtual void OnSwipe(Gesture gesture)
+        {
+        }
+
+        protected virtual void OnSwipeEnd(Gesture gesture)
+        {
+            // Next issue: swap toward the swipe and set SwipeDirection and SwipeAction.
+        }
+
+        protected virtual void OnSimpleTap2Fingers(Gesture gesture)
+        {
+        }
+
+        /// <summary>
+        /// Picks up a touched token of the move region while the board is ready.
+        /// </summary>
+        public virtual void OnTokenTouchDown(TokenTouchDownEvent e)
+        {
+            Coordinate coordinate = CoordinateAt(e.Token);
+            if (State != BoardState.Ready || coordinate == null || !MoveRegion.Contains(coordinate.Key))
+            {
+                return;
+            }
+            Events.Raise(new BoardPickupEvent() { Board = this, Token = e.Token });
+            e.Token.Pickup(e.PointerLocation, e.Drag);
+            SelectedCoordinate(coordinate);
+        }
+
+        protected virtual void OnBoardPickup(BoardPickupEvent e)
+        {
+            TokensSetSelectable(e.Token);
+        }
+
+        /// <summary>
+        /// An unhandled command (player, replay, AI, network) is played when valid, else refused
+        /// with BoardInvalidMoveEvent; every command then goes to OnBoardMoveCommand.
+        /// </summary>
+        void OnBoardMoveCommandEvent(BoardMoveCommandEvent e)
+        {
+            if (!e.Handled)
+            {
+                bool valid = Rules.HasFlag(GameRules.MoveValidation) ? ValidMove(e.From, e.To) != BoardMove.None : AreNeighbors(e.From, e.To);
+                if (valid)
+                {
+                    Swap(e.From, e.To);
+                }
+                else
+                {
+                    Events.Raise(new BoardInvalidMoveEvent() { Board = this, From = e.From, To = e.To, FromToken = TokenAt(e.From), ToToken = TokenAt(e.To) });
+                }
+            }
+            OnBoardMoveCommand(e);
+        }
+
+        protected virtual void OnBoardMoveCommand(BoardMoveCommandEvent e)
+        {
+        }
+
+        protected virtual void OnTokenSetOwner(TokenSetOwnerEvent e)
+        {
+        }
+
+        /// <summary>
+        /// Marks the tokens that may be moved.
+        /// </summary>
+        protected virtual void TokensSetMoveable()
+        {
+            // Next issue: visual cue on movable tokens.
+        }
+
+        /// <summary>
+        /// Marks the tokens the picked token may swap with.
+        /// </summary>
+        protected virtual void TokensSetSelectable(Token token)
+        {
+            // Next issue: visual cue on the valid neighbours of the token.
+        }
+
+        /// <summary>
+        /// Removes the marks of TokensSetMoveable and TokensSetSelectable.
+        /// </summary>
+        protected virtual void TokensReset()
+        {
+            // Next issue: clear the visual cues.
+        }
+
+        /// <summary>
+        /// Speeds up the tokens still travelling so the picked token's move is not held up.
+        /// </summary>
+        protected void SetHurryTokens(Token token)
+        {
+            // Next issue: finish the travel of the other moving tokens at once.
+        }
+
+        #endregion
+
+        #region IGameController
+
+        /// <summary>
+        /// Deals a new layout from a new seed.
+        /// </summary>
+        public virtual void Randomize()
+        {
+            Level.Seed = string.Empty;
+            CreateInitialLayout();
+        }
+
+        public virtual IEnumerator GotoLevelIndex(int index)
+        {
+            Campaign.GotoLevelIndex(index);
+            yield return StartCoroutine(NewLevel());
+        }
+
+        public virtual IEnumerator GotoLevelId(string id)
+        {
+            Campaign.GotoLevelId(id);
+            yield return StartCoroutine(NewLevel());
+        }
+
+        /// <summary>
+        /// Lays out the campaign's current level and makes the board ready.
+        /// </summary>
+        protected virtual IEnumerator NewLevel()
+        {
+            // Next issue: level-up animations and LevelUpDone.
+            Reset();
+            CreateInitialLayout();
+            State = BoardState.NewLevel;
+            State = BoardState.Ready;
+            yield break;
+        }
+
+        public virtual void Reset()
+        {
+            if (CoordinateSelection != null)
+            {
+                CoordinateSelection.Clear();
+            }
+            HighlightedTiles.Clear();
+            tiles.Clear();
+            Phase = BoardPhase.None;
+            Moved = false;
+        }
+
+        #endregion
+
+        #region IJsonSerializable
+
+        /// <summary>
+        /// Writes "tokens": {"x:y": token, ...}, the form of level layouts.
+        /// </summary>
+        public virtual JsonWriter Writer(JsonWriter writer)
+        {
+            writer.WritePropertyName("tokens");
+            writer.WriteObjectStart();
+            foreach (var pair in Tokens)
+            {
+                if (pair.Value != null)
+                {
+                    writer.WritePropertyName(pair.Key);
+                    writer.WriteObjectStart();
+                    writer = pair.Value.Serializer.Writer(writer);
+                    writer.WriteObjectEnd();
+                }
+            }
+            writer.WriteObjectEnd();
+            return writer;
+        }
+
+        public string Serialize(bool prettyPrint = true)
+        {
+            var writer = new JsonWriter();
+            writer.PrettyPrint = prettyPrint;
+            writer.WriteObjectStart();
+            writer = Writer(writer);
+            writer.WriteObjectEnd();
+            return writer.ToString();
+        }
+
+        public bool Deserialize(string json)
+        {
+            try
+            {
+                return Deserialize(JsonMapper.ToObject(json));
+            }
+            catch (Exception e)
+            {
+                Log.Error(string.Format("Board.Deserialize() failed with {0}", e));
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Puts the saved tokens on the tiles that have one.
+        /// </summary>
+        public virtual bool Deserialize(JsonData data)
+        {
+            if (data.Keys.Contains("tokens"))
+            {
+                JsonData tokens = data["tokens"];
+                foreach (string key in tokens.Keys)
+                {
+                    Token token;
+                    if (Tokens.TryGetValue(key, out token) && token != null)
+                    {
+                        token.Serializer = new TokenSerializer(tokens[key].ToJson());
+                    }
+                }
+            }
+            return true;
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,9 @@
+namespace BRIREVAN.Events.GameEditor
+{
+    /// <summary>
+    /// Toggles the game editor.
+    /// </summary>
+    public class GameEditorDisplayEvent : Event
+    {
+    }
+}

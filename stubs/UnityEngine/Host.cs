@@ -1,0 +1,67 @@
+// Stand-in for the Unity player itself: the public entry the host program (example/, tests) drives the engine with.
+using System;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// Runs the engine: registers scene builders, steps frames (1/60 s each), feeds input and screen size,
+    /// and tells when the game asked to quit.
+    /// </summary>
+    public static class Host
+    {
+        /// <summary>Registers the code that builds the named scene's root objects (run by SceneManager.LoadScene).</summary>
+        public static void RegisterScene(string name, Action builder) => SceneManagement.SceneManager.Register(name, builder);
+
+        /// <summary>Raised each frame after input is read and before the Start/Update calls (e.g. to feed a plug-in's input).</summary>
+        public static event Action BeforeUpdate { add => Engine.BeforeUpdate += value; remove => Engine.BeforeUpdate -= value; }
+
+        /// <summary>Real seconds one frame stands for.</summary>
+        public static float FrameTime => Time.FrameTime;
+
+        /// <summary>Runs one frame: pending scene loads, Start, Update, coroutines, LateUpdate, end of frame, Destroy.</summary>
+        public static void Frame() => Engine.Frame();
+        public static void RunFrames(int n) { for (int i = 0; i < n && !IsQuitting; i++) Frame(); }
+        /// <summary>Runs the frames that make the given seconds of unscaled time.</summary>
+        public static void RunSeconds(float seconds) => RunFrames((int)Math.Ceiling(seconds / Time.FrameTime - 1e-4));
+
+        /// <summary>The key is down during the next frame and up the frame after.</summary>
+        public static void PressKey(KeyCode key) => Input.Press(key);
+        /// <summary>Holds a key (or mouse button, as KeyCode.Mouse0 + n) down from the next frame until released.</summary>
+        public static void HoldKey(KeyCode key, bool down) => Input.Hold(key, down);
+        public static void SetAxis(string axisName, float value) => Input.axes[axisName] = value;
+        /// <summary>Maps a named button (Input.GetButton) to a key.</summary>
+        public static void MapButton(string buttonName, KeyCode key) => Input.buttons[buttonName] = key;
+        public static void SetMousePosition(Vector3 position) => Input.mousePosition = position;
+        public static void SetScreenSize(int width, int height) { Screen.width = width; Screen.height = height; }
+
+        /// <summary>Tells every live script the application gained or lost focus (OnApplicationFocus, OnApplicationPause).</summary>
+        public static void SetFocus(bool focused)
+        {
+            Engine.Broadcast("OnApplicationFocus", focused);
+            Engine.Broadcast("OnApplicationPause", !focused);
+        }
+
+        /// <summary>True once the game called Application.Quit.</summary>
+        public static bool IsQuitting => Application.quitRequested;
+        /// <summary>Where Application.persistentDataPath points (default: a folder under local app data).</summary>
+        public static string PersistentDataPath { get => Application.persistentDataPath; set => Application.persistentDataPath = value; }
+        public static SystemLanguage SystemLanguage { get => Application.systemLanguage; set => Application.systemLanguage = value; }
+        /// <summary>Whether Debug output is written to the console.</summary>
+        public static bool LogToConsole { get => Application.logToConsole; set => Application.logToConsole = value; }
+
+        /// <summary>Clears all engine state: objects, scenes, coroutines, time, input, prefs, loaded resources.</summary>
+        public static void Reset()
+        {
+            Engine.Reset();
+            SceneManagement.SceneManager.Reset();
+            Time.Reset();
+            Input.Reset();
+            Screen.Reset();
+            Application.Reset();
+            QualitySettings.Reset();
+            Cursor.visible = true;
+            PlayerPrefs.DeleteAll();
+            Resources.Reset();
+        }
+    }
+}

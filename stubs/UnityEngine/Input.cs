@@ -1,0 +1,72 @@
+// Stand-in for UnityEngine.Input: keys, buttons, axes and the mouse, as fed by the host (see Host).
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public static class Input
+    {
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> pressQueue = new HashSet<KeyCode>(), holdQueue = new HashSet<KeyCode>(), releaseQueue = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> pressedOnce = new HashSet<KeyCode>();
+        internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+        internal static readonly Dictionary<string, KeyCode> buttons = new Dictionary<string, KeyCode>();
+
+        public static Vector3 mousePosition { get; internal set; }
+        public static bool anyKey => held.Count > 0;
+        public static bool anyKeyDown => down.Count > 0;
+
+        public static bool GetKey(KeyCode key) => held.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => down.Contains(key);
+        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
+        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
+        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
+        /// <summary>A named axis, as set by the host (0 when never set).</summary>
+        public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
+        /// <summary>A named button is the key the host mapped to that name.</summary>
+        public static bool GetButtonDown(string buttonName) => buttons.TryGetValue(buttonName, out var k) && GetKeyDown(k);
+        public static bool GetButtonUp(string buttonName) => buttons.TryGetValue(buttonName, out var k) && GetKeyUp(k);
+
+        internal static void Press(KeyCode key) => pressQueue.Add(key);
+        internal static void Hold(KeyCode key, bool on) { if (on) holdQueue.Add(key); else releaseQueue.Add(key); }
+
+        /// <summary>Moves queued presses into this frame: a press is down for exactly one frame, up the next.</summary>
+        internal static void NextFrame()
+        {
+            down.Clear(); up.Clear();
+            foreach (var k in pressedOnce) { held.Remove(k); up.Add(k); }
+            pressedOnce.Clear();
+            foreach (var k in releaseQueue) if (held.Remove(k)) up.Add(k);
+            foreach (var k in pressQueue.Concat(holdQueue)) if (held.Add(k)) down.Add(k);
+            pressedOnce.UnionWith(pressQueue);
+            pressQueue.Clear(); holdQueue.Clear(); releaseQueue.Clear();
+        }
+        internal static void Reset()
+        {
+            held.Clear(); down.Clear(); up.Clear(); pressQueue.Clear(); holdQueue.Clear(); releaseQueue.Clear(); pressedOnce.Clear();
+            axes.Clear(); buttons.Clear(); mousePosition = Vector3.zero;
+        }
+    }
+
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,
+        Exclaim = 33, DoubleQuote = 34, Hash = 35, Dollar = 36, Ampersand = 38, Quote = 39, LeftParen = 40, RightParen = 41,
+        Asterisk = 42, Plus = 43, Comma = 44, Minus = 45, Period = 46, Slash = 47,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        Colon = 58, Semicolon = 59, Less = 60, Equals = 61, Greater = 62, Question = 63, At = 64,
+        LeftBracket = 91, Backslash = 92, RightBracket = 93, Caret = 94, Underscore = 95, BackQuote = 96,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        Delete = 127,
+        Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
+        KeypadPeriod = 266, KeypadDivide, KeypadMultiply, KeypadMinus, KeypadPlus, KeypadEnter, KeypadEquals,
+        UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
+        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12, F13, F14, F15,
+        Numlock = 300, CapsLock, ScrollLock, RightShift, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
+        RightCommand = 309, RightApple = 309, LeftCommand = 310, LeftApple = 310, LeftWindows = 311, RightWindows = 312,
+        AltGr = 313, Help = 315, Print = 316, SysReq = 317, Break = 318, Menu = 319,
+        Mouse0 = 323, Mouse1, Mouse2, Mouse3, Mouse4, Mouse5, Mouse6,
+        JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5,
+        JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9,
+    }
+}

@@ -1,0 +1,32 @@
+// Stand-in for UnityEngine.UI Graphic, MaskableGraphic, Text and Image: plain holders of what they would draw.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(RectTransform))]
+    public abstract class Graphic : UIBehaviour
+    {
+        public virtual Color color { get; set; } = Color.white;
+        public RectTransform rectTransform => transform as RectTransform;
+    }
+
+    public abstract class MaskableGraphic : Graphic { }
+
+    public class Text : MaskableGraphic
+    {
+        string m_Text = "";
+
+        /// <summary>The string shown; null reads back as empty, as in Unity.</summary>
+        public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
+        public int resizeTextMaxSize { get; set; } = 40;
+    }
+
+    public class Image : MaskableGraphic
+    {
+        float m_FillAmount = 1f;
+
+        public Sprite sprite { get; set; }
+        /// <summary>Fraction of the image shown, clamped to 0..1.</summary>
+        public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
+    }
+}
