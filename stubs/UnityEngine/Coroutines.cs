@@ -77,7 +77,7 @@ namespace UnityEngine
             if (routine == null) return null;
             if (owner.go == null || !owner.go.IsLive)
             {
-                Debug.LogWarning($"Coroutine couldn't be started because the game object '{owner.name}' is inactive!");
+                Debug.LogError($"Coroutine couldn't be started because the game object '{owner.name}' is inactive!");
                 return null;
             }
             var c = new Coroutine { owner = owner, root = routine };

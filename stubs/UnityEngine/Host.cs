@@ -62,6 +62,9 @@ namespace UnityEngine
             Cursor.visible = true;
             PlayerPrefs.DeleteAll();
             Resources.Reset();
+            EventSystems.EventSystem.Reset();
+            Social.Reset();
+            Networking.NetworkLoop.Reset();
         }
     }
 }

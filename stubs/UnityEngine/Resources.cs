@@ -7,7 +7,7 @@
 //   A/B.asset.json                                 -> ScriptableObject asset (Awake/OnEnable called once loaded)
 // An untyped Load tries the prefab, the asset, the image, then the text. Loaded assets are cached per path.
 //
-// Prefab file (one object; "children" nest the same shape; all keys but "components" optional):
+// Prefab file (one object; "children" nest the same shape; every key optional):
 //   { "name": "GameManager", "active": true, "tag": "Untagged", "layer": 0,
 //     "components": [ { "$type": "BRIREVAN.GameManager", "someField": 3, "list": [1, 2] },
 //                     { "$type": "UnityEngine.Transform", "localPosition": { "x": 0, "y": 1, "z": 0 } } ],
@@ -18,7 +18,8 @@
 // (public or [SerializeField], private ones of base classes too) or public settable properties, with
 // Newtonsoft.Json. A field holding a UnityEngine.Object takes a string: "./Child/Grandchild" (or ".")
 // names an object of this prefab (its component of the field's type), any other string is a Resources path
-// loaded with the field's type. A ScriptableObject field may also take an inline object (with or without "$type").
+// loaded with the field's type. A field holding an asset (ScriptableObject, AudioClip, Mesh, Material ...) may
+// also take an inline object of its values, with or without "$type", e.g. "clip": { "name": "tap", "length": 0.2 }.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -34,8 +35,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
         static readonly string[] TextExtensions = { ".txt", ".json", ".bytes", ".xml", ".csv" };
-        internal static string root;
-        internal static string Root => root ?? Path.Combine(AppContext.BaseDirectory, "Resources");
+        static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
@@ -60,7 +60,7 @@ namespace UnityEngine
             return AsyncOperation.Done();
         }
 
-        internal static void Reset() { cache.Clear(); root = null; }
+        internal static void Reset() => cache.Clear();
 
         static Object LoadAny(string path, Type type)
         {
@@ -163,6 +163,10 @@ namespace UnityEngine
                 {
                     case JTokenType.Null: return null;
                     case JTokenType.Object when typeof(ScriptableObject).IsAssignableFrom(objectType): return Asset((JObject)token, objectType, "");
+                    case JTokenType.Object when !typeof(Component).IsAssignableFrom(objectType) && objectType != typeof(GameObject):
+                        var asset = (Object)Cloner.New(TypeOf((JObject)token, objectType));
+                        Populate(asset, (JObject)token);
+                        return asset;
                     case JTokenType.String:
                         var s = (string)token;
                         if (s != "." && !s.StartsWith("./")) return Load(s, objectType);

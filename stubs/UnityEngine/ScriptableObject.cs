@@ -13,7 +13,6 @@ namespace UnityEngine
             Messages.Send(so, "OnEnable", null);
             return so;
         }
-        public static ScriptableObject CreateInstance(string className) => CreateInstance(Cloner.FindType(className));
         public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
     }
 }

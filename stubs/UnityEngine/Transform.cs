@@ -108,7 +108,7 @@ namespace UnityEngine
             foreach (var part in n.Split('/'))
             {
                 if (part.Length == 0) continue;
-                t = part == ".." ? t.parentT : t.children.FirstOrDefault(c => c.name == part);
+                t = t.children.FirstOrDefault(c => c.name == part);
                 if (t == null) return null;
             }
             return t;

@@ -1,14 +1,7 @@
-// Stand-in for UnityEngine.EventSystems event data (AbstractEventData, BaseEventData, PointerEventData).
+// Stand-in for UnityEngine.EventSystems event data (BaseEventData, PointerEventData).
 namespace UnityEngine.EventSystems
 {
-    public abstract class AbstractEventData
-    {
-        protected bool m_Used;
-        public virtual bool used => m_Used;
-        public virtual void Use() => m_Used = true;
-    }
-
-    public class BaseEventData : AbstractEventData
+    public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem) { this.eventSystem = eventSystem; }
         public EventSystem eventSystem { get; }

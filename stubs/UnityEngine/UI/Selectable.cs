@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Selectable : UIBehaviour, ISelectHandler, IDeselectHandler
+    public class Selectable : UIBehaviour
     {
         bool m_Interactable = true;
 
@@ -42,10 +42,6 @@ namespace UnityEngine.UI
             if (EventSystem.current == null) return;
             EventSystem.current.SetSelectedGameObject(gameObject);
         }
-
-        protected bool hasSelection { get; private set; }
-        public virtual void OnSelect(BaseEventData eventData) => hasSelection = true;
-        public virtual void OnDeselect(BaseEventData eventData) => hasSelection = false;
     }
 
     public class Button : Selectable, ISubmitHandler
