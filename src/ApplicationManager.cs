@@ -493,6 +493,7 @@ namespace BRIREVAN
         #region Input
         void SetupInput()
         {
+            MouseXYSensitivity = ApplicationSettings.MouseXYSensitivity;
         }
         /// <summary>
         /// Sets the current platform

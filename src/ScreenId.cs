@@ -29,6 +29,7 @@ namespace BRIREVAN
         Store,
         RefillPlays,
         StandbyAd,
-        ModalWait
+        ModalWait,
+        Splash
     }
 }

@@ -18,8 +18,10 @@ namespace UnityEngine
         internal static bool BuildingTemplate;
         internal static event Action BeforeUpdate;
 
+        /// <summary>Ends the run as the player does when it quits: live objects get OnDisable and OnDestroy.</summary>
         internal static void Reset()
         {
+            foreach (var root in LiveRoots().ToArray()) DestroyGameObject(root);
             objects.Clear(); toDestroy.Clear(); deferred.Clear(); deferDepth = 0; BuildingTemplate = false; BeforeUpdate = null;
             Coroutines.Reset();
         }

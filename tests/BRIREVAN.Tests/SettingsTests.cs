@@ -3,6 +3,7 @@ using Xunit;
 
 namespace BRIREVAN.Tests
 {
+    [Collection("Engine")]
     public class SettingsTests
     {
         [Fact]

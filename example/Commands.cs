@@ -1,0 +1,195 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using BRIREVAN;
+using BRIREVAN.Events;
+using BRIREVAN.Events.UI;
+using BRIREVAN.UI;
+using Rewired;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Example
+{
+    /// <summary>
+    /// Starts the game on the engine and carries out the typed commands, one per line:
+    /// press &lt;Menu|Action1..Action6|Up|Down|Left|Right&gt;, key &lt;KeyCode&gt;,
+    /// call &lt;Component&gt;.&lt;Method&gt; [argument], wait &lt;seconds&gt;, show, quit.
+    /// </summary>
+    public static class Commands
+    {
+        /// <summary>Frames run after an input for the game to answer it.</summary>
+        private const float SettleSeconds = 0.5f;
+        /// <summary>The longest start: the splash gives up on its logo after 30 seconds.</summary>
+        private const float StartSeconds = 40f;
+
+        /// <summary>
+        /// Loads the first scene and runs frames until a screen is up (or the game quits).
+        /// </summary>
+        public static void Start()
+        {
+            EventManager.Instance.AddListener<ScreenOpenEvent>(OnScreenOpen);
+            SceneManager.LoadScene("Splash");
+            for (float t = 0; t < StartSeconds && !Host.IsQuitting; t += Host.FrameTime)
+            {
+                Host.Frame();
+                if (OpenScreen != null && OpenScreen.State == ScreenState.Active)
+                {
+                    break;
+                }
+            }
+        }
+
+        /// <summary>The open screen, or null.</summary>
+        public static BRIREVAN.UI.Screen OpenScreen
+        {
+            get { return ScreenManager.IsOpen ? ScreenManager.Instance.screenController.Current : null; }
+        }
+
+        private static void OnScreenOpen(ScreenOpenEvent e)
+        {
+            Console.WriteLine("-- screen " + e.Screen.id);
+        }
+
+        /// <summary>
+        /// Carries out one command line. Returns false for quit.
+        /// </summary>
+        public static bool Run(string line)
+        {
+            string[] words = line.Trim().Split((char[])null, 2, StringSplitOptions.RemoveEmptyEntries);
+            string argument = words.Length > 1 ? words[1].Trim() : "";
+            try
+            {
+                switch (words.Length > 0 ? words[0] : "")
+                {
+                    case "":
+                        return true;
+                    case "press":
+                        Press(argument);
+                        break;
+                    case "key":
+                        Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), argument, true));
+                        break;
+                    case "call":
+                        Call(argument);
+                        break;
+                    case "wait":
+                        Host.RunSeconds(float.Parse(argument, CultureInfo.InvariantCulture));
+                        return !Host.IsQuitting;
+                    case "show":
+                        Show();
+                        return true;
+                    case "quit":
+                        Application.Quit();
+                        return false;
+                    default:
+                        Console.WriteLine("?? unknown command: " + line);
+                        return true;
+                }
+            }
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is InvalidCastException || e is OverflowException)
+            {
+                Console.WriteLine("?? " + e.Message);
+                return true;
+            }
+            Host.RunSeconds(SettleSeconds);
+            return !Host.IsQuitting;
+        }
+
+        /// <summary>
+        /// A Rewired action down for one frame; the directions are the Vertical and Horizontal axes.
+        /// </summary>
+        private static void Press(string action)
+        {
+            switch (action)
+            {
+                case "Up": ReInput.Press("Vertical"); break;
+                case "Down": ReInput.Press("Vertical", negative: true); break;
+                case "Right": ReInput.Press("Horizontal"); break;
+                case "Left": ReInput.Press("Horizontal", negative: true); break;
+                default: ReInput.Press(action); break;
+            }
+        }
+
+        /// <summary>
+        /// What a button wired in a scene does: calls a public method of the active component of
+        /// that type, with the argument converted to the method's parameter.
+        /// </summary>
+        private static void Call(string argument)
+        {
+            string[] parts = argument.Split((char[])null, 2, StringSplitOptions.RemoveEmptyEntries);
+            string[] names = parts[0].Split('.');
+            string value = parts.Length > 1 ? parts[1] : null;
+            Type type = typeof(GameManager).Assembly.GetTypes().FirstOrDefault(t => t.Name == names[0] && typeof(Component).IsAssignableFrom(t));
+            UnityEngine.Object target = type != null ? UnityEngine.Object.FindObjectOfType(type) : null;
+            MethodInfo method = target == null ? null : type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                .FirstOrDefault(m => m.Name == names[names.Length - 1] && m.GetParameters().Length == (value == null ? 0 : 1));
+            if (method == null)
+            {
+                Console.WriteLine("?? no active " + parts[0]);
+                return;
+            }
+            object[] args = value == null ? null : new[] { Convert(value, method.GetParameters()[0].ParameterType) };
+            try
+            {
+                method.Invoke(target, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException, target);
+            }
+        }
+
+        private static object Convert(string value, Type type)
+        {
+            return type.IsEnum ? Enum.Parse(type, value, true) : System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Prints what the screen shows: the game state, the open screen and its active texts and
+        /// widgets, then the texts and widgets of the scenes outside the screens (the HUD).
+        /// </summary>
+        public static void Show()
+        {
+            GameManager game = Singleton<GameManager>.Instance;
+            Console.WriteLine("game: " + (game != null ? game.State.ToString() : "none"));
+            BRIREVAN.UI.Screen screen = OpenScreen;
+            Console.WriteLine("screen: " + (screen != null ? screen.id + " (" + screen.State + ")" : "none"));
+            foreach (Component widget in Widgets().Where(w => screen != null && w.GetComponentInParent<BRIREVAN.UI.Screen>() == screen))
+            {
+                Console.WriteLine("  " + Describe(widget));
+            }
+            Console.WriteLine("hud:");
+            foreach (Component widget in Widgets().Where(w => w.GetComponentInParent<BRIREVAN.UI.Screen>() == null))
+            {
+                Console.WriteLine("  " + Describe(widget));
+            }
+        }
+
+        private static Component[] Widgets()
+        {
+            return UnityEngine.Object.FindObjectsOfType<Text>().Cast<Component>()
+                .Concat(UnityEngine.Object.FindObjectsOfType<TMP_Text>())
+                .Concat(UnityEngine.Object.FindObjectsOfType<Toggle>())
+                .Concat(UnityEngine.Object.FindObjectsOfType<Slider>())
+                .Concat(UnityEngine.Object.FindObjectsOfType<TMP_Dropdown>())
+                .Concat(UnityEngine.Object.FindObjectsOfType<InputField>())
+                .Where(w => ((Behaviour)w).isActiveAndEnabled).ToArray();
+        }
+
+        private static string Describe(Component widget)
+        {
+            string value =
+                widget is Text ? ((Text)widget).text :
+                widget is TMP_Text ? ((TMP_Text)widget).text :
+                widget is Toggle ? (((Toggle)widget).isOn ? "[x]" : "[ ]") :
+                widget is Slider ? ((Slider)widget).value.ToString(CultureInfo.InvariantCulture) :
+                widget is TMP_Dropdown ? ((TMP_Dropdown)widget).options.ElementAtOrDefault(((TMP_Dropdown)widget).value)?.text :
+                ((InputField)widget).text;
+            return widget.name + ": " + value;
+        }
+    }
+}
