@@ -156,6 +156,10 @@ namespace Example
         {
             GameManager game = Singleton<GameManager>.Instance;
             Console.WriteLine("game: " + (game != null ? game.State.ToString() : "none"));
+            if (BRIREVAN.Boards.Board.Instance != null)
+            {
+                ShowBoard(BRIREVAN.Boards.Board.Instance);
+            }
             BRIREVAN.UI.Screen screen = OpenScreen;
             Console.WriteLine("screen: " + (screen != null ? screen.id + " (" + screen.State + ")" : "none"));
             foreach (Component widget in Widgets().Where(w => screen != null && w.GetComponentInParent<BRIREVAN.UI.Screen>() == screen))
@@ -167,6 +171,32 @@ namespace Example
             {
                 Console.WriteLine("  " + Describe(widget));
             }
+        }
+
+        /// <summary>
+        /// The board's state, level, turn, score, the pebbles the HUD shows and the moves left,
+        /// then its stone numbers row by row from the top: [n] is the cursor, n* a highlighted tile.
+        /// </summary>
+        private static void ShowBoard(BRIREVAN.Boards.Board board)
+        {
+            BRIREVAN.Huds.Zen.Hud hud = UnityEngine.Object.FindObjectOfType<BRIREVAN.Huds.Zen.Hud>();
+            Console.WriteLine(string.Format("board: {0}  level {1}  turn {2}  score {3}  pebbles {4}  moves {5}",
+                board.State, board.Level.Number, board.Level.Turn, board.Player.Score, hud != null ? hud.ActivePebbleCount : 0,
+                board.State == BRIREVAN.Boards.BoardState.Ready ? board.Moves.Count.ToString() : "-"));
+            Coordinate[] tiles = board.ActiveTiles.Select(key => new Coordinate(key)).ToArray();
+            for (int y = tiles.Max(c => c.Y); y >= 0; y--)
+            {
+                string line = y + " ";
+                for (int x = 0; x <= tiles.Max(c => c.X); x++)
+                {
+                    var coordinate = new Coordinate(x, y);
+                    BRIREVAN.Tokens.Token token = board.TokenAt(coordinate);
+                    string cell = (token != null ? token.Number.ToString() : ".") + (board.HighlightedTiles.Contains(coordinate.Key) ? "*" : "");
+                    line += (board.Cursor.Coordinate == coordinate ? "[" + cell + "]" : " " + cell + " ").PadRight(4);
+                }
+                Console.WriteLine(line.TrimEnd());
+            }
+            Console.WriteLine("   " + string.Join("   ", Enumerable.Range(0, tiles.Max(c => c.X) + 1)));
         }
 
         private static Component[] Widgets()

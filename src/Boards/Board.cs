@@ -2,14 +2,18 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.IO;
+using AutoMotion;
 using LitJson;
 using UnityEngine;
 using BRIREVAN.Campaigns;
+using BRIREVAN.Checkpoint;
 using BRIREVAN.Controllers.Game;
 using BRIREVAN.Events;
 using BRIREVAN.Extensions;
 using BRIREVAN.Levels;
 using BRIREVAN.Players;
+using BRIREVAN.Random;
 using BRIREVAN.Tokens;
 
 namespace BRIREVAN.Boards
@@ -31,9 +35,14 @@ namespace BRIREVAN.Boards
         public BoardAnimations animations = new BoardAnimations();
 
         /// <summary>
-        /// Prefab of one token; CreateTokens places a copy on each active tile.
+        /// Prefab of one token; Fill, layouts and saved boards place copies of it.
         /// </summary>
         public GameObject tokenPrefab;
+
+        /// <summary>
+        /// The marker shown on each highlighted tile (prefabs.marker; none when null).
+        /// </summary>
+        public BoardPrefabs prefabs = new BoardPrefabs();
 
         /// <summary>
         /// Distance between tile centres, in local units.
@@ -44,6 +53,11 @@ namespace BRIREVAN.Boards
         /// Shortest run of identical tokens in a match region that counts as a match.
         /// </summary>
         public int maxMatch = 3;
+
+        /// <summary>
+        /// Side, in tiles, of the squares the board is divided into for the magic-square rule.
+        /// </summary>
+        public int magicSquareSize = 4;
 
         [SerializeField]
         protected int width = 8;
@@ -62,6 +76,13 @@ namespace BRIREVAN.Boards
         protected Dictionary<string, Token> tiles = new Dictionary<string, Token>();
 
         BoardState state;
+
+        /// <summary>
+        /// Set when a checkpoint reply has restored the tokens.
+        /// </summary>
+        bool restored;
+
+        readonly Dictionary<string, GameObject> markers = new Dictionary<string, GameObject>();
 
         #endregion
 
@@ -171,15 +192,20 @@ namespace BRIREVAN.Boards
         }
 
         /// <summary>
-        /// Builds the board, then announces it as the game's controller.
+        /// Builds the board, restoring the saved tokens when the checkpoint request is answered
+        /// with them (else a new layout), then announces it as the game's controller.
         /// </summary>
         protected virtual void Start()
         {
             CreateTokens();
             CreateRegions();
             CreateCoordinateSelection();
-            // Next issue: resume from the checkpoint (CheckpointLoadControllerEvent) before a new layout.
-            CreateInitialLayout();
+            restored = false;
+            Events.Raise(new CheckpointLoadControllerEvent() { Handled = false });
+            if (!restored)
+            {
+                CreateInitialLayout();
+            }
             Events.Raise(new GameControllerInitializeEvent() { Controller = this });
             Events.Raise(new GameControllerInitializedEvent() { Controller = this });
             State = BoardState.Ready;
@@ -208,6 +234,7 @@ namespace BRIREVAN.Boards
             Events.AddListener<BoardPickupEvent>(OnBoardPickup);
             Events.AddListener<BoardMoveCommandEvent>(OnBoardMoveCommandEvent);
             Events.AddListener<TokenSetOwnerEvent>(OnTokenSetOwner);
+            Events.AddListener<CheckpointLoadControllerEvent>(OnCheckpointLoadController);
         }
 
         public override void UnsubscribeEvents()
@@ -216,6 +243,7 @@ namespace BRIREVAN.Boards
             Events.RemoveListener<BoardPickupEvent>(OnBoardPickup);
             Events.RemoveListener<BoardMoveCommandEvent>(OnBoardMoveCommandEvent);
             Events.RemoveListener<TokenSetOwnerEvent>(OnTokenSetOwner);
+            Events.RemoveListener<CheckpointLoadControllerEvent>(OnCheckpointLoadController);
         }
 
         #endregion
@@ -223,7 +251,7 @@ namespace BRIREVAN.Boards
         #region Construction
 
         /// <summary>
-        /// Makes every tile of the grid active and places a token on each.
+        /// Makes every tile of the grid active and empty; the layout places the tokens.
         /// </summary>
         protected virtual void CreateTokens()
         {
@@ -235,7 +263,7 @@ namespace BRIREVAN.Boards
                 {
                     var coordinate = new Coordinate(column, row);
                     ActiveTiles.Add(coordinate.Key);
-                    Tokens[coordinate.Key] = CreateToken(coordinate);
+                    Tokens[coordinate.Key] = null;
                 }
             }
         }
@@ -285,13 +313,72 @@ namespace BRIREVAN.Boards
         }
 
         /// <summary>
-        /// Deals a token from the level's bag onto every active tile.
+        /// Empties the board, places the tokens of the level's layout when it has one, then deals
+        /// tokens from the level's bags onto the tiles left empty.
         /// </summary>
         protected virtual void CreateInitialLayout()
         {
-            // Next issue: lay out Level.Layout ("tokens" keyed x:y) when the level has one.
-            HighlightedTiles.Clear();
-            Fill(new List<List<string>>() { ActiveTiles.ToList() }, false);
+            var all = new List<List<string>>() { ActiveTiles.ToList() };
+            SetHighlightedTiles(new List<string>());
+            Clear(all);
+            string layout = LayoutText();
+            if (layout != null)
+            {
+                JsonData data = JsonMapper.ToObject(layout);
+                if (data.Keys.Contains("tokens"))
+                {
+                    PlaceTokens(data["tokens"]);
+                }
+            }
+            Fill(all, false);
+        }
+
+        /// <summary>
+        /// The text of Level.Layout: a file, else a resource of the campaign's folder (as level
+        /// icons read it); null when the level has no layout.
+        /// </summary>
+        protected virtual string LayoutText()
+        {
+            string layout = Level.Layout;
+            if (string.IsNullOrEmpty(layout))
+            {
+                return null;
+            }
+            if (File.Exists(layout))
+            {
+                return File.ReadAllText(layout);
+            }
+            var asset = Resources.Load(CampaignFactory.CampaignPath(Campaign.Id) + "/" + layout, typeof(TextAsset)) as TextAsset;
+            if (asset == null)
+            {
+                Log.Error(string.Format("Board.LayoutText() layout {0} not found", layout));
+                return null;
+            }
+            return asset.text;
+        }
+
+        /// <summary>
+        /// Puts a token with the given data ({"x:y": token, ...}) on each active tile named.
+        /// </summary>
+        protected void PlaceTokens(JsonData tokens)
+        {
+            foreach (string key in tokens.Keys)
+            {
+                if (!Tokens.ContainsKey(key))
+                {
+                    continue;
+                }
+                Token token = Tokens[key];
+                if (token == null)
+                {
+                    token = CreateToken(new Coordinate(key));
+                }
+                if (token != null)
+                {
+                    token.Serializer = new TokenSerializer(tokens[key].ToJson());
+                }
+                Tokens[key] = token;
+            }
         }
 
         /// <summary>
@@ -470,25 +557,50 @@ namespace BRIREVAN.Boards
         }
 
         /// <summary>
-        /// Swaps the two tokens, announces the move as a handled BoardMoveCommandEvent and
-        /// resolves it.
+        /// Swaps the two tokens, announces the move as a handled BoardMoveCommandEvent, slides
+        /// the tokens to their new tiles and resolves the move.
         /// </summary>
         public virtual void Swap(Coordinate from, Coordinate to)
         {
-            // Next issue: animate the swap (animations.swapDuration) before resolving.
             Token fromToken = TokenAt(from);
             Token toToken = TokenAt(to);
             Tokens[from.Key] = toToken;
             Tokens[to.Key] = fromToken;
-            if (toToken != null) toToken.Location = LocationAt(from);
-            if (fromToken != null) fromToken.Location = LocationAt(to);
             tiles[from.Key] = toToken;
             tiles[to.Key] = fromToken;
             lastMove = from.X == to.X ? BoardAxis.File : BoardAxis.Rank;
             Moved = true;
             Phase = BoardPhase.Move;
+            State = BoardState.Move;
             Events.Raise(new BoardMoveCommandEvent() { Handled = true, Board = this, Campaign = Campaign, Player = Player, From = from, To = to });
-            StartCoroutine(ResolveMove());
+            StartCoroutine(AnimateSwap(from, to));
+        }
+
+        IEnumerator AnimateSwap(Coordinate from, Coordinate to)
+        {
+            foreach (Coordinate coordinate in new[] { from, to })
+            {
+                Token token = TokenAt(coordinate);
+                if (token != null)
+                {
+                    Vector3 start = token.Location;
+                    token.Location = LocationAt(coordinate);
+                    StartCoroutine(MoveToken(token, start, animations.swapDuration, animations.swapEaseType));
+                }
+            }
+            yield return StartCoroutine(WaitForTokens(false));
+            yield return StartCoroutine(ResolveMove());
+        }
+
+        /// <summary>
+        /// Slides the token from the position to its Location; it is Moving meanwhile.
+        /// </summary>
+        IEnumerator MoveToken(Token token, Vector3 start, float duration, EaseType easeType)
+        {
+            token.State = TokenState.Moving;
+            token.transform.localPosition = start;
+            yield return StartCoroutine(Auto.MoveTo(token.transform, token.Location, duration, easeType));
+            token.State = TokenState.Ready;
         }
 
         /// <summary>
@@ -514,8 +626,9 @@ namespace BRIREVAN.Boards
         }
 
         /// <summary>
-        /// Resolves the move just played, then levels up, ends the game when no move is left, or
-        /// announces the resolved move and waits for the next one.
+        /// Resolves the move just played and counts the magic squares it completed, then levels
+        /// up (the highlights clear, then AdvancePhase goes to the next level), ends the game when
+        /// no move is left, or announces the resolved move and waits for the next one.
         /// </summary>
         public IEnumerator ResolveMove()
         {
@@ -523,12 +636,15 @@ namespace BRIREVAN.Boards
             yield return StartCoroutine(DoResolveMove());
             tiles.Clear();
             Phase = BoardPhase.None;
-            // Next issue: magic squares (BoardMagicSquareEvent) and the level bonus states.
+            CountMagicSquares();
             if (Level.IsLevelUp)
             {
                 Phase = BoardPhase.LevelUp;
                 State = BoardState.LevelUp;
                 Events.Raise(new BoardLevelUpEvent() { Campaign = Campaign, Level = Level });
+                yield return StartCoroutine(AnimateHighlightClear());
+                State = BoardState.LevelUpDone;
+                AdvancePhase();
                 yield break;
             }
             if (Moves.Count == 0)
@@ -546,6 +662,31 @@ namespace BRIREVAN.Boards
         protected virtual IEnumerator DoResolveMove()
         {
             yield break;
+        }
+
+        /// <summary>
+        /// The magic-square rule: the board is divided into squares of magicSquareSize tiles a
+        /// side, and each square whose tiles are all highlighted counts once on the level
+        /// (Level.MagicSquares, announced by BoardMagicSquareEvent). Highlights only grow during
+        /// a level, so the complete squares beyond the count are the new ones.
+        /// </summary>
+        protected void CountMagicSquares()
+        {
+            int complete = 0;
+            for (int left = 0; left + magicSquareSize <= width; left += magicSquareSize)
+            {
+                for (int bottom = 0; bottom + magicSquareSize <= height; bottom += magicSquareSize)
+                {
+                    int x = left, y = bottom;
+                    complete += Enumerable.Range(0, magicSquareSize * magicSquareSize)
+                        .All(i => HighlightedTiles.Contains(new Coordinate(x + i % magicSquareSize, y + i / magicSquareSize).Key)) ? 1 : 0;
+                }
+            }
+            while (Level.MagicSquares < complete)
+            {
+                Level.MagicSquares++;
+                Events.Raise(new BoardMagicSquareEvent());
+            }
         }
 
         public virtual IEnumerator GameOver()
@@ -612,8 +753,32 @@ namespace BRIREVAN.Boards
 
         public void HighlightRegion(List<List<string>> regions)
         {
-            // Next issue: show a marker on each highlighted tile.
-            HighlightedTiles = HighlightedTiles.Union(regions.SelectMany(region => region)).ToList();
+            SetHighlightedTiles(HighlightedTiles.Union(regions.SelectMany(region => region)).ToList());
+        }
+
+        /// <summary>
+        /// Sets the highlighted tiles and puts a marker (prefabs.marker) on each, removing the
+        /// markers of the others.
+        /// </summary>
+        protected void SetHighlightedTiles(List<string> keys)
+        {
+            HighlightedTiles = keys;
+            foreach (string key in markers.Keys.Except(keys).ToList())
+            {
+                Destroy(markers[key]);
+                markers.Remove(key);
+            }
+            if (prefabs.marker == null)
+            {
+                return;
+            }
+            foreach (string key in keys.Where(key => !markers.ContainsKey(key)))
+            {
+                GameObject marker = Instantiate(prefabs.marker);
+                marker.transform.parent = transform;
+                marker.transform.localPosition = LocationAt(new Coordinate(key));
+                markers[key] = marker;
+            }
         }
 
         /// <summary>
@@ -637,47 +802,89 @@ namespace BRIREVAN.Boards
         }
 
         /// <summary>
-        /// Empties the tiles of the regions.
+        /// Removes the tokens of the regions, leaving their tiles empty.
         /// </summary>
         public void Clear(List<List<string>> regions)
         {
-            // Next issue: remove the tokens so that Fill drops new ones in from the direction.
             foreach (string key in regions.SelectMany(region => region).Distinct())
             {
                 if (Tokens[key] != null)
                 {
-                    Tokens[key].transform.localScale = Vector3.zero;
+                    Destroy(Tokens[key].gameObject);
                 }
+                Tokens[key] = null;
             }
         }
 
         /// <summary>
-        /// Deals new tokens from the level's bag onto the tiles of the regions.
+        /// Deals new tokens onto the empty tiles of the regions, in gravity order: the tiles
+        /// nearest the edge tokens travel toward (the direction) first, each line west to east or
+        /// south to north. Each token comes from the spawn point of the far edge nearest its line
+        /// (else the level's bag); animated, it travels in from beyond that edge.
         /// </summary>
         public void Fill(List<List<string>> regions, bool animate, Compass direction = Compass.South)
         {
-            // Next issue: gravity from direction and the spawn points' own bags, animated.
-            foreach (string key in regions.SelectMany(region => region).Distinct())
+            bool files = direction == Compass.South || direction == Compass.North;
+            int sign = direction == Compass.South || direction == Compass.West ? 1 : -1;
+            var empty = regions.SelectMany(region => region).Distinct().Where(key => Tokens[key] == null)
+                .Select(key => new Coordinate(key)).OrderBy(c => sign * (files ? c.Y : c.X)).ThenBy(c => files ? c.X : c.Y);
+            foreach (Coordinate tile in empty)
             {
-                Token token = Tokens[key];
-                TokenSerializer next = Level.ShuffleBag != null ? Level.ShuffleBag.Next() : null;
-                if (token == null || next == null)
+                ShuffleBag bag = SpawnBag(files ? tile.X : tile.Y, direction);
+                TokenSerializer next = bag != null ? bag.Next() : null;
+                Token token = next != null ? CreateToken(tile) : null;
+                Tokens[tile.Key] = token;
+                if (token == null)
                 {
                     continue;
                 }
                 token.Serializer = new TokenSerializer(next);
-                token.transform.localScale = token.designScale;
+                if (animate)
+                {
+                    Coordinate far = files ? new Coordinate(tile.X, sign > 0 ? height : -1) : new Coordinate(sign > 0 ? width : -1, tile.Y);
+                    StartCoroutine(MoveToken(token, LocationAt(far), animations.moveDuration, animations.moveEaseType));
+                }
             }
         }
 
         /// <summary>
-        /// Clears the highlighted tiles.
+        /// The bag of the spawn point nearest the line on the edge tokens enter from when they
+        /// travel in the direction; the level's bag when that edge has none.
+        /// </summary>
+        protected virtual ShuffleBag SpawnBag(int line, Compass direction)
+        {
+            ISpawnPoint nearest = null;
+            int distance = int.MaxValue;
+            foreach (ISpawnPoint point in Level.SpawnPoints ?? new List<ISpawnPoint>())
+            {
+                var c = new Coordinate(point.Id);
+                bool onEdge = direction == Compass.South ? c.Y == height - 1 : direction == Compass.North ? c.Y == 0
+                    : direction == Compass.West ? c.X == width - 1 : c.X == 0;
+                int along = direction == Compass.South || direction == Compass.North ? c.X : c.Y;
+                if (onEdge && point.ShuffleBag != null && Math.Abs(along - line) < distance)
+                {
+                    nearest = point;
+                    distance = Math.Abs(along - line);
+                }
+            }
+            return nearest != null ? nearest.ShuffleBag : Level.ShuffleBag;
+        }
+
+        /// <summary>
+        /// Fades the highlight markers out, then clears the highlighted tiles.
         /// </summary>
         public IEnumerator AnimateHighlightClear()
         {
-            // Next issue: fade the highlight markers (animations.highlightClearDuration).
-            HighlightedTiles.Clear();
-            yield break;
+            foreach (GameObject marker in markers.Values)
+            {
+                SpriteRenderer sprite = marker.GetComponent<SpriteRenderer>();
+                if (sprite != null)
+                {
+                    StartCoroutine(sprite.FadeTo(0, animations.highlightClearDuration, animations.highlightClearEaseType));
+                }
+            }
+            yield return new WaitForSeconds(animations.highlightClearDuration);
+            SetHighlightedTiles(new List<string>());
         }
 
         /// <summary>
@@ -772,12 +979,13 @@ namespace BRIREVAN.Boards
         }
 
         /// <summary>
-        /// An unhandled command (player, replay, AI, network) is played when valid, else refused
-        /// with BoardInvalidMoveEvent; every command then goes to OnBoardMoveCommand.
+        /// An unhandled command (player, replay, AI, network) arriving while the board is Ready is
+        /// played when valid, else refused with BoardInvalidMoveEvent; every command then goes to
+        /// OnBoardMoveCommand.
         /// </summary>
         void OnBoardMoveCommandEvent(BoardMoveCommandEvent e)
         {
-            if (!e.Handled)
+            if (!e.Handled && State == BoardState.Ready)
             {
                 bool valid = Rules.HasFlag(GameRules.MoveValidation) ? ValidMove(e.From, e.To) != BoardMove.None : AreNeighbors(e.From, e.To);
                 if (valid)
@@ -798,6 +1006,18 @@ namespace BRIREVAN.Boards
 
         protected virtual void OnTokenSetOwner(TokenSetOwnerEvent e)
         {
+        }
+
+        /// <summary>
+        /// The handled reply to a checkpoint request (GameManager's saved controller data, or a
+        /// recording's) restores the board it carries.
+        /// </summary>
+        void OnCheckpointLoadController(CheckpointLoadControllerEvent e)
+        {
+            if (e.Handled && e.Data != null && !string.IsNullOrEmpty(e.Data.ToString()))
+            {
+                restored = Deserialize(e.Data.ToString());
+            }
         }
 
         /// <summary>
@@ -862,7 +1082,6 @@ namespace BRIREVAN.Boards
         /// </summary>
         protected virtual IEnumerator NewLevel()
         {
-            // Next issue: level-up animations and LevelUpDone.
             Reset();
             CreateInitialLayout();
             State = BoardState.NewLevel;
@@ -876,7 +1095,7 @@ namespace BRIREVAN.Boards
             {
                 CoordinateSelection.Clear();
             }
-            HighlightedTiles.Clear();
+            SetHighlightedTiles(new List<string>());
             tiles.Clear();
             Phase = BoardPhase.None;
             Moved = false;
@@ -887,7 +1106,8 @@ namespace BRIREVAN.Boards
         #region IJsonSerializable
 
         /// <summary>
-        /// Writes "tokens": {"x:y": token, ...}, the form of level layouts.
+        /// Writes "tokens": {"x:y": token, ...}, the form of level layouts, and
+        /// "highlightedTiles": ["x:y", ...].
         /// </summary>
         public virtual JsonWriter Writer(JsonWriter writer)
         {
@@ -904,6 +1124,13 @@ namespace BRIREVAN.Boards
                 }
             }
             writer.WriteObjectEnd();
+            writer.WritePropertyName("highlightedTiles");
+            writer.WriteArrayStart();
+            foreach (string key in HighlightedTiles)
+            {
+                writer.Write(key);
+            }
+            writer.WriteArrayEnd();
             return writer;
         }
 
@@ -931,22 +1158,26 @@ namespace BRIREVAN.Boards
         }
 
         /// <summary>
-        /// Puts the saved tokens on the tiles that have one.
+        /// Replaces the tokens with the saved ones and restores the highlighted tiles; false when
+        /// the data holds no tokens.
         /// </summary>
         public virtual bool Deserialize(JsonData data)
         {
-            if (data.Keys.Contains("tokens"))
+            if (!data.Keys.Contains("tokens"))
             {
-                JsonData tokens = data["tokens"];
-                foreach (string key in tokens.Keys)
+                return false;
+            }
+            Clear(new List<List<string>>() { ActiveTiles.ToList() });
+            PlaceTokens(data["tokens"]);
+            var highlighted = new List<string>();
+            if (data.Keys.Contains("highlightedTiles"))
+            {
+                for (int i = 0; i < data["highlightedTiles"].Count; i++)
                 {
-                    Token token;
-                    if (Tokens.TryGetValue(key, out token) && token != null)
-                    {
-                        token.Serializer = new TokenSerializer(tokens[key].ToJson());
-                    }
+                    highlighted.Add((string)data["highlightedTiles"][i]);
                 }
             }
+            SetHighlightedTiles(highlighted);
             return true;
         }
 

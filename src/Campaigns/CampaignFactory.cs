@@ -187,6 +187,7 @@ namespace BRIREVAN.Campaigns {
 				} else {
 					Log.Error($"CampaignFactory.LevelMetadata() failed to load metadata at filename={path}");
 				}
+				metadata.Id = id;
 
 				int index = 1;
 				while (index > 0) {

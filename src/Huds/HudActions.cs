@@ -141,6 +141,7 @@ namespace BRIREVAN.Huds
             {
             }
             levelBadge.gameObject.SetActive(humanWon);
+            if (CampaignProgress == null) yield break;
 
             // Every star waits for star1's animation duration.
             float durationStars = levelBadge.star1.animationDuration;

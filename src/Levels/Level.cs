@@ -104,6 +104,7 @@ namespace BRIREVAN.Levels {
 
         public Level(LevelMetadata metadata) {
             Initialize();
+            id = metadata.Id;
             number = metadata.Number;
             this.Kind = metadata.Kind;
             this.LevelDifficulty = metadata.LevelDifficulty;

@@ -6,6 +6,7 @@ using Xunit;
 
 namespace BRIREVAN.Tests
 {
+    [Collection("Engine")]
     public class EventManagerTests
     {
         [Fact]

@@ -249,6 +249,7 @@ namespace BRIREVAN.Boards.Zen
                 if (Tokens[key] == null)
                 {
                     Log.Error($"Board.IsValidSwap() found missing token at {key}");
+                    tokenSerializers.Remove(key);
                     continue;
                 }
 
