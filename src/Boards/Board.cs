@@ -951,7 +951,7 @@ namespace BRIREVAN.Boards
 
         protected virtual void OnSwipeEnd(Gesture gesture)
         {
-            // Next issue: swap toward the swipe and set SwipeDirection and SwipeAction.
+            // Not carried out yet: the swap toward the swipe, with SwipeDirection and SwipeAction.
         }
 
         protected virtual void OnSimpleTap2Fingers(Gesture gesture)
@@ -1025,7 +1025,7 @@ namespace BRIREVAN.Boards
         /// </summary>
         protected virtual void TokensSetMoveable()
         {
-            // Next issue: visual cue on movable tokens.
+            // No visual cue yet (Zen overrides it as not used).
         }
 
         /// <summary>
@@ -1033,7 +1033,7 @@ namespace BRIREVAN.Boards
         /// </summary>
         protected virtual void TokensSetSelectable(Token token)
         {
-            // Next issue: visual cue on the valid neighbours of the token.
+            // No visual cue yet (Zen overrides it as not used).
         }
 
         /// <summary>
@@ -1041,7 +1041,7 @@ namespace BRIREVAN.Boards
         /// </summary>
         protected virtual void TokensReset()
         {
-            // Next issue: clear the visual cues.
+            // No visual cues yet (Zen overrides it as not used).
         }
 
         /// <summary>
@@ -1049,7 +1049,7 @@ namespace BRIREVAN.Boards
         /// </summary>
         protected void SetHurryTokens(Token token)
         {
-            // Next issue: finish the travel of the other moving tokens at once.
+            // Not carried out yet (the Poker board calls it).
         }
 
         #endregion

@@ -179,11 +179,11 @@ namespace BRIREVAN.Tokens
         }
 
         /// <summary>
-        /// Lifts the token under the pointer; with drag it follows the pointer until release.
+        /// Lifts the token under the pointer: it is Moving and drawn above the others.
         /// </summary>
         public virtual void Pickup(Vector3 pointerLocation, bool drag)
         {
-            // Next issue: follow the pointer while dragging and raise TokenTouchUpEvent on release.
+            // Not carried out yet: following the pointer while dragging, and TokenTouchUpEvent on release.
             State = TokenState.Moving;
             Raise();
         }

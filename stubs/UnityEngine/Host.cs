@@ -31,7 +31,6 @@ namespace UnityEngine
         public static void SetAxis(string axisName, float value) => Input.axes[axisName] = value;
         /// <summary>Maps a named button (Input.GetButton) to a key.</summary>
         public static void MapButton(string buttonName, KeyCode key) => Input.buttons[buttonName] = key;
-        public static void SetMousePosition(Vector3 position) => Input.mousePosition = position;
         public static void SetScreenSize(int width, int height) { Screen.width = width; Screen.height = height; }
 
         /// <summary>Tells every live script the application gained or lost focus (OnApplicationFocus, OnApplicationPause).</summary>
@@ -46,8 +45,6 @@ namespace UnityEngine
         /// <summary>Where Application.persistentDataPath points (default: a folder under local app data).</summary>
         public static string PersistentDataPath { get => Application.persistentDataPath; set => Application.persistentDataPath = value; }
         public static SystemLanguage SystemLanguage { get => Application.systemLanguage; set => Application.systemLanguage = value; }
-        /// <summary>Whether Debug output is written to the console.</summary>
-        public static bool LogToConsole { get => Application.logToConsole; set => Application.logToConsole = value; }
 
         /// <summary>Clears all engine state: objects, scenes, coroutines, time, input, prefs, loaded resources.</summary>
         public static void Reset()

@@ -5,8 +5,6 @@ namespace UnityEngine
     {
         static System.Random rng = new System.Random();
 
-        /// <summary>Restarts the sequence from the seed.</summary>
-        public static void InitState(int seed) => rng = new System.Random(seed);
         /// <summary>An int in [min, max), or min when max &lt;= min.</summary>
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
         /// <summary>A float in [min, max], both ends included.</summary>

@@ -19,7 +19,6 @@ namespace UnityEngine.Events
         protected void Add(Delegate d) { if (d != null) Listeners.Add(d); }
         protected void Remove(Delegate d) => Listeners.RemoveAll(x => x.Equals(d));
         protected Delegate[] Snapshot() => Listeners.ToArray();
-        public void RemoveAllListeners() => Listeners.Clear();
     }
 
     [Serializable]

@@ -50,7 +50,6 @@ namespace UnityEngine.SceneManagement
             nextHandle = 2; activeHandle = 1; buildingHandle = 0;
         }
 
-        public static Scene GetActiveScene() => new Scene(activeHandle);
         public static Scene GetSceneByName(string name) => new Scene(scenes.LastOrDefault(s => s.Value.loaded && s.Value.name == name).Key);
 
         /// <summary>Loads the scene at the end of this frame (or at the start of the next one when called between frames).</summary>

@@ -23,10 +23,8 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        float m_FillAmount = 1f;
 
         public Sprite sprite { get; set; }
         /// <summary>Fraction of the image shown, clamped to 0..1.</summary>
-        public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
     }
 }
