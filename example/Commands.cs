@@ -17,7 +17,7 @@ namespace Example
     /// <summary>
     /// Starts the game on the engine and carries out the typed commands, one per line:
     /// press &lt;Menu|Action1..Action6|Up|Down|Left|Right&gt;, key &lt;KeyCode&gt;,
-    /// call &lt;Component&gt;.&lt;Method&gt; [argument], wait &lt;seconds&gt;, show, quit.
+    /// call &lt;Component&gt;.&lt;Method&gt; [argument], set &lt;widget&gt; &lt;value&gt;, wait &lt;seconds&gt;, show, quit.
     /// </summary>
     public static class Commands
     {
@@ -76,6 +76,9 @@ namespace Example
                     case "call":
                         Call(argument);
                         break;
+                    case "set":
+                        Set(argument);
+                        break;
                     case "wait":
                         Host.RunSeconds(float.Parse(argument, CultureInfo.InvariantCulture));
                         return !Host.IsQuitting;
@@ -123,9 +126,10 @@ namespace Example
             string[] parts = argument.Split((char[])null, 2, StringSplitOptions.RemoveEmptyEntries);
             string[] names = parts[0].Split('.');
             string value = parts.Length > 1 ? parts[1] : null;
-            Type type = typeof(GameManager).Assembly.GetTypes().FirstOrDefault(t => t.Name == names[0] && typeof(Component).IsAssignableFrom(t));
-            UnityEngine.Object target = type != null ? UnityEngine.Object.FindObjectOfType(type) : null;
-            MethodInfo method = target == null ? null : type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
+            UnityEngine.Object target = typeof(GameManager).Assembly.GetTypes()
+                .Where(t => t.Name == names[0] && typeof(Component).IsAssignableFrom(t))
+                .Select(t => UnityEngine.Object.FindObjectOfType(t)).FirstOrDefault(o => o != null);
+            MethodInfo method = target == null ? null : target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
                 .FirstOrDefault(m => m.Name == names[names.Length - 1] && m.GetParameters().Length == (value == null ? 0 : 1));
             if (method == null)
             {
@@ -141,6 +145,29 @@ namespace Example
             {
                 Debug.LogException(e.InnerException, target);
             }
+        }
+
+        /// <summary>
+        /// What dragging or clicking a widget of the open screen does: sets the value of the
+        /// Slider, Toggle, TMP_Dropdown (option index) or InputField with that name, which fires
+        /// its change event.
+        /// </summary>
+        private static void Set(string argument)
+        {
+            string[] parts = argument.Split((char[])null, 2, StringSplitOptions.RemoveEmptyEntries);
+            Component widget = Widgets().FirstOrDefault(w => w.name == parts[0] && !(w is TMP_Text) && !(w is Text)
+                && w.GetComponentInParent<BRIREVAN.UI.Screen>() == OpenScreen);
+            string value = parts.Length > 1 ? parts[1] : "";
+            if (widget is Slider)
+                ((Slider)widget).value = float.Parse(value, CultureInfo.InvariantCulture);
+            else if (widget is Toggle)
+                ((Toggle)widget).isOn = bool.Parse(value);
+            else if (widget is TMP_Dropdown)
+                ((TMP_Dropdown)widget).value = int.Parse(value, CultureInfo.InvariantCulture);
+            else if (widget is InputField)
+                ((InputField)widget).text = value;
+            else
+                Console.WriteLine("?? no widget " + parts[0] + " on the open screen");
         }
 
         private static object Convert(string value, Type type)
@@ -219,7 +246,7 @@ namespace Example
                 widget is Slider ? ((Slider)widget).value.ToString(CultureInfo.InvariantCulture) :
                 widget is TMP_Dropdown ? ((TMP_Dropdown)widget).options.ElementAtOrDefault(((TMP_Dropdown)widget).value)?.text :
                 ((InputField)widget).text;
-            return widget.name + ": " + value;
+            return widget.name + ": " + (value ?? "").Replace("\n", " / ");
         }
     }
 }

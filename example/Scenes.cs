@@ -68,22 +68,135 @@ namespace Example
         /// <summary>
         /// The screen manager and the screens the application manifest places in its scene. Screens
         /// wait inactive until opened; their animator goes from "Open" to "Closed" with the Open flag.
+        /// A button that opens another screen calls Screen.OpenScreen with the screen's name; the
+        /// labels are localized by their names.
         /// </summary>
         private static void ScreenManager()
         {
             ScreenManager screenManager = Add<ScreenManager>(null, "ScreenManager");
 
             StartScreen start = AddScreen<StartScreen>(screenManager, "StartScreen", ScreenId.Start);
-            Button play = Add<Button>(start, "ButtonPlay");
-            play.onClick.AddListener(start.OnPlay);
-            LocalizedTextUGUI label = Add<LocalizedTextUGUI>(play, "TextPlay");
-            label.text = label.gameObject.AddComponent<Text>();
+            AddButton(start, "Play", start.OnPlay);
+
+            var mainMenu = AddScreen<BRIREVAN.Screens.Zen.MainMenuScreen>(screenManager, "MainMenuScreen", ScreenId.MainMenu);
+            foreach (ScreenId id in new[] { ScreenId.Game, ScreenId.NewGame, ScreenId.LevelSelect, ScreenId.Settings, ScreenId.Video,
+                ScreenId.Audio, ScreenId.Controls, ScreenId.About, ScreenId.More, ScreenId.RefillPlays, ScreenId.Start })
+            {
+                AddButton(mainMenu, id.ToString(), () => mainMenu.OpenScreen(id.ToString()));
+            }
+
+            var newGame = AddScreen<BRIREVAN.Screens.Zen.NewGameScreen>(screenManager, "NewGameScreen", ScreenId.NewGame);
+            AddButton(newGame, "ResetScore", newGame.OnResetScore);
+            AddButton(newGame, "ResetAll", newGame.OnResetAll);
+
+            var poem = AddScreen<BRIREVAN.Screens.Zen.PoemScreen>(screenManager, "PoemScreen", ScreenId.Poem);
+            poem.dynamicText = new BRIREVAN.Screens.Zen.PoemScreen.DynamicText
+            {
+                title = AddMessageText(poem, "Title"),
+                number = AddMessageText(poem, "Number"),
+                english = AddMessageText(poem, "English"),
+                original = AddMessageText(poem, "Original"),
+                commentary = AddMessageText(poem, "Commentary")
+            };
+            poem.buttonPrevious = AddButton(poem, "Previous", poem.OnPrevious);
+            poem.buttonNext = AddButton(poem, "Next", poem.OnNext);
+            Add<Breadcrumbs>(poem, "Breadcrumbs").crumbPrefab = Prefab<Image>("Crumb", crumb => { }).gameObject;
+
+            LevelSelect(AddScreen<LevelSelectScreen>(screenManager, "LevelSelectScreen", ScreenId.LevelSelect));
+
+            SettingsScreen settings = AddScreen<SettingsScreen>(screenManager, "SettingsScreen", ScreenId.Settings);
+            settings.dropdownLanguage = AddDropdown(settings, "DropdownLanguage", settings.OnLanguage);
+            settings.checkboxShowBackgroundAnimations = AddToggle(settings, "CheckboxShowBackgroundAnimations", on => settings.OnShowBackgroundAnimations());
+            settings.checkboxShowScore = AddToggle(settings, "CheckboxShowScore", on => settings.OnShowScore());
+            settings.checkboxShowTips = AddToggle(settings, "CheckboxShowTips", on => settings.OnShowTips());
+            settings.checkboxAllowAnonymousUsageStats = AddToggle(settings, "CheckboxAllowAnonymousUsageStats", on => settings.OnAllowAnonymousUsageStats());
+            settings.checkboxSocialPlatformLogin = AddToggle(settings, "CheckboxSocialPlatformLogin", on => settings.OnSocialPlatformLogin());
+            settings.checkboxRunInBackground = AddToggle(settings, "CheckboxRunInBackground", on => settings.OnRunInBackground());
+            AddButton(settings, "ResetTips", settings.ResetTips);
+
+            VideoScreen video = AddScreen<VideoScreen>(screenManager, "VideoScreen", ScreenId.Video);
+            video.dropdownQuality = AddDropdown(video, "DropdownQuality", video.OnQuality);
+            video.dropdownResolution = AddDropdown(video, "DropdownResolution", video.OnResolution);
+            video.checkboxFullscreen = AddToggle(video, "CheckboxFullscreen", video.OnFullscreen);
+            video.checkboxVSync = AddToggle(video, "CheckboxVSync", video.OnVsync);
+            video.buttonApply = AddButton(video, "Apply", video.Save).GetComponent<SelectableController>();
+
+            AudioScreen audio = AddScreen<AudioScreen>(screenManager, "AudioScreen", ScreenId.Audio);
+            audio.sliderMusicVolume = AddSlider(audio, "SliderMusicVolume", 0, 1, audio.OnScrollMusicVolume);
+            audio.sliderAmbientVolume = AddSlider(audio, "SliderAmbientVolume", 0, 1, audio.OnScrollAmbientVolume);
+            audio.sliderSFXVolume = AddSlider(audio, "SliderSFXVolume", 0, 1, audio.OnScrollSFXVolume);
+
+            ControlsScreen controls = AddScreen<ControlsScreen>(screenManager, "ControlsScreen", ScreenId.Controls);
+            controls.checkboxInvertYAxis = AddToggle(controls, "CheckboxInvertYAxis", on => controls.OnInvertYAxis());
+            controls.sliderMouseScroll = AddSlider(controls, "SliderMouseScroll", 1, 100, controls.OnSlideMouseScroll);
+
+            AboutScreen about = AddScreen<AboutScreen>(screenManager, "AboutScreen", ScreenId.About);
+            about.textMain = Add<Text>(about, "TextMain");
+            about.textMain.text = "A game by {0}.\nhttp://studio.example";
+
+            MoreScreen more = AddScreen<MoreScreen>(screenManager, "MoreScreen", ScreenId.More);
+            more.hiddenOnBrandingEnabled = new System.Collections.Generic.List<GameObject>();
+            AddButton(more, "Games", more.OnBRIREVANGames);
+            AddButton(more, "FAQ", more.OnFAQ);
+            AddButton(more, "Zen", more.OnFourtexZen);
+
+            RefillPlaysScreen refill = AddScreen<RefillPlaysScreen>(screenManager, "RefillPlaysScreen", ScreenId.RefillPlays);
+            AddButton(refill, "WatchAd", refill.OnWatchAd);
+
+            StandbyAdScreen standby = AddScreen<StandbyAdScreen>(screenManager, "StandbyAdScreen", ScreenId.StandbyAd);
+            standby.textNotice = Add<Text>(standby, "TextNotice");
+            standby.backButton = AddButton(standby, "Back", () => EventManager.Instance.Raise(new BRIREVAN.Events.UI.MenuBackEvent())).gameObject;
+
+            ModalWaitScreen wait = AddScreen<ModalWaitScreen>(screenManager, "ModalWaitScreen", ScreenId.ModalWait);
+            AddButton(wait, "Cancel", wait.OnCancel);
+        }
+
+        /// <summary>
+        /// The level list: the kinds of level as toggles, the scroller with one cell per level of
+        /// the chosen kind (each with its position, caption, icon, stars and Play), and what shows
+        /// while loading or when there are none.
+        /// </summary>
+        private static void LevelSelect(LevelSelectScreen screen)
+        {
+            LevelSelectViewController view = Add<LevelSelectViewController>(screen, "LevelSelectViewController");
+            view.checkboxTutorial = AddToggle(view, "CheckboxTutorial", on => view.OnLevelKindTutorial(view.checkboxTutorial));
+            view.checkboxCampaign = AddToggle(view, "CheckboxCampaign", on => view.OnLevelKindCampaign(view.checkboxCampaign));
+            view.checkboxDaily = AddToggle(view, "CheckboxDaily", on => view.OnLevelKindDaily(view.checkboxDaily));
+            view.checkboxWorkshop = AddToggle(view, "CheckboxWorkshop", on => view.OnLevelKindWorkshop(view.checkboxWorkshop));
+            view.textLevelKindDescription = Add<TextMeshProUGUI>(view, "TextLevelKindDescription");
+            view.scroller = Add<EnhancedUI.EnhancedScroller.EnhancedScroller>(view, "Scroller");
+            view.cellSize = 100;
+            view.viewControllerNoData = Add<BRIREVAN.Scrollers.ViewControllerNoData>(view, "NoData");
+            view.viewControllerNoData.spinner = new GameObject("Spinner");
+            view.viewControllerNoData.spinner.transform.SetParent(view.viewControllerNoData.transform, false);
+            view.viewControllerNoData.spinner.SetActive(false);
+            view.viewControllerNoData.textNoData = AddLabel(view.viewControllerNoData, "TextNoData");
+            view.viewControllerNoData.textNoData.gameObject.SetActive(false);
+            view.viewControllerNoData.buttonInfo = AddButton(view.viewControllerNoData, "Info", view.OnButtonInfo);
+            view.viewControllerNoData.buttonInfo.gameObject.SetActive(false);
+
+            LevelSelectCellView cell = Prefab<LevelSelectCellView>("LevelSelectCell", prefab =>
+            {
+                prefab.cellIdentifier = "Level";
+                prefab.levelCount = Add<Text>(prefab, "LevelCount");
+                prefab.textCaption = Add<TextMeshProUGUI>(prefab, "TextCaption");
+                prefab.textLocked = Add<Text>(prefab, "TextLocked");
+                prefab.levelIcon = Add<Image>(prefab, "LevelIcon");
+                prefab.starContainer = new GameObject("Stars");
+                prefab.starContainer.transform.SetParent(prefab.transform, false);
+                prefab.stars1 = Add<Image>(prefab.starContainer.transform, "Star1");
+                prefab.stars2 = Add<Image>(prefab.starContainer.transform, "Star2");
+                prefab.stars3 = Add<Image>(prefab.starContainer.transform, "Star3");
+                prefab.buttonPlay = Add<Button>(prefab, "ButtonPlay").gameObject.AddComponent<SelectableController>();
+            });
+            view.cellViewPrefab = cell;
         }
 
         /// <summary>
         /// The Zen game: the board scene and its buttons; the board of stones ("Zen/Token", with
         /// "Zen/Marker" on highlighted tiles) with its score, overlay line, hints and level-up
-        /// slide; the HUD with the magic-square pebbles, superstones, prompt line and level badge.
+        /// slide; the HUD with the magic-square pebbles, superstones, prompt line, level badge, the
+        /// current poem and a button per poem slot, which open the Poem screen.
         /// </summary>
         private static void BoardZen()
         {
@@ -127,6 +240,18 @@ namespace Example
             actions.levelBadge.star1 = AddStar(actions.levelBadge, "Star1");
             actions.levelBadge.star2 = AddStar(actions.levelBadge, "Star2");
             actions.levelBadge.star3 = AddStar(actions.levelBadge, "Star3");
+
+            BRIREVAN.UI.Zen.CampaignPoetryDisplayHandler poem = Add<BRIREVAN.UI.Zen.CampaignPoetryDisplayHandler>(hud, "Poem");
+            poem.messageText = AddMessageText(poem, "PoemText");
+            poem.gameObject.AddComponent<Button>().onClick.AddListener(poem.OnClick);
+            for (int i = 1; i <= 5; i++)
+            {
+                BRIREVAN.UI.Zen.CampaignPoetryButton slot = Add<Button>(hud, "PoemSlot" + i).gameObject.AddComponent<BRIREVAN.UI.Zen.CampaignPoetryButton>();
+                slot.index = i;
+                slot.image = slot.gameObject.AddComponent<Image>();
+                slot.text = Add<Text>(slot, "PoemSlotText" + i);
+                slot.GetComponent<Button>().onClick.AddListener(slot.OnClick);
+            }
         }
 
         private static Button AddButton(Component parent, string name, UnityEngine.Events.UnityAction onClick, out SelectableController selectable)
@@ -135,6 +260,74 @@ namespace Example
             button.onClick.AddListener(onClick);
             selectable = button.gameObject.AddComponent<SelectableController>();
             return button;
+        }
+
+        /// <summary>
+        /// A button "Button&lt;name&gt;" with its SelectableController and its label "Text&lt;name&gt;".
+        /// </summary>
+        private static Button AddButton(Component parent, string name, UnityEngine.Events.UnityAction onClick)
+        {
+            SelectableController selectable;
+            Button button = AddButton(parent, "Button" + name, onClick, out selectable);
+            AddLabel(button, "Text" + name);
+            return button;
+        }
+
+        /// <summary>
+        /// A text localized by its name.
+        /// </summary>
+        private static Text AddLabel(Component parent, string name)
+        {
+            Text text = Add<Text>(parent, name);
+            text.gameObject.AddComponent<LocalizedTextUGUI>().text = text;
+            return text;
+        }
+
+        /// <summary>
+        /// A toggle with its label, localized by the toggle's name, on its own object (where
+        /// SettingsScreen looks for it).
+        /// </summary>
+        private static Toggle AddToggle(Component parent, string name, UnityEngine.Events.UnityAction<bool> onValueChanged)
+        {
+            Toggle toggle = Add<Toggle>(parent, name);
+            toggle.onValueChanged.AddListener(onValueChanged);
+            toggle.gameObject.AddComponent<LocalizedTextTMProUGUI>().text = toggle.gameObject.AddComponent<TextMeshProUGUI>();
+            return toggle;
+        }
+
+        /// <summary>
+        /// A slider whose change calls onValueChanged with the slider itself.
+        /// </summary>
+        private static Slider AddSlider(Component parent, string name, float min, float max, Action<Slider> onValueChanged)
+        {
+            Slider slider = Add<Slider>(parent, name);
+            slider.minValue = min;
+            slider.maxValue = max;
+            slider.onValueChanged.AddListener(value => onValueChanged(slider));
+            return slider;
+        }
+
+        /// <summary>
+        /// A dropdown whose change calls onValueChanged with the dropdown itself.
+        /// </summary>
+        private static TMP_Dropdown AddDropdown(Component parent, string name, Action<TMP_Dropdown> onValueChanged)
+        {
+            TMP_Dropdown dropdown = Add<TMP_Dropdown>(parent, name);
+            dropdown.onValueChanged.AddListener(index => onValueChanged(dropdown));
+            return dropdown;
+        }
+
+        /// <summary>
+        /// A prefab the scene refers to, built by build from its root component.
+        /// </summary>
+        private static T Prefab<T>(string name, Action<T> build) where T : Component
+        {
+            return Host.Prefab(() =>
+            {
+                T component = Add<T>(null, name);
+                build(component);
+                return component;
+            });
         }
 
         private static MessageText AddMessageText(Component parent, string name)

@@ -102,9 +102,9 @@ namespace BRIREVAN.Levels
         //
         private void AssignStars(string campaignId, string levelId)
         {
-            // Tutorials never show stars. Each star is switched on by its own progress flag,
-            // independently of the others.
-            if (Metadata.Kind != LevelKind.Tutorial && CampaignProgress.Instance.HasFlag(campaignId, levelId, CampaignProgressFlags.LevelStarted))
+            // Tutorials never show stars, nor do products without progress (Zen). Each star is
+            // switched on by its own progress flag, independently of the others.
+            if (Metadata.Kind != LevelKind.Tutorial && CampaignProgress.Instance != null && CampaignProgress.Instance.HasFlag(campaignId, levelId, CampaignProgressFlags.LevelStarted))
             {
                 starContainer.SetActive(true);
                 if (CampaignProgress.Instance.HasFlag(campaignId, levelId, CampaignProgressFlags.PerfectLevel))

@@ -44,6 +44,7 @@ namespace UnityEngine
             if (quitRequested) return;
             quitRequested = true;
             Engine.Broadcast("OnApplicationQuit", null);
+            PlayerPrefs.Save();
         }
         /// <summary>There is no browser: the URL is logged.</summary>
         public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
@@ -84,19 +85,30 @@ namespace UnityEngine
         public override string ToString() => $"{width} x {height} @ {refreshRate}Hz";
     }
 
+    /// <summary>The screen mode; as in Unity's player, a mode set by SetResolution is kept in PlayerPrefs for the next run.</summary>
     public static class Screen
     {
-        public static int width { get; internal set; } = 1280;
-        public static int height { get; internal set; } = 720;
-        public static bool fullScreen { get; set; }
+        const string WidthKey = "Screenmanager Resolution Width", HeightKey = "Screenmanager Resolution Height", FullscreenKey = "Screenmanager Fullscreen mode";
+        static int? w, h;
+        static bool? full;
+        public static int width { get => w ??= Pref(WidthKey, 1280); internal set => w = value; }
+        public static int height { get => h ??= Pref(HeightKey, 720); internal set => h = value; }
+        public static bool fullScreen { get => full ??= Pref(FullscreenKey, 0) != 0; set => full = value; }
         public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
         public static Resolution[] resolutions => new[]
         {
             new Resolution { width = 640, height = 480, refreshRate = 60 }, new Resolution { width = 1280, height = 720, refreshRate = 60 },
             new Resolution { width = 1920, height = 1080, refreshRate = 60 },
         };
-        public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
-        internal static void Reset() { width = 1280; height = 720; fullScreen = false; }
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            w = width; h = height; full = fullscreen;
+            PlayerPrefs.SetString(WidthKey, width.ToString());
+            PlayerPrefs.SetString(HeightKey, height.ToString());
+            PlayerPrefs.SetString(FullscreenKey, fullscreen ? "1" : "0");
+        }
+        internal static int Pref(string key, int defaultValue) => int.TryParse(PlayerPrefs.GetString(key), out int v) ? v : defaultValue;
+        internal static void Reset() { w = h = null; full = null; }
     }
 
     public static class Cursor
@@ -104,14 +116,20 @@ namespace UnityEngine
         public static bool visible { get; set; } = true;
     }
 
+    /// <summary>The quality levels; as in Unity's player, the level set is kept in PlayerPrefs for the next run.</summary>
     public static class QualitySettings
     {
-        static int level = 2;
+        const string LevelKey = "UnityGraphicsQuality";
+        static int? level;
         public static string[] names { get; } = { "Low", "Medium", "High" };
         public static int vSyncCount { get; set; } = 1;
-        public static int GetQualityLevel() => level;
-        public static void SetQualityLevel(int index) => level = Mathf.Clamp(index, 0, names.Length - 1);
+        public static int GetQualityLevel() => level ??= Screen.Pref(LevelKey, 2);
+        public static void SetQualityLevel(int index)
+        {
+            level = Mathf.Clamp(index, 0, names.Length - 1);
+            PlayerPrefs.SetString(LevelKey, level.ToString());
+        }
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) => SetQualityLevel(index);
-        internal static void Reset() { level = 2; vSyncCount = 1; }
+        internal static void Reset() { level = null; vSyncCount = 1; }
     }
 }

@@ -15,6 +15,16 @@ namespace UnityEngine
         /// <summary>Raised each frame after input is read and before the Start/Update calls (e.g. to feed a plug-in's input).</summary>
         public static event Action BeforeUpdate { add => Engine.BeforeUpdate += value; remove => Engine.BeforeUpdate -= value; }
 
+        /// <summary>Builds a prefab as the project's assets hold one: the objects build makes are templates outside any
+        /// scene, with no lifecycle calls, for Instantiate to copy.</summary>
+        public static T Prefab<T>(Func<T> build)
+        {
+            bool was = Engine.BuildingTemplate;
+            Engine.BuildingTemplate = true;
+            try { return build(); }
+            finally { Engine.BuildingTemplate = was; }
+        }
+
         /// <summary>Real seconds one frame stands for.</summary>
         public static float FrameTime => Time.FrameTime;
 
@@ -46,7 +56,7 @@ namespace UnityEngine
         public static string PersistentDataPath { get => Application.persistentDataPath; set => Application.persistentDataPath = value; }
         public static SystemLanguage SystemLanguage { get => Application.systemLanguage; set => Application.systemLanguage = value; }
 
-        /// <summary>Clears all engine state: objects, scenes, coroutines, time, input, prefs, loaded resources.</summary>
+        /// <summary>Clears all engine state: objects, scenes, coroutines, time, input, loaded resources; prefs are read again.</summary>
         public static void Reset()
         {
             Engine.Reset();
@@ -57,7 +67,7 @@ namespace UnityEngine
             Application.Reset();
             QualitySettings.Reset();
             Cursor.visible = true;
-            PlayerPrefs.DeleteAll();
+            PlayerPrefs.Reset();
             Resources.Reset();
             EventSystems.EventSystem.Reset();
             Social.Reset();

@@ -183,18 +183,14 @@ namespace BRIREVAN.Screens.Zen
         public void OnNext()
         {
             // The search starts just after the current poem and wraps past the end. It stops at
-            // the first enabled poem, or when it returns to the current index, in which case poem
-            // is unchanged.
+            // the first enabled poem, or after one full turn, in which case poem is unchanged.
+            // For example, with 5 poems and the current one at index 3, the indices checked are
+            // 4, 0, 1, 2.
             int index = CampaignPoetry.Instance.Poems.FindIndex(i => i.number == poem.number);
-            for (int i = index + 1; i != index; i++)
+            int count = CampaignPoetry.Instance.Poems.Count;
+            for (int step = 1; step < count; step++)
             {
-                if (i >= CampaignPoetry.Instance.Poems.Count)
-                {
-                    // Wrap to the start. For example, with 5 poems and the current one at index 3,
-                    // the indices checked are 4, 0, 1, 2.
-                    i = 0;
-                }
-
+                int i = (index + step) % count;
                 if (CampaignPoetry.Instance.Poems[i].enabled)
                 {
                     poem = CampaignPoetry.Instance.Poems[i];
@@ -211,13 +207,10 @@ namespace BRIREVAN.Screens.Zen
             int index = CampaignPoetry.Instance.Poems.FindIndex(p => p.number == poem.number);
             // This mirrors OnNext but walks backwards. For example, with 5 poems and the current
             // one at index 1, the indices checked are 0, 4, 3, 2.
-            for (int i = index - 1; i != index; i--)
+            int count = CampaignPoetry.Instance.Poems.Count;
+            for (int step = 1; step < count; step++)
             {
-                if (i < 0)
-                {
-                    i = CampaignPoetry.Instance.Poems.Count - 1;
-                }
-
+                int i = (index - step + count) % count;
                 if (CampaignPoetry.Instance.Poems[i].enabled)
                 {
                     poem = CampaignPoetry.Instance.Poems[i];
