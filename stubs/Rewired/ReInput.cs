@@ -46,6 +46,12 @@ namespace Rewired
 
         public static PlayerHelper players { get; } = new PlayerHelper();
 
+        /// <summary>Forgets the input fed (Host.Reset): a new run starts with nothing pressed or held.</summary>
+        internal static void Reset()
+        {
+            player.actions.Clear();
+        }
+
         public static MappingHelper mapping { get; } = new MappingHelper();
 
         public static ConfigHelper configuration { get; } = new ConfigHelper();
@@ -97,14 +103,14 @@ namespace Rewired
     /// <summary>A player's view of the input: actions by name.</summary>
     public class Player
     {
-        private sealed class ActionState
+        internal sealed class ActionState
         {
             internal int downFrame = -1;
             internal int downSign;
             internal float held;
         }
 
-        private readonly Dictionary<string, ActionState> actions = new Dictionary<string, ActionState>();
+        internal readonly Dictionary<string, ActionState> actions = new Dictionary<string, ActionState>();
         internal readonly InputBehavior behavior = new InputBehavior();
         private Controller lastActive;
 

@@ -72,6 +72,7 @@ namespace UnityEngine
             EventSystems.EventSystem.Reset();
             Social.Reset();
             Networking.NetworkLoop.Reset();
+            Rewired.ReInput.Reset();
         }
     }
 }

@@ -22,11 +22,11 @@ namespace BRIREVAN.Tests
     public class ZenBoardTests : IDisposable
     {
         /// <summary>Swapping 2:0 and 3:0 makes the one match 0:0-2:0.</summary>
-        private const string Row = "0:0=0 1:0=0 3:0=0";
+        internal const string Row = "0:0=0 1:0=0 3:0=0";
         /// <summary>Swapping 2:0 and 3:0 makes 0:0-2:0 and 2:0-2:2; 2:7 and 3:7 make another move.</summary>
         private const string Corner = Row + " 2:1=0 2:2=0 0:7=1 1:7=1 3:7=1";
         /// <summary>The cursor starts at 0:0; this swaps 2:0 and 3:0.</summary>
-        private static readonly string[] SwapAtRow = { "press Right", "press Right", "press Action1", "press Right", "press Action1", "wait 1" };
+        internal static readonly string[] SwapAtRow = { "press Right", "press Right", "press Action1", "press Right", "press Action1", "wait 1" };
 
         private readonly string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         private readonly List<Events.Event> events = new List<Events.Event>();
@@ -93,7 +93,7 @@ namespace BRIREVAN.Tests
         }
 
         /// <summary>What a checkpoint resume restores: the controller data and the level's count.</summary>
-        private static void Resume(string stones, int magicSquares = 0, params string[] notHighlighted)
+        internal static void Resume(string stones, int magicSquares = 0, params string[] notHighlighted)
         {
             Game.ControllerData = Layout(stones, notHighlighted);
             Game.Campaign.Level.Deserialize("{\"magicSquares\":" + magicSquares + "}");
