@@ -125,6 +125,9 @@ namespace BRIREVAN.Tests
             Assert.False(ScreenManager.IsOpen);
             Assert.Equal(GameState.Ready, Game.State);
             Click("ButtonMenu");
+            Click("ButtonGame");
+            Assert.False(ScreenManager.IsOpen);
+            Click("ButtonMenu");
             Click("ButtonStart");
             Assert.Equal(ScreenId.Start, Open);
             Assert.Null(Boards.Board.Instance);
