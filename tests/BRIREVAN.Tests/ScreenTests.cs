@@ -174,12 +174,14 @@ namespace BRIREVAN.Tests
             Assert.Equal(unlocked.title, Widget<MessageText>("Title").Message);
             Assert.Equal(unlocked.commentary, Widget<MessageText>("Commentary").Message);
 
-            // Poems 1 and 4 unlocked, the others locked: East and West step between them.
+            // Poems 1 and 4 unlocked, the others locked: from poem 1, East and West step between them.
             foreach (Poem poem in CampaignPoetry.Instance.Poems)
             {
                 poem.enabled = poem.number == 1 || poem.number == 4;
             }
-            Run("press Right");
+            Run("press Menu");
+            Widget<Button>("PoemSlot1").onClick.Invoke();
+            Run("wait 1", "press Right");
             Assert.Equal("#4", Widget<MessageText>("Number").Message);
             Run("press Right");
             Assert.Equal("#1", Widget<MessageText>("Number").Message);
