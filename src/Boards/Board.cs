@@ -628,7 +628,8 @@ namespace BRIREVAN.Boards
         /// <summary>
         /// Resolves the move just played and counts the magic squares it completed, then levels
         /// up (the highlights clear, then AdvancePhase goes to the next level), ends the game when
-        /// no move is left, or announces the resolved move and waits for the next one.
+        /// no move is left, or announces the resolved move, asks for a checkpoint save and waits
+        /// for the next one.
         /// </summary>
         public IEnumerator ResolveMove()
         {
@@ -653,6 +654,7 @@ namespace BRIREVAN.Boards
                 yield break;
             }
             Events.Raise(new MoveResolvedEvent() { Board = this });
+            Events.Raise(new CheckpointSaveEvent() { Handled = false });
             State = BoardState.Ready;
         }
 
@@ -1065,10 +1067,14 @@ namespace BRIREVAN.Boards
             CreateInitialLayout();
         }
 
+        /// <summary>
+        /// Lays out the level with that number, then asks for a checkpoint save of it.
+        /// </summary>
         public virtual IEnumerator GotoLevelIndex(int index)
         {
             Campaign.GotoLevelIndex(index);
             yield return StartCoroutine(NewLevel());
+            Events.Raise(new CheckpointSaveEvent() { Handled = false });
         }
 
         public virtual IEnumerator GotoLevelId(string id)

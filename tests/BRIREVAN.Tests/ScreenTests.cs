@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
 using BRIREVAN.Campaigns.Zen;
 using BRIREVAN.Events;
@@ -24,52 +23,20 @@ namespace BRIREVAN.Tests
     /// saves, read again after a restart on the same settings folder.
     /// </summary>
     [Collection("Engine")]
-    public class ScreenTests : IDisposable
+    public class ScreenTests : ProgramTests
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-
         public ScreenTests()
         {
-            Directory.CreateDirectory(folder);
             Start();
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             LocalizationManager.LanguageCode = LanguageCode.EN;
-            Host.Reset();
-            Directory.Delete(folder, true);
+            base.Dispose();
         }
 
-        private static GameManager Game => Singleton<GameManager>.Instance;
         private static ScreenId? Open => Example.Commands.OpenScreen?.id;
-
-        /// <summary>The program starts on the settings folder (a fresh event manager: the campaigns
-        /// of earlier runs still listen to the old one).</summary>
-        private void Start()
-        {
-            Host.Reset();
-            typeof(EventManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            Host.PersistentDataPath = folder;
-            Settings.DataPath = folder;
-            Example.Scenes.Register();
-            Example.Commands.Start();
-        }
-
-        /// <summary>The program quits and starts again on the same folder.</summary>
-        private void Restart()
-        {
-            Run("quit");
-            Start();
-        }
-
-        private static void Run(params string[] lines)
-        {
-            foreach (string line in lines)
-            {
-                Example.Commands.Run(line);
-            }
-        }
 
         /// <summary>Play from the Start screen, then the main menu and the screen its button opens.</summary>
         private static void OpenFromMainMenu(string screen)
@@ -297,6 +264,7 @@ namespace BRIREVAN.Tests
             Restart();
             OpenFromMainMenu("Audio");
 
+            Assert.Equal(Math.Pow(0.5, 2.2), Game.AudioManager.musicAudioSource.volume, 4);
             Assert.Equal(0.5f, Widget<Slider>("SliderMusicVolume").value, 4);
             Assert.Equal(0f, Widget<Slider>("SliderSFXVolume").value);
             Assert.Equal(1f, Widget<Slider>("SliderAmbientVolume").value);

@@ -24,7 +24,7 @@ namespace BRIREVAN.Tests
         /// <summary>Swapping 2:0 and 3:0 makes the one match 0:0-2:0.</summary>
         internal const string Row = "0:0=0 1:0=0 3:0=0";
         /// <summary>Swapping 2:0 and 3:0 makes 0:0-2:0 and 2:0-2:2; 2:7 and 3:7 make another move.</summary>
-        private const string Corner = Row + " 2:1=0 2:2=0 0:7=1 1:7=1 3:7=1";
+        internal const string Corner = Row + " 2:1=0 2:2=0 0:7=1 1:7=1 3:7=1";
         /// <summary>The cursor starts at 0:0; this swaps 2:0 and 3:0.</summary>
         internal static readonly string[] SwapAtRow = { "press Right", "press Right", "press Action1", "press Right", "press Action1", "wait 1" };
 
