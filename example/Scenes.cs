@@ -1,10 +1,12 @@
 using System;
 using BRIREVAN;
+using BRIREVAN.Achievements;
 using BRIREVAN.Animations;
 using BRIREVAN.Boards;
 using BRIREVAN.Commands;
 using BRIREVAN.Events;
 using BRIREVAN.Huds;
+using BRIREVAN.Leaderboards;
 using BRIREVAN.Levels;
 using BRIREVAN.Localization;
 using BRIREVAN.Scenes;
@@ -32,6 +34,7 @@ namespace Example
             Add("Start", Start);
             Add("ScreenManager", ScreenManager);
             Add("BoardZen", BoardZen);
+            Add("Playback", Playback);
         }
 
         private static void Add(string name, Action build)
@@ -79,8 +82,8 @@ namespace Example
             AddButton(start, "Play", start.OnPlay);
 
             var mainMenu = AddScreen<BRIREVAN.Screens.Zen.MainMenuScreen>(screenManager, "MainMenuScreen", ScreenId.MainMenu);
-            foreach (ScreenId id in new[] { ScreenId.Game, ScreenId.NewGame, ScreenId.LevelSelect, ScreenId.Settings, ScreenId.Video,
-                ScreenId.Audio, ScreenId.Controls, ScreenId.About, ScreenId.More, ScreenId.RefillPlays, ScreenId.Start })
+            foreach (ScreenId id in new[] { ScreenId.Game, ScreenId.NewGame, ScreenId.LevelSelect, ScreenId.Leaderboards, ScreenId.Achievements,
+                ScreenId.Settings, ScreenId.Video, ScreenId.Audio, ScreenId.Controls, ScreenId.About, ScreenId.More, ScreenId.RefillPlays, ScreenId.Start })
             {
                 AddButton(mainMenu, id.ToString(), () => mainMenu.OpenScreen(id.ToString()));
             }
@@ -103,6 +106,13 @@ namespace Example
             Add<Breadcrumbs>(poem, "Breadcrumbs").crumbPrefab = Prefab<Image>("Crumb", crumb => { }).gameObject;
 
             LevelSelect(AddScreen<LevelSelectScreen>(screenManager, "LevelSelectScreen", ScreenId.LevelSelect));
+            Leaderboards(AddScreen<LeaderboardsScreen>(screenManager, "LeaderboardsScreen", ScreenId.Leaderboards));
+
+            AchievementsScreen achievements = AddScreen<AchievementsScreen>(screenManager, "AchievementsScreen", ScreenId.Achievements);
+            achievements.badgePrefab = Resources.Load<GameObject>("Base/AchievementBadge");
+            achievements.badgePanel = new GameObject("BadgePanel");
+            achievements.badgePanel.transform.SetParent(achievements.transform, false);
+            AddButton(achievements, "Reset", achievements.OnReset);
 
             SettingsScreen settings = AddScreen<SettingsScreen>(screenManager, "SettingsScreen", ScreenId.Settings);
             settings.dropdownLanguage = AddDropdown(settings, "DropdownLanguage", settings.OnLanguage);
@@ -166,14 +176,7 @@ namespace Example
             view.textLevelKindDescription = Add<TextMeshProUGUI>(view, "TextLevelKindDescription");
             view.scroller = Add<EnhancedUI.EnhancedScroller.EnhancedScroller>(view, "Scroller");
             view.cellSize = 100;
-            view.viewControllerNoData = Add<BRIREVAN.Scrollers.ViewControllerNoData>(view, "NoData");
-            view.viewControllerNoData.spinner = new GameObject("Spinner");
-            view.viewControllerNoData.spinner.transform.SetParent(view.viewControllerNoData.transform, false);
-            view.viewControllerNoData.spinner.SetActive(false);
-            view.viewControllerNoData.textNoData = AddLabel(view.viewControllerNoData, "TextNoData");
-            view.viewControllerNoData.textNoData.gameObject.SetActive(false);
-            view.viewControllerNoData.buttonInfo = AddButton(view.viewControllerNoData, "Info", view.OnButtonInfo);
-            view.viewControllerNoData.buttonInfo.gameObject.SetActive(false);
+            AddNoData(view);
 
             LevelSelectCellView cell = Prefab<LevelSelectCellView>("LevelSelectCell", prefab =>
             {
@@ -190,6 +193,103 @@ namespace Example
                 prefab.buttonPlay = Add<Button>(prefab, "ButtonPlay").gameObject.AddComponent<SelectableController>();
             });
             view.cellViewPrefab = cell;
+        }
+
+        /// <summary>
+        /// The local leaderboards: the title dropdown of the boards, the Perfect toggle, the kind
+        /// dropdown (hidden by the view), and the scroller with one cell per rank (rank, name,
+        /// score, moves, stars and the replay button).
+        /// </summary>
+        private static void Leaderboards(LeaderboardsScreen screen)
+        {
+            LeaderboardViewController view = Add<LeaderboardViewController>(screen, "LeaderboardViewController");
+            view.checkboxPerfectGame = AddToggle(view, "CheckboxPerfectGame", on => view.OnLeaderboardGroupPerfect(view.checkboxPerfectGame));
+            view.dropdownTitle = AddDropdown(view, "DropdownTitle", view.OnTitle);
+            view.gameObjectLeaderboardKind = new GameObject("LeaderboardKind");
+            view.gameObjectLeaderboardKind.transform.SetParent(view.transform, false);
+            view.dropdownType = AddDropdown(view.gameObjectLeaderboardKind.transform, "DropdownType", view.OnType);
+            foreach (string kind in new[] { "Local", "Global", "Global (me)", "Friends" })
+            {
+                view.dropdownType.options.Add(new TMP_Dropdown.OptionData(kind));
+            }
+            view.leaderboardImage = Add<Image>(view, "LeaderboardImage");
+            view.scroller = Add<EnhancedUI.EnhancedScroller.EnhancedScroller>(view, "Scroller");
+            view.cellSize = 100;
+            AddNoData(view);
+            view.cellViewPrefab = Prefab<LeaderboardCellView>("LeaderboardCell", prefab =>
+            {
+                prefab.cellIdentifier = "Score";
+                prefab.textRank = Add<Text>(prefab, "Rank");
+                prefab.textUserId = Add<Text>(prefab, "Name");
+                prefab.textScore = Add<Text>(prefab, "Score");
+                prefab.textPlayback = Add<Text>(prefab, "Moves");
+                prefab.buttonPlayback = Add<Button>(prefab, "ButtonPlayback").gameObject.AddComponent<SelectableController>();
+                prefab.starContainer = new GameObject("Stars");
+                prefab.starContainer.transform.SetParent(prefab.transform, false);
+                prefab.stars1 = Add<Image>(prefab.starContainer.transform, "Star1");
+                prefab.stars2 = Add<Image>(prefab.starContainer.transform, "Star2");
+                prefab.stars3 = Add<Image>(prefab.starContainer.transform, "Star3");
+            });
+        }
+
+        /// <summary>
+        /// What a scroller view shows while fetching (a spinner) or when it has no cells: the
+        /// no-data text and the info button, all hidden at first.
+        /// </summary>
+        private static void AddNoData(BRIREVAN.Scrollers.ViewControllerBase view)
+        {
+            view.viewControllerNoData = Add<BRIREVAN.Scrollers.ViewControllerNoData>(view, "NoData");
+            view.viewControllerNoData.spinner = new GameObject("Spinner");
+            view.viewControllerNoData.spinner.transform.SetParent(view.viewControllerNoData.transform, false);
+            view.viewControllerNoData.spinner.SetActive(false);
+            view.viewControllerNoData.textNoData = AddLabel(view.viewControllerNoData, "TextNoData");
+            view.viewControllerNoData.textNoData.gameObject.SetActive(false);
+            view.viewControllerNoData.buttonInfo = AddButton(view.viewControllerNoData, "Info", view.OnButtonInfo);
+            view.viewControllerNoData.buttonInfo.gameObject.SetActive(false);
+        }
+
+        /// <summary>
+        /// The playback controls, which the manifest places in the "Playback" scene: a screen with
+        /// play, pause, step, slower, faster, restart and quit (each selectable in the states of
+        /// the command player that allow it), the progress "i/n", shown while a recording is
+        /// loaded; F8 steps and F9 plays. Quit goes back to the screen the replay was started from.
+        /// </summary>
+        private static void Playback()
+        {
+            BRIREVAN.UI.Screen screen = AddScreen<BRIREVAN.UI.Screen>(null, "PlaybackScreen", ScreenId.Playback);
+            // Like the playback scene, the screen stays out of the menu history.
+            screen.Flags = ScreenFlags.NotStackable;
+            CommandPlayerVisibility visibility = screen.gameObject.AddComponent<CommandPlayerVisibility>();
+            visibility.container = new GameObject("Controls");
+            visibility.container.transform.SetParent(screen.transform, false);
+            Transform controls = visibility.container.transform;
+            CommandPlayerState[] idle = { CommandPlayerState.Ready, CommandPlayerState.Paused };
+            CommandPlayerState[] loaded = { CommandPlayerState.Ready, CommandPlayerState.Paused, CommandPlayerState.Playing,
+                CommandPlayerState.Stepping, CommandPlayerState.Finished };
+            CommandPlayerInputHandler input = controls.gameObject.AddComponent<CommandPlayerInputHandler>();
+            input.buttonPlay = AddPlaybackButton(controls, "Play", c => c.OnPlay, CommandPlayerButtonKind.None, idle);
+            input.buttonPause = AddPlaybackButton(controls, "Pause", c => c.OnPause, CommandPlayerButtonKind.None, CommandPlayerState.Playing);
+            input.buttonStep = AddPlaybackButton(controls, "Step", c => c.OnStep, CommandPlayerButtonKind.None, idle);
+            AddPlaybackButton(controls, "Slower", c => c.OnSlower, CommandPlayerButtonKind.Slower, loaded);
+            AddPlaybackButton(controls, "Faster", c => c.OnFaster, CommandPlayerButtonKind.Faster, loaded);
+            input.buttonReload = AddPlaybackButton(controls, "Reload", c => c.OnReload, CommandPlayerButtonKind.None, CommandPlayerState.Paused, CommandPlayerState.Finished);
+            AddPlaybackButton(controls, "Quit", c => c.OnQuit, CommandPlayerButtonKind.None, loaded);
+            Add<CommandPlayerProgressController>(controls, "Progress").text = Add<Text>(controls, "TextProgress");
+        }
+
+        /// <summary>
+        /// A command player button: its controller of that kind, selectable in those states, and
+        /// the controller's method that its click calls.
+        /// </summary>
+        private static GameObject AddPlaybackButton(Component parent, string name, Func<CommandPlayerButtonController, UnityEngine.Events.UnityAction> onClick,
+            CommandPlayerButtonKind kind, params CommandPlayerState[] selectableIf)
+        {
+            Button button = AddButton(parent, name, null);
+            CommandPlayerButtonController controller = button.gameObject.AddComponent<CommandPlayerButtonController>();
+            controller.kind = kind;
+            controller.selectableIf = new System.Collections.Generic.List<CommandPlayerState>(selectableIf);
+            button.onClick.AddListener(onClick(controller));
+            return button.gameObject;
         }
 
         /// <summary>
@@ -224,6 +324,9 @@ namespace Example
             board.gameObject.AddComponent<BoardLevelUp>();
             BRIREVAN.Boards.Zen.BoardOverlay overlay = board.gameObject.AddComponent<BRIREVAN.Boards.Zen.BoardOverlay>();
             overlay.messageText = AddMessageText(board, "Overlay");
+
+            // The canvas the earned achievements' badges are shown on.
+            Add<Canvas>(scene, "Canvas").gameObject.tag = "MainCanvas";
 
             BRIREVAN.Huds.Zen.Hud hud = Add<BRIREVAN.Huds.Zen.Hud>(scene, "Hud");
             hud.animations = new BRIREVAN.Huds.Zen.Hud.Animations { moveDuration = 0.5f };

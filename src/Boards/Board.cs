@@ -8,6 +8,7 @@ using LitJson;
 using UnityEngine;
 using BRIREVAN.Campaigns;
 using BRIREVAN.Checkpoint;
+using BRIREVAN.Commands;
 using BRIREVAN.Controllers.Game;
 using BRIREVAN.Events;
 using BRIREVAN.Extensions;
@@ -81,6 +82,11 @@ namespace BRIREVAN.Boards
         /// Set when a checkpoint reply has restored the tokens.
         /// </summary>
         bool restored;
+
+        /// <summary>
+        /// Laid out to replay a recording (the game was not in Normal mode when the board started).
+        /// </summary>
+        bool playback;
 
         readonly Dictionary<string, GameObject> markers = new Dictionary<string, GameObject>();
 
@@ -200,6 +206,7 @@ namespace BRIREVAN.Boards
             CreateTokens();
             CreateRegions();
             CreateCoordinateSelection();
+            playback = !ApplicationManager<GameManager>.ValidateMode(ApplicationMode.Normal, this);
             restored = false;
             Events.Raise(new CheckpointLoadControllerEvent() { Handled = false });
             if (!restored)
@@ -235,6 +242,7 @@ namespace BRIREVAN.Boards
             Events.AddListener<BoardMoveCommandEvent>(OnBoardMoveCommandEvent);
             Events.AddListener<TokenSetOwnerEvent>(OnTokenSetOwner);
             Events.AddListener<CheckpointLoadControllerEvent>(OnCheckpointLoadController);
+            Events.AddListener<CommandPlayerStateEvent>(OnCommandPlayerState);
         }
 
         public override void UnsubscribeEvents()
@@ -244,6 +252,21 @@ namespace BRIREVAN.Boards
             Events.RemoveListener<BoardMoveCommandEvent>(OnBoardMoveCommandEvent);
             Events.RemoveListener<TokenSetOwnerEvent>(OnTokenSetOwner);
             Events.RemoveListener<CheckpointLoadControllerEvent>(OnCheckpointLoadController);
+            Events.RemoveListener<CommandPlayerStateEvent>(OnCommandPlayerState);
+        }
+
+        /// <summary>
+        /// A replay that is quit (its player unloaded) stops here too, so that nothing keeps
+        /// playing behind the menu: the move it was resolving does not go on to score or save the
+        /// game that is reloaded.
+        /// </summary>
+        void OnCommandPlayerState(CommandPlayerStateEvent e)
+        {
+            if (playback && e.Handled && e.State == CommandPlayerState.Unloaded)
+            {
+                StopAllCoroutines();
+                enabled = false;
+            }
         }
 
         #endregion
@@ -626,10 +649,11 @@ namespace BRIREVAN.Boards
         }
 
         /// <summary>
-        /// Resolves the move just played and counts the magic squares it completed, then levels
-        /// up (the highlights clear, then AdvancePhase goes to the next level), ends the game when
-        /// no move is left, or announces the resolved move, asks for a checkpoint save and waits
-        /// for the next one.
+        /// Resolves the move just played, counts the magic squares it completed and announces the
+        /// resolved move (which ends its turn, so the scores reported next come a turn after the
+        /// recorded move), then levels up (the highlights clear, then AdvancePhase goes to the
+        /// next level), ends the game when no move is left, or asks for a checkpoint save and
+        /// waits for the next move.
         /// </summary>
         public IEnumerator ResolveMove()
         {
@@ -638,6 +662,7 @@ namespace BRIREVAN.Boards
             tiles.Clear();
             Phase = BoardPhase.None;
             CountMagicSquares();
+            Events.Raise(new MoveResolvedEvent() { Board = this });
             if (Level.IsLevelUp)
             {
                 Phase = BoardPhase.LevelUp;
@@ -653,7 +678,6 @@ namespace BRIREVAN.Boards
                 yield return StartCoroutine(GameOver());
                 yield break;
             }
-            Events.Raise(new MoveResolvedEvent() { Board = this });
             Events.Raise(new CheckpointSaveEvent() { Handled = false });
             State = BoardState.Ready;
         }

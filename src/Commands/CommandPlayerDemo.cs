@@ -98,7 +98,7 @@ namespace BRIREVAN.Commands
         protected virtual void OnScreenOpen(ScreenOpenEvent e)
         {
             // Each time the start screen opens, the idle countdown restarts from zero. Any other
-            // screen turns the demo off.
+            // screen turns the demo off, but for the playback controls of its own replay.
             if (e.Screen.id == ScreenId.Start)
             {
                 Reset();
@@ -106,7 +106,7 @@ namespace BRIREVAN.Commands
                 // the coroutine.
                 StartCoroutine(WaitForIdleTimeout());
             }
-            else
+            else if (e.Screen.id != ScreenId.Playback)
             {
                 State = CommandPlayerDemoState.Disabled;
             }
@@ -120,8 +120,10 @@ namespace BRIREVAN.Commands
                     break;
 
                 // Loading the game scene ends an idle wait, but a replay that is already Loading
-                // or Playing keeps going, since the replay itself runs in the game scene.
+                // or Playing keeps going, since the replay itself runs in the game scene (which
+                // opens as Playback while it replays).
                 case ScreenId.Game:
+                case ScreenId.Playback:
                     if (State == CommandPlayerDemoState.Waiting)
                     {
                         State = CommandPlayerDemoState.Disabled;
@@ -235,7 +237,7 @@ namespace BRIREVAN.Commands
                 yield return null;
 
                 // choose a random score
-                if (Scores.Count > 1)
+                if (Scores.Count > 0)
                 {
                     Scores.Shuffle();
                     ILeaderboardScore score = Scores[0];

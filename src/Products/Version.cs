@@ -41,9 +41,9 @@ namespace BRIREVAN.Products {
 		}
 
 		/// <summary>
-		/// {"version":"..."}; on one line unless prettyPrint.
+		/// {"version":"..."}; on one line (a recording's first line) unless prettyPrint.
 		/// </summary>
-		public string Serialize(bool prettyPrint = true) {
+		public string Serialize(bool prettyPrint = false) {
 			JsonWriter writer = new JsonWriter();
 			writer.PrettyPrint = prettyPrint;
 			writer.WriteObjectStart();

@@ -30,6 +30,8 @@ namespace BRIREVAN.Tests
 
         private readonly string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         private readonly List<Events.Event> events = new List<Events.Event>();
+        /// <summary>The first level's seed in the campaign data, which some tests change.</summary>
+        private readonly string seed = Metadata.Seed;
 
         public ZenBoardTests()
         {
@@ -50,7 +52,8 @@ namespace BRIREVAN.Tests
 
         public void Dispose()
         {
-            Metadata.Layout = Metadata.Seed = string.Empty;
+            Metadata.Layout = string.Empty;
+            Metadata.Seed = seed;
             Host.Reset();
             Directory.Delete(folder, true);
         }
