@@ -489,13 +489,14 @@ namespace BRIREVAN.Achievements {
         }
         #region Instance
         /// <summary>
-        /// Lazily finds the scene instance. It returns null and logs a warning when none exists.
-        /// OnDestroy clears the cache so a new scene lookup can happen.
+        /// Lazily finds the scene instance, also while it is deactivated (without auto
+        /// authentication). It returns null and logs a warning when none exists. OnDestroy clears
+        /// the cache so a new scene lookup can happen.
         /// </summary>
         public static AchievementManager Instance { 
             get {
                 if(instance == null) {
-                    instance = (AchievementManager)FindObjectOfType(typeof(AchievementManager));
+                    instance = (AchievementManager)FindObjectOfType(typeof(AchievementManager), true);
 
                     if(instance == null) {
                         Log.Warning(string.Format("AchievementManager.Instance.get object not found, is it attached to the scene?",

@@ -63,6 +63,7 @@ namespace UnityEngine
 
         // ---- finding ----
         public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
+        public static Object FindObjectOfType(Type type, bool includeInactive) => Engine.FindObjects(type, includeInactive).FirstOrDefault();
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object[] FindObjectsOfType(Type type) => Engine.FindObjects(type, false).ToArray();
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindObjects(typeof(T), false).Cast<T>().ToArray();

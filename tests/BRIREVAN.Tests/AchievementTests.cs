@@ -74,5 +74,25 @@ namespace BRIREVAN.Tests
 
             Assert.True(matches.Completed);
         }
+
+        [Fact]
+        public void WithoutLoginTheManagerStaysOffAndItsScreensStillOpen()
+        {
+            Game.AutoAuthenticate = false;
+            Game.SaveSettings();
+            Restart();
+            Run("call StartScreen.OnPlay", "wait 1", "press Menu");
+
+            UnityEngine.Object.FindObjectsOfType<Button>().First(b => b.name == "ButtonAchievements").onClick.Invoke();
+            Run("wait 1");
+            Assert.Equal(3, Badges().Count());
+            Run("press Menu");
+            UnityEngine.Object.FindObjectsOfType<Button>().First(b => b.name == "ButtonSettings").onClick.Invoke();
+            Run("wait 1");
+
+            Assert.False(UnityEngine.Object.FindObjectsOfType<Toggle>().First(t => t.name == "CheckboxSocialPlatformLogin").isOn);
+            Assert.True(UnityEngine.Object.FindObjectsOfType<Toggle>().First(t => t.name == "CheckboxShowScore").isOn);
+            Assert.False(AchievementManager.Instance.gameObject.activeSelf);
+        }
     }
 }
