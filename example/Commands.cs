@@ -17,7 +17,8 @@ namespace Example
     /// <summary>
     /// Starts the game on the engine and carries out the typed commands, one per line:
     /// press &lt;Menu|Action1..Action6|Up|Down|Left|Right&gt;, key &lt;KeyCode&gt;,
-    /// call &lt;Component&gt;.&lt;Method&gt; [argument], set &lt;widget&gt; &lt;value&gt;, wait &lt;seconds&gt;, show, quit.
+    /// call &lt;Component&gt;.&lt;Method&gt; [argument], set &lt;widget&gt; &lt;value&gt;, click &lt;x:y&gt;, wait &lt;seconds&gt;,
+    /// show, quit.
     /// </summary>
     public static class Commands
     {
@@ -78,6 +79,9 @@ namespace Example
                         break;
                     case "set":
                         Set(argument);
+                        break;
+                    case "click":
+                        Click(argument);
                         break;
                     case "wait":
                         Host.RunSeconds(float.Parse(argument, CultureInfo.InvariantCulture));
@@ -168,6 +172,23 @@ namespace Example
                 ((InputField)widget).text = value;
             else
                 Console.WriteLine("?? no widget " + parts[0] + " on the open screen");
+        }
+
+        /// <summary>
+        /// A mouse click on the board's tile x:y: the mouse goes to the screen point of its token
+        /// and button 0 is down for one frame.
+        /// </summary>
+        private static void Click(string tile)
+        {
+            BRIREVAN.Boards.Board board = BRIREVAN.Boards.Board.Instance;
+            BRIREVAN.Tokens.Token token = board != null ? board.TokenAt(new Coordinate(tile)) : null;
+            if (token == null || Camera.main == null)
+            {
+                Console.WriteLine("?? no token at " + tile);
+                return;
+            }
+            Host.SetMousePosition(Camera.main.WorldToScreenPoint(token.transform.position));
+            Host.PressKey(KeyCode.Mouse0);
         }
 
         private static object Convert(string value, Type type)

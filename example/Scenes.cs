@@ -295,8 +295,9 @@ namespace Example
         /// <summary>
         /// The Zen game: the board scene and its buttons; the board of stones ("Zen/Token", with
         /// "Zen/Marker" on highlighted tiles) with its score, overlay line, hints and level-up
-        /// slide; the HUD with the magic-square pebbles, superstones, prompt line, level badge, the
-        /// current poem and a button per poem slot, which open the Poem screen.
+        /// slide, the autoplayer and the camera; the HUD with the magic-square pebbles, superstones,
+        /// prompt line, hint line, share button, level badge, the current poem and a button per
+        /// poem slot, which open the Poem screen; the debug toggle and its stats line.
         /// </summary>
         private static void BoardZen()
         {
@@ -311,6 +312,10 @@ namespace Example
                 Handled = false,
                 ContentId = Singleton<GameManager>.Instance.Campaign.Level.Id
             }), out scene.selectableButtonReplay);
+            scene.selectableButtonMenu.hint = "Menu";
+            scene.selectableButtonHint.hint = "Show a move";
+            scene.selectableButtonLevel.hint = "Levels";
+            scene.selectableButtonReplay.hint = "Replay the level";
 
             BRIREVAN.Boards.Zen.Board board = Add<BRIREVAN.Boards.Zen.Board>(scene, "Board");
             board.tokenPrefab = Resources.Load<GameObject>("Zen/Token");
@@ -324,9 +329,25 @@ namespace Example
             board.gameObject.AddComponent<BoardLevelUp>();
             BRIREVAN.Boards.Zen.BoardOverlay overlay = board.gameObject.AddComponent<BRIREVAN.Boards.Zen.BoardOverlay>();
             overlay.messageText = AddMessageText(board, "Overlay");
+            // A designer's test aid, given the board to play: call BoardAutoplayer.Play.
+            Add<BoardAutoplayer>(scene, "Autoplayer").Board = board;
+
+            // The camera looks down on the 8 x 8 tiles (one unit each, from the origin).
+            Camera camera = Add<Camera>(scene, "Main Camera");
+            camera.tag = "MainCamera";
+            camera.orthographic = true;
+            camera.orthographicSize = 4.5f;
+            camera.transform.position = new Vector3(3.5f, 3.5f, -10f);
 
             // The canvas the earned achievements' badges are shown on.
-            Add<Canvas>(scene, "Canvas").gameObject.tag = "MainCanvas";
+            Canvas canvas = Add<Canvas>(scene, "Canvas");
+            canvas.tag = "MainCanvas";
+
+            // The debug toggle (5 x Action4) and the stats line it shows, hidden at first.
+            DebugToggleController debug = Add<DebugToggleController>(scene, "DebugToggle");
+            debug.stats = Add<DebugStats>(scene, "DebugStats");
+            debug.stats.labelStats = debug.stats.gameObject.AddComponent<Text>();
+            debug.stats.gameObject.SetActive(false);
 
             BRIREVAN.Huds.Zen.Hud hud = Add<BRIREVAN.Huds.Zen.Hud>(scene, "Hud");
             hud.animations = new BRIREVAN.Huds.Zen.Hud.Animations { moveDuration = 0.5f };
@@ -337,7 +358,12 @@ namespace Example
                 hud.pebbles.Add(Add<Image>(hud, "Pebble" + i));
                 hud.superstones.Add(Add<Image>(hud, "Superstone" + i));
             }
-            AddMessageText(hud, "Prompt").gameObject.AddComponent<HudPrompt>();
+            AddMessageText(hud, "Prompt").gameObject.AddComponent<BRIREVAN.Huds.Zen.HudPrompt>();
+            AddMessageText(hud, "HintLine").gameObject.AddComponent<HintController>();
+            ShareButton share = Add<Button>(hud, "ButtonShare").gameObject.AddComponent<ShareButton>();
+            share.buttonIcon = Add<Image>(share, "Icon");
+            share.screenCaptureRegion = canvas.gameObject;
+            share.GetComponent<Button>().onClick.AddListener(share.OnShare);
             HudActions actions = hud.gameObject.AddComponent<HudActions>();
             actions.levelBadge = Add<LevelBadge>(hud, "LevelBadge");
             actions.levelBadge.star1 = AddStar(actions.levelBadge, "Star1");

@@ -174,6 +174,14 @@ namespace BRIREVAN.Products {
 			DestroyPrefab(Achievements);
 			DestroyPrefab(NetworkManager);
 			DestroyPrefab(AudioManager);
+			DestroyPrefab(UnityAds);
+			// The prefabs no property holds go by the names Load gives them under the parent.
+			foreach (string name in new[] { "CommandRecorder", "CampaignPoetry" }) {
+				Transform child = parent != null ? parent.transform.Find(name) : null;
+				if (child != null) {
+					Destroy(child.gameObject);
+				}
+			}
 			// Setting null makes the next ProductSettings read load again from Resources.
 			ProductSettings = null;
 			version = null;
@@ -187,7 +195,7 @@ namespace BRIREVAN.Products {
 		/// <param name="mb">Mb.</param>
 		void DestroyPrefab(MonoBehaviour mb) {
 			if (mb != null) {
-				mb = null;
+				Destroy(mb.gameObject);
 			}
 		}
 

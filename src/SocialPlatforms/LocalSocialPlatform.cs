@@ -96,6 +96,18 @@ namespace BRIREVAN.SocialPlatforms
             Events.RemoveListener<LeaderboardPlaybackScoreRecordingEvent>(OnLeaderboardPlaybackScoreRecording);
         }
 
+        /// <summary>
+        /// A platform that goes (its manager is rebuilt when the product's services reload) hands
+        /// Social back to the built-in one, so that the next manager authenticates afresh.
+        /// </summary>
+        protected virtual void OnDestroy()
+        {
+            if (Social.Active == this)
+            {
+                Social.Active = null;
+            }
+        }
+
         protected virtual void Initialize()
         {
             // Load appends to the description list, so running it twice would duplicate

@@ -1,5 +1,5 @@
 // Stand-in for the Google Universal Analytics plug-in (global namespace): builds Measurement Protocol hits and
-// records them in Hits instead of sending them over the network.
+// records them in Hits, and logs one line per hit ("analytics <hit>"), instead of sending them over the network.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -58,6 +58,7 @@ public class GoogleUniversalAnalytics
     {
         string request = hit.ToString();
         hits.Add(request);
+        UnityEngine.Debug.Log("analytics " + request);
         if (OnRequestSend != null)
         {
             OnRequestSend(request, GoogleAnalyticsRequestType.ANALYTICS_REQUEST_NORMAL);

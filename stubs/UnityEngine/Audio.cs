@@ -1,4 +1,5 @@
-// Stand-in for Unity's audio: AudioSource plays an AudioClip silently for the clip's length (in real time).
+// Stand-in for Unity's audio: AudioSource plays an AudioClip silently for the clip's length (in real time), and logs
+// one line per clip started ("sound <clip> <volume>") so that what would be heard can be seen.
 namespace UnityEngine
 {
     public sealed class AudioClip : Object
@@ -24,6 +25,7 @@ namespace UnityEngine
             if (clip == null) return;
             startsAt = Time.unscaledTime + delay;
             endsAt = startsAt + clip.length / Mathf.Max(0.01f, Mathf.Abs(pitch));
+            Debug.Log($"sound {clip.name} {volume:0.00}");
         }
         public void Stop() => endsAt = float.NegativeInfinity;
     }

@@ -161,6 +161,9 @@ namespace UnityEngine
         // ---- the frame ----
         internal static void Frame()
         {
+            // What the host did between frames happened, for the game, in the frame before: its
+            // Destroy calls are carried out before this frame starts.
+            DestroyDue();
             SceneManagement.SceneManager.ProcessPending();
             Time.Advance();
             Input.NextFrame();
@@ -185,12 +188,18 @@ namespace UnityEngine
             foreach (var mb in LiveBehaviours()) if (mb.started && mb.isActiveAndEnabled) Messages.Send(mb, "LateUpdate", null);
             Coroutines.Resume(true);
 
+            DestroyDue();
+            SceneManagement.SceneManager.ProcessPending();
+        }
+
+        /// <summary>Carries out the Destroy calls that are due.</summary>
+        static void DestroyDue()
+        {
             foreach (var d in toDestroy.Where(d => d.at <= Time.time).ToArray())
             {
                 toDestroy.Remove(d);
                 Object.DestroyImmediate(d.obj);
             }
-            SceneManagement.SceneManager.ProcessPending();
         }
 
         static MonoBehaviour[] LiveBehaviours() =>

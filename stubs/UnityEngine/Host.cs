@@ -39,6 +39,8 @@ namespace UnityEngine
         /// <summary>Holds a key (or mouse button, as KeyCode.Mouse0 + n) down from the next frame until released.</summary>
         public static void HoldKey(KeyCode key, bool down) => Input.Hold(key, down);
         public static void SetAxis(string axisName, float value) => Input.axes[axisName] = value;
+        /// <summary>Puts the mouse at that screen point (pixels from the bottom left).</summary>
+        public static void SetMousePosition(Vector3 position) => Input.mousePosition = position;
         /// <summary>Maps a named button (Input.GetButton) to a key.</summary>
         public static void MapButton(string buttonName, KeyCode key) => Input.buttons[buttonName] = key;
         public static void SetScreenSize(int width, int height) { Screen.width = width; Screen.height = height; }

@@ -68,6 +68,8 @@ namespace UnityEngine
         public Bounds bounds => new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale));
     }
 
+    public class BoxCollider : Collider { }
+
     public class Collision
     {
         public Vector3 relativeVelocity { get; internal set; }
