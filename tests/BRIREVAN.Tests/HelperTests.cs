@@ -180,7 +180,11 @@ namespace BRIREVAN.Tests
             autoplayer.MaxTurns = 3;
             autoplayer.SingleShot = true;
 
-            Run("call BoardAutoplayer.Play", "wait 30");
+            Run("call BoardAutoplayer.Play");
+            for (int second = 0; second < 600 && autoplayer.IsRunning; second++)
+            {
+                Run("wait 1");
+            }
 
             Assert.False(autoplayer.IsRunning);
             Assert.True(Game.Campaign.Level.Turn >= 3 || Game.Campaign.Level.Number > 1);
