@@ -17,8 +17,8 @@ namespace Example
     /// <summary>
     /// Starts the game on the engine and carries out the typed commands, one per line:
     /// press &lt;Menu|Action1..Action6|Up|Down|Left|Right&gt;, key &lt;KeyCode&gt;,
-    /// call &lt;Component&gt;.&lt;Method&gt; [argument], set &lt;widget&gt; &lt;value&gt;, click &lt;x:y&gt;, wait &lt;seconds&gt;,
-    /// show, quit.
+    /// call &lt;Component&gt;.&lt;Method&gt; [argument], set &lt;widget&gt; &lt;value&gt;, click &lt;x:y&gt;,
+    /// swipe &lt;x:y&gt; &lt;North|South|East|West&gt;, wait &lt;seconds&gt;, show, quit.
     /// </summary>
     public static class Commands
     {
@@ -82,6 +82,9 @@ namespace Example
                         break;
                     case "click":
                         Click(argument);
+                        break;
+                    case "swipe":
+                        Swipe(argument);
                         break;
                     case "wait":
                         Host.RunSeconds(float.Parse(argument, CultureInfo.InvariantCulture));
@@ -191,6 +194,26 @@ namespace Example
             Host.PressKey(KeyCode.Mouse0);
         }
 
+        /// <summary>
+        /// A finger's swipe from the board's tile x:y one tile toward the compass direction: the
+        /// EasyTouch gestures from its token's screen point to the neighbour's.
+        /// </summary>
+        private static void Swipe(string argument)
+        {
+            string[] parts = argument.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            BRIREVAN.Boards.Board board = BRIREVAN.Boards.Board.Instance;
+            var from = new Coordinate(parts[0]);
+            Coordinate to = board != null ? board.CoordinateAt(from, (Compass)Enum.Parse(typeof(Compass), parts[1], true)) : null;
+            if (to == null || board.TokenAt(from) == null || Camera.main == null)
+            {
+                Console.WriteLine("?? no swipe from " + parts[0] + " " + parts[1]);
+                return;
+            }
+            Vector3 start = Camera.main.WorldToScreenPoint(board.TokenAt(from).transform.position);
+            Vector3 end = Camera.main.WorldToScreenPoint(board.transform.TransformPoint(new Vector3(to.X * board.tileSize, to.Y * board.tileSize, 0f)));
+            EasyTouch.Swipe(start, end);
+        }
+
         private static object Convert(string value, Type type)
         {
             return type.IsEnum ? Enum.Parse(type, value, true) : System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
@@ -231,6 +254,10 @@ namespace Example
             Console.WriteLine(string.Format("board: {0}  level {1}  turn {2}  score {3}  pebbles {4}  moves {5}",
                 board.State, board.Level.Number, board.Level.Turn, board.Player.Score, hud != null ? hud.ActivePebbleCount : 0,
                 board.State == BRIREVAN.Boards.BoardState.Ready ? board.Moves.Count.ToString() : "-"));
+            if (board.Campaign.Players.Count > 1)
+            {
+                Console.WriteLine("players: " + string.Join(", ", board.Campaign.Players.Select(p => p.Id + " " + p.Score)) + "  turn of " + board.Player.Id);
+            }
             Coordinate[] tiles = board.ActiveTiles.Select(key => new Coordinate(key)).ToArray();
             for (int y = tiles.Max(c => c.Y); y >= 0; y--)
             {
@@ -239,12 +266,26 @@ namespace Example
                 {
                     var coordinate = new Coordinate(x, y);
                     BRIREVAN.Tokens.Token token = board.TokenAt(coordinate);
-                    string cell = (token != null ? token.Number.ToString() : ".") + (board.HighlightedTiles.Contains(coordinate.Key) ? "*" : "");
+                    string cell = Cell(token) + (board.HighlightedTiles.Contains(coordinate.Key) ? "*" : "");
                     line += (board.Cursor.Coordinate == coordinate ? "[" + cell + "]" : " " + cell + " ").PadRight(4);
                 }
                 Console.WriteLine(line.TrimEnd());
             }
             Console.WriteLine("   " + string.Join("   ", Enumerable.Range(0, tiles.Max(c => c.X) + 1)));
+        }
+
+        /// <summary>
+        /// A token as the board shows it: its number, or the capitals of its flavour (C circle,
+        /// BC Booby circle, T triangle, BT Booby triangle).
+        /// </summary>
+        private static string Cell(BRIREVAN.Tokens.Token token)
+        {
+            if (token == null)
+            {
+                return ".";
+            }
+            BRIREVAN.Tokens.TokenFlavor flavor = token.Serializer.Flavor;
+            return flavor == BRIREVAN.Tokens.TokenFlavor.None ? token.Number.ToString() : new string(flavor.ToString().Where(char.IsUpper).ToArray());
         }
 
         private static Component[] Widgets()

@@ -3,15 +3,21 @@ using System;
 namespace Example
 {
     /// <summary>
-    /// The start of the game: does the engine's part. Registers the scenes, loads the first one,
-    /// runs frames, then reads commands from standard input, one per line, until quit or the end
-    /// of the input. The game's flags (--settings-folder DIR, --debug ...) reach it unchanged
-    /// through Environment.GetCommandLineArgs.
+    /// The start of the game: does the engine's part. Sets the product as the build would
+    /// (--product Core|Zen|Booby|Poker|Jugo|Puz, Zen by default), registers the scenes, loads the
+    /// first one, runs frames, then reads commands from standard input, one per line, until quit
+    /// or the end of the input. The game's flags (--settings-folder DIR, --debug ...) reach it
+    /// unchanged through Environment.GetCommandLineArgs.
     /// </summary>
     public static class Program
     {
-        public static void Main()
+        public static void Main(string[] args)
         {
+            int product = Array.IndexOf(args, "--product");
+            if (product >= 0 && product + 1 < args.Length)
+            {
+                BRIREVAN.Products.Product.ProductCode = (BRIREVAN.ProductCode)Enum.Parse(typeof(BRIREVAN.ProductCode), args[product + 1], true);
+            }
             Scenes.Register();
             Commands.Start();
             string line;

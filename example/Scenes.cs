@@ -35,6 +35,7 @@ namespace Example
             Add("ScreenManager", ScreenManager);
             Add("BoardZen", BoardZen);
             Add("Playback", Playback);
+            Add("Board", Board);
         }
 
         private static void Add(string name, Action build)
@@ -88,9 +89,23 @@ namespace Example
                 AddButton(mainMenu, id.ToString(), () => mainMenu.OpenScreen(id.ToString()));
             }
 
-            var newGame = AddScreen<BRIREVAN.Screens.Zen.NewGameScreen>(screenManager, "NewGameScreen", ScreenId.NewGame);
-            AddButton(newGame, "ResetScore", newGame.OnResetScore);
-            AddButton(newGame, "ResetAll", newGame.OnResetAll);
+            if (BRIREVAN.Products.Product.ProductCode == ProductCode.Zen)
+            {
+                var newGame = AddScreen<BRIREVAN.Screens.Zen.NewGameScreen>(screenManager, "NewGameScreen", ScreenId.NewGame);
+                AddButton(newGame, "ResetScore", newGame.OnResetScore);
+                AddButton(newGame, "ResetAll", newGame.OnResetAll);
+            }
+            else
+            {
+                // The other products choose a campaign: a button for each the product has.
+                var newGame = AddScreen<BRIREVAN.UI.Screen>(screenManager, "NewGameScreen", ScreenId.NewGame);
+                for (int number = 1; number <= 4; number++)
+                {
+                    var campaign = AddButton(newGame, "Campaign" + number, null).gameObject.AddComponent<BRIREVAN.Campaigns.CampaignButton>();
+                    campaign.campaignNumber = number;
+                    campaign.GetComponent<Button>().onClick.AddListener(campaign.LoadCampaign);
+                }
+            }
 
             var poem = AddScreen<BRIREVAN.Screens.Zen.PoemScreen>(screenManager, "PoemScreen", ScreenId.Poem);
             poem.dynamicText = new BRIREVAN.Screens.Zen.PoemScreen.DynamicText
@@ -293,13 +308,9 @@ namespace Example
         }
 
         /// <summary>
-        /// The Zen game: the board scene and its buttons; the board of stones ("Zen/Token", with
-        /// "Zen/Marker" on highlighted tiles) with its score, overlay line, hints and level-up
-        /// slide, the autoplayer and the camera; the HUD with the magic-square pebbles, superstones,
-        /// prompt line, hint line, share button, level badge, the current poem and a button per
-        /// poem slot, which open the Poem screen; the debug toggle and its stats line.
+        /// The board scene of the game (id Game) with its five buttons and their hints.
         /// </summary>
-        private static void BoardZen()
+        private static BoardScene AddBoardScene()
         {
             BoardScene scene = Add<BoardScene>(null, "Scene");
             scene.id = ScreenId.Game;
@@ -316,7 +327,60 @@ namespace Example
             scene.selectableButtonHint.hint = "Show a move";
             scene.selectableButtonLevel.hint = "Levels";
             scene.selectableButtonReplay.hint = "Replay the level";
+            return scene;
+        }
 
+        /// <summary>
+        /// The camera looks down on the 8 x 8 tiles (one unit each, from the origin).
+        /// </summary>
+        private static void AddCamera(Component scene)
+        {
+            Camera camera = Add<Camera>(scene, "Main Camera");
+            camera.tag = "MainCamera";
+            camera.orthographic = true;
+            camera.orthographicSize = 4.5f;
+            camera.transform.position = new Vector3(3.5f, 3.5f, -10f);
+        }
+
+        /// <summary>
+        /// The board of Core and Booby, as the product picks it (Booby's magic squares are the
+        /// 2 x 2 squares of its central regions): the board scene and its buttons, the board with
+        /// its score, the camera, the canvas and the prompt line.
+        /// </summary>
+        private static void Board()
+        {
+            BoardScene scene = AddBoardScene();
+            bool booby = BRIREVAN.Products.Product.ProductCode == ProductCode.Booby;
+            BRIREVAN.Boards.Board board = booby ? (BRIREVAN.Boards.Board)Add<BRIREVAN.Boards.Booby.Board>(scene, "Board") : Add<BRIREVAN.Boards.Core.Board>(scene, "Board");
+            board.tokenPrefab = Resources.Load<GameObject>(BRIREVAN.Products.Product.ProductCode + "/Token");
+            board.animations = new BoardAnimations
+            {
+                swapDuration = 0.25f, clearDuration = 0.25f, moveDuration = 0.25f, highlightClearDuration = 0.5f
+            };
+            if (booby)
+            {
+                board.magicSquareSize = 2;
+                board.gameObject.AddComponent<BRIREVAN.Boards.Booby.BoardScore>();
+            }
+            else
+            {
+                board.gameObject.AddComponent<BRIREVAN.Boards.Core.BoardScore>();
+            }
+            AddCamera(scene);
+            Add<Canvas>(scene, "Canvas").tag = "MainCanvas";
+            AddMessageText(scene, "Prompt").gameObject.AddComponent<HudPrompt>();
+        }
+
+        /// <summary>
+        /// The Zen game: the board scene and its buttons; the board of stones ("Zen/Token", with
+        /// "Zen/Marker" on highlighted tiles) with its score, overlay line, hints and level-up
+        /// slide, the autoplayer and the camera; the HUD with the magic-square pebbles, superstones,
+        /// prompt line, hint line, share button, level badge, the current poem and a button per
+        /// poem slot, which open the Poem screen; the debug toggle and its stats line.
+        /// </summary>
+        private static void BoardZen()
+        {
+            BoardScene scene = AddBoardScene();
             BRIREVAN.Boards.Zen.Board board = Add<BRIREVAN.Boards.Zen.Board>(scene, "Board");
             board.tokenPrefab = Resources.Load<GameObject>("Zen/Token");
             board.prefabs.marker = Resources.Load<GameObject>("Zen/Marker");
@@ -332,12 +396,7 @@ namespace Example
             // A designer's test aid, given the board to play: call BoardAutoplayer.Play.
             Add<BoardAutoplayer>(scene, "Autoplayer").Board = board;
 
-            // The camera looks down on the 8 x 8 tiles (one unit each, from the origin).
-            Camera camera = Add<Camera>(scene, "Main Camera");
-            camera.tag = "MainCamera";
-            camera.orthographic = true;
-            camera.orthographicSize = 4.5f;
-            camera.transform.position = new Vector3(3.5f, 3.5f, -10f);
+            AddCamera(scene);
 
             // The canvas the earned achievements' badges are shown on.
             Canvas canvas = Add<Canvas>(scene, "Canvas");

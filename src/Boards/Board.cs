@@ -84,6 +84,11 @@ namespace BRIREVAN.Boards
         bool restored;
 
         /// <summary>
+        /// Where the swipe under way started (a token's tile), or null.
+        /// </summary>
+        Coordinate swipeFrom;
+
+        /// <summary>
         /// Laid out to replay a recording (the game was not in Normal mode when the board started).
         /// </summary>
         bool playback;
@@ -967,17 +972,66 @@ namespace BRIREVAN.Boards
         {
         }
 
+        /// <summary>
+        /// A swipe that starts on a token of the ready board plays the swap toward its direction.
+        /// </summary>
         protected virtual void OnSwipeStart(Gesture gesture)
         {
+            swipeFrom = State == BoardState.Ready ? TokenCoordinateAt(gesture.startPosition) : null;
         }
 
         protected virtual void OnSwipe(Gesture gesture)
         {
         }
 
+        /// <summary>
+        /// The swipe's direction (up, down, left, right) becomes SwipeDirection. A swipe made
+        /// while a ManualFill board waits for its refill advances it to Filling from that
+        /// direction; one that started on a token moves it that way.
+        /// </summary>
         protected virtual void OnSwipeEnd(Gesture gesture)
         {
-            // Not carried out yet: the swap toward the swipe, with SwipeDirection and SwipeAction.
+            Compass direction;
+            switch (gesture.swipe)
+            {
+                case EasyTouch.SwipeDirection.Up: direction = Compass.North; break;
+                case EasyTouch.SwipeDirection.Down: direction = Compass.South; break;
+                case EasyTouch.SwipeDirection.Right: direction = Compass.East; break;
+                case EasyTouch.SwipeDirection.Left: direction = Compass.West; break;
+                default: return;
+            }
+            SwipeDirection = direction;
+            if (State == BoardState.Fill)
+            {
+                SwipeAction = SwipeAction.AdvancePhase;
+                State = BoardState.Filling;
+            }
+            else if (swipeFrom != null)
+            {
+                SwipeAction = SwipeAction.None;
+                Coordinate to = CoordinateAt(swipeFrom, direction);
+                if (to != null)
+                {
+                    Events.Raise(new BoardMoveCommandEvent() { Handled = false, Board = this, Campaign = Campaign, Player = Player, From = swipeFrom, To = to });
+                }
+            }
+            swipeFrom = null;
+        }
+
+        /// <summary>
+        /// The tile of the token under a screen point (a ray from the main camera onto the
+        /// colliders of the "Tokens" layer), or null.
+        /// </summary>
+        protected Coordinate TokenCoordinateAt(Vector2 screenPoint)
+        {
+            Camera camera = Camera.main;
+            RaycastHit hit;
+            if (camera != null && Physics.Raycast(camera.ScreenPointToRay(screenPoint), out hit, Mathf.Infinity, 1 << LayerMask.NameToLayer("Tokens")))
+            {
+                Token token = hit.collider.GetComponent<Token>();
+                return token != null ? CoordinateAt(token) : null;
+            }
+            return null;
         }
 
         protected virtual void OnSimpleTap2Fingers(Gesture gesture)

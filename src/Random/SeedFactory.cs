@@ -40,6 +40,7 @@ namespace BRIREVAN.Random {
 
 				switch (code) {
 					case ProductCode.Core:
+					case ProductCode.Booby:
 					case ProductCode.Zen:
 						seeds = JsonIO.LoadFromResource<SeedCollection>(folder);
 						break;

@@ -22,7 +22,28 @@ namespace BRIREVAN.Tests
         public virtual void Dispose()
         {
             Host.Reset();
+            if (Products.Product.ProductCode != ProductCode.Zen)
+            {
+                Drop(ProductCode.Zen);
+            }
             Directory.Delete(folder, true);
+        }
+
+        /// <summary>Another product starts, as the example's --product makes it.</summary>
+        protected void Start(ProductCode product)
+        {
+            Drop(product);
+            Start();
+        }
+
+        /// <summary>The product changes: the data the program keeps of the one before is dropped.</summary>
+        private static void Drop(ProductCode product)
+        {
+            Products.Product.ProductCode = product;
+            Campaigns.CampaignFactory.Reset();
+            Random.SeedFactory.Clear();
+            Tips.TipIO.Reset();
+            Localization.LocalizedTextIO.Reset();
         }
 
         protected static GameManager Game => Singleton<GameManager>.Instance;

@@ -42,6 +42,20 @@ namespace BRIREVAN.Boards.Booby
         //
         // Board
         //
+
+        /// <summary>
+        /// The match regions are the four files, then the four ranks, of the central 4 x 4 (the
+        /// columns the north spawn points 2:7 to 5:7 feed), four keys each as Matches reads them.
+        /// </summary>
+        protected override void CreateRegions()
+        {
+            base.CreateRegions();
+            IEnumerable<int> centre = Enumerable.Range(2, 4);
+            MatchRegions = centre.Select(x => centre.Select(y => new Coordinate(x, y).Key).ToList())
+                .Concat(centre.Select(y => centre.Select(x => new Coordinate(x, y).Key).ToList())).ToList();
+            MatchRegion = MatchRegions.SelectMany(region => region).Distinct().ToList();
+        }
+
         protected override IEnumerator DoResolveMove()
         {
             // Continue resolving while there are matches
