@@ -245,14 +245,15 @@ namespace Example
         }
 
         /// <summary>
-        /// The board's state, level, turn, score, the pebbles the HUD shows and the moves left,
+        /// The board's state, level, turn, score, the pebbles the HUD shows (else the level's magic
+        /// squares) and the moves left,
         /// then its stone numbers row by row from the top: [n] is the cursor, n* a highlighted tile.
         /// </summary>
         private static void ShowBoard(BRIREVAN.Boards.Board board)
         {
             BRIREVAN.Huds.Zen.Hud hud = UnityEngine.Object.FindObjectOfType<BRIREVAN.Huds.Zen.Hud>();
             Console.WriteLine(string.Format("board: {0}  level {1}  turn {2}  score {3}  pebbles {4}  moves {5}",
-                board.State, board.Level.Number, board.Level.Turn, board.Player.Score, hud != null ? hud.ActivePebbleCount : 0,
+                board.State, board.Level.Number, board.Level.Turn, board.Player.Score, hud != null ? hud.ActivePebbleCount : board.Level.MagicSquares,
                 board.State == BRIREVAN.Boards.BoardState.Ready ? board.Moves.Count.ToString() : "-"));
             if (board.Campaign.Players.Count > 1)
             {
