@@ -255,9 +255,20 @@ namespace Example
             Console.WriteLine(string.Format("board: {0}  level {1}  turn {2}  score {3}  pebbles {4}  moves {5}",
                 board.State, board.Level.Number, board.Level.Turn, board.Player.Score, hud != null ? hud.ActivePebbleCount : board.Level.MagicSquares,
                 board.State == BRIREVAN.Boards.BoardState.Ready ? board.Moves.Count.ToString() : "-"));
-            if (board.Campaign.Players.Count > 1)
+            var poker = board as BRIREVAN.Boards.Poker.Board;
+            if (board.Campaign.Players.Count > 1 || poker != null)
             {
-                Console.WriteLine("players: " + string.Join(", ", board.Campaign.Players.Select(p => p.Id + " " + p.Score)) + "  turn of " + board.Player.Id);
+                // Each player's score (on the Poker board also the hole card and the hands), whose
+                // turn it is, and at the end of the level the winner.
+                var notation = new BRIREVAN.Boards.Poker.CardNotationSerializer();
+                Console.WriteLine("players: " + string.Join(", ", board.Campaign.Players.Where(p => p.Kind != BRIREVAN.Players.PlayerKind.None).Select(p => p.Id + " " + p.Score
+                    + (poker != null && poker.HoleCards.ContainsKey(p.Id) ? " hole " + notation.ToNotation(poker.HoleCards[p.Id]) : "")
+                    + (p is BRIREVAN.Players.Poker.Player ? " hands [" + string.Join(" ", ((BRIREVAN.Players.Poker.Player)p).Hands) + "]" : "")))
+                    + "  turn of " + board.Player.Id);
+                if (board.State == BRIREVAN.Boards.BoardState.LevelingUp || board.State == BRIREVAN.Boards.BoardState.GameOver)
+                {
+                    Console.WriteLine("winner: " + board.Campaign.Players.OrderByDescending(p => p.Score).First().Id);
+                }
             }
             Coordinate[] tiles = board.ActiveTiles.Select(key => new Coordinate(key)).ToArray();
             for (int y = tiles.Max(c => c.Y); y >= 0; y--)
@@ -268,7 +279,7 @@ namespace Example
                     var coordinate = new Coordinate(x, y);
                     BRIREVAN.Tokens.Token token = board.TokenAt(coordinate);
                     string cell = Cell(token) + (board.HighlightedTiles.Contains(coordinate.Key) ? "*" : "");
-                    line += (board.Cursor.Coordinate == coordinate ? "[" + cell + "]" : " " + cell + " ").PadRight(4);
+                    line += (board.Cursor.Coordinate == coordinate ? "[" + cell + "]" : " " + cell + " ").PadRight(poker != null ? 6 : 4);
                 }
                 Console.WriteLine(line.TrimEnd());
             }
@@ -276,14 +287,19 @@ namespace Example
         }
 
         /// <summary>
-        /// A token as the board shows it: its number, or the capitals of its flavour (C circle,
-        /// BC Booby circle, T triangle, BT Booby triangle).
+        /// A token as the board shows it: a card by rank, suit and owner (Poker's notation, e.g.
+        /// "QhP1"), else its number, or the capitals of its flavour (C circle, BC Booby circle,
+        /// T triangle, BT Booby triangle).
         /// </summary>
         private static string Cell(BRIREVAN.Tokens.Token token)
         {
             if (token == null)
             {
                 return ".";
+            }
+            if (token.Kind == BRIREVAN.Tokens.TokenKind.Card)
+            {
+                return new BRIREVAN.Boards.Poker.CardNotationSerializer().ToNotation(token.Serializer);
             }
             BRIREVAN.Tokens.TokenFlavor flavor = token.Serializer.Flavor;
             return flavor == BRIREVAN.Tokens.TokenFlavor.None ? token.Number.ToString() : new string(flavor.ToString().Where(char.IsUpper).ToArray());

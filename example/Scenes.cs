@@ -36,6 +36,7 @@ namespace Example
             Add("BoardZen", BoardZen);
             Add("Playback", Playback);
             Add("Board", Board);
+            Add("RoomPoker", RoomPoker);
         }
 
         private static void Add(string name, Action build)
@@ -106,6 +107,20 @@ namespace Example
                     campaign.GetComponent<Button>().onClick.AddListener(campaign.LoadCampaign);
                 }
             }
+
+            // The players of a local game: each Local, AI (or Remote, None) as CampaignPlayerConfig offers.
+            PlayerConfigScreen players = AddScreen<PlayerConfigScreen>(screenManager, "PlayerConfigScreen", ScreenId.PlayerConfig);
+            for (int number = 1; number <= 4; number++)
+            {
+                var config = AddButton(players, "Player" + number, null).gameObject.AddComponent<BRIREVAN.Campaigns.CampaignPlayerConfig>();
+                config.PlayerId = "P" + number;
+                config.label = config.GetComponentInChildren<Text>();
+                config.checkboxLocal = AddToggle(config, "CheckboxLocal" + number, config.OnCheckboxLocal, "CheckboxLocal");
+                config.checkboxAI = AddToggle(config, "CheckboxAI" + number, config.OnCheckboxAI, "CheckboxAI");
+                config.checkboxRemote = AddToggle(config, "CheckboxRemote" + number, config.OnCheckboxRemote, "CheckboxRemote");
+                config.checkboxNone = AddToggle(config, "CheckboxNone" + number, config.OnCheckboxNone, "CheckboxNone");
+            }
+            AddButton(players, "OK", players.OnOK);
 
             var poem = AddScreen<BRIREVAN.Screens.Zen.PoemScreen>(screenManager, "PoemScreen", ScreenId.Poem);
             poem.dynamicText = new BRIREVAN.Screens.Zen.PoemScreen.DynamicText
@@ -372,6 +387,41 @@ namespace Example
         }
 
         /// <summary>
+        /// The Poker room: the board scene and its buttons; the board of cards ("Poker/Token") with
+        /// its pickup animation and hand score; the computer player; the camera; the touch sound;
+        /// the progress bar of the hands left in the deck; the console that lists scores and
+        /// hands; the prompt line.
+        /// </summary>
+        private static void RoomPoker()
+        {
+            BoardScene scene = AddBoardScene();
+            var board = Add<BRIREVAN.Boards.Poker.Board>(scene, "Board");
+            board.tokenPrefab = Resources.Load<GameObject>("Poker/Token");
+            board.animations = new BoardAnimations
+            {
+                swapDuration = 0.25f, clearDuration = 0.25f, moveDuration = 0.25f, highlightClearDuration = 0.5f, highlightDuration = 0.25f
+            };
+            board.gameObject.AddComponent<BRIREVAN.Boards.Poker.BoardScore>();
+            board.gameObject.AddComponent<BRIREVAN.Boards.Poker.BoardPickupAnimation>();
+            Add<BRIREVAN.AI.Poker.AIManager>(scene, "AI");
+            AddCamera(scene);
+            Canvas canvas = Add<Canvas>(scene, "Canvas");
+            canvas.tag = "MainCanvas";
+
+            BRIREVAN.Audio.Poker.TokenTouchTrack touch = Add<AudioSource>(scene, "TokenTouchTrack").gameObject.AddComponent<BRIREVAN.Audio.Poker.TokenTouchTrack>();
+            touch.GetComponent<AudioSource>().clip = AudioClip.Create("card-touch", 0.5f);
+            touch.MasterVolume = BRIREVAN.Audio.AudioVolume.Sfx;
+            touch.fadeInTime = 0;
+
+            ProgressBar bar = Add<BRIREVAN.Campaigns.Poker.CampaignProgressBar>(canvas, "CampaignProgress").gameObject.AddComponent<ProgressBar>();
+            bar.Id = ProgressBarId.CampaignProgress;
+            bar.segmentPrefab = Prefab<ProgressBarSegment>("Segment", segment => segment.image = segment.gameObject.AddComponent<Image>()).gameObject;
+            Add<TextMeshProUGUI>(canvas, "Console").gameObject.AddComponent<HudConsole>();
+
+            AddMessageText(canvas, "Prompt").gameObject.AddComponent<HudPrompt>();
+        }
+
+        /// <summary>
         /// The Zen game: the board scene and its buttons; the board of stones ("Zen/Token", with
         /// "Zen/Marker" on highlighted tiles) with its score, overlay line, hints and level-up
         /// slide, the autoplayer and the camera; the HUD with the magic-square pebbles, superstones,
@@ -472,14 +522,16 @@ namespace Example
         }
 
         /// <summary>
-        /// A toggle with its label, localized by the toggle's name, on its own object (where
-        /// SettingsScreen looks for it).
+        /// A toggle with its label, localized by the toggle's name (or the label id given), on its
+        /// own object (where SettingsScreen looks for it).
         /// </summary>
-        private static Toggle AddToggle(Component parent, string name, UnityEngine.Events.UnityAction<bool> onValueChanged)
+        private static Toggle AddToggle(Component parent, string name, UnityEngine.Events.UnityAction<bool> onValueChanged, string label = null)
         {
             Toggle toggle = Add<Toggle>(parent, name);
             toggle.onValueChanged.AddListener(onValueChanged);
-            toggle.gameObject.AddComponent<LocalizedTextTMProUGUI>().text = toggle.gameObject.AddComponent<TextMeshProUGUI>();
+            LocalizedTextTMProUGUI text = toggle.gameObject.AddComponent<LocalizedTextTMProUGUI>();
+            text.text = toggle.gameObject.AddComponent<TextMeshProUGUI>();
+            text.id = label;
             return toggle;
         }
 

@@ -210,6 +210,11 @@ namespace BRIREVAN.Boards
         {
             CreateTokens();
             CreateRegions();
+            // The keyboard cursor starts inside the move region, where BoardScene moves it.
+            if (MoveRegion.Count > 0 && !MoveRegion.Contains(Cursor.Coordinate.Key))
+            {
+                Cursor.Coordinate = new Coordinate(MoveRegion.First());
+            }
             CreateCoordinateSelection();
             playback = !ApplicationManager<GameManager>.ValidateMode(ApplicationMode.Normal, this);
             restored = false;

@@ -125,8 +125,7 @@ namespace BRIREVAN.Boards.Poker {
         /// (cascades).
         /// </summary>
         protected override IEnumerator DoResolveMove() {
-            bool newHoleCardP1 = false;
-            bool newHoleCardP2 = false;
+            var newHoleCards = new HashSet<string>();
             List<Hand> hands;
             List<List<string>> matches = Matches(Tokens, HoleCards, out hands);
             while (matches.Count > 0) {
@@ -134,13 +133,9 @@ namespace BRIREVAN.Boards.Poker {
                 for (int i = 0; i < matches.Count; ++i) {
                     Events.Raise(new BoardHandEvent() { Board = this, Campaign = Campaign, Hand = hands[i] });
                     yield return StartCoroutine(AnimateHand(hands[i], matches[i]));
-                    // Only the ids "P1" and "P2" earn a new hole card; hands owned by any other id
-                    // are still cleared but nobody is redealt.
-                    if (hands[i].Owner == "P1") {
-                        newHoleCardP1 = true;
-                    }
-                    if (hands[i].Owner == "P2") {
-                        newHoleCardP2 = true;
+                    // The owner of each hand earns a new hole card.
+                    if (hands[i].Owner != null) {
+                        newHoleCards.Add(hands[i].Owner);
                     }
                 }
 
@@ -167,13 +162,8 @@ namespace BRIREVAN.Boards.Poker {
 
                 //  check for new hole cards
                 foreach (var player in Campaign.Players) {
-                    if (player.Id == "P1" && newHoleCardP1) {
+                    if (newHoleCards.Remove(player.Id)) {
                         DealHoleCard(player);
-                        newHoleCardP1 = false;
-                    }
-                    if (player.Id == "P2" && newHoleCardP2) {
-                        DealHoleCard(player);
-                        newHoleCardP2 = false;
                     }
                 }
 
