@@ -231,6 +231,14 @@ namespace Example
             {
                 ShowBoard(BRIREVAN.Boards.Board.Instance);
             }
+            BRIREVAN.Network.NetworkManager network = BRIREVAN.Network.NetworkManager.Instance;
+            if (network != null && network.Mode != BRIREVAN.Network.NetworkMode.None)
+            {
+                // A LAN game: this side's mode, the network's state, its participants and the
+                // handler's state.
+                Console.WriteLine(string.Format("network: {0} {1}  participants {2}  {3}", network.Mode, network.NetworkController.State,
+                    string.Join(" ", network.NetworkController.Participants.Select(p => p.PlayerId)), network.GetComponent<BRIREVAN.Campaigns.CampaignNetworkHandler>().State));
+            }
             BRIREVAN.UI.Screen screen = OpenScreen;
             Console.WriteLine("screen: " + (screen != null ? screen.id + " (" + screen.State + ")" : "none"));
             foreach (Component widget in Widgets().Where(w => screen != null && w.GetComponentInParent<BRIREVAN.UI.Screen>() == screen))

@@ -122,6 +122,17 @@ namespace Example
             }
             AddButton(players, "OK", players.OnOK);
 
+            // A game over the LAN: the host's address (the field), create a game or join one; the
+            // launcher shows the network's hints until the game starts.
+            LANConfigScreen lan = AddScreen<LANConfigScreen>(screenManager, "LANConfigScreen", ScreenId.LANConfig);
+            lan.inputHost = Add<InputField>(lan, "InputHost");
+            lan.inputHost.textComponent = Add<Text>(lan.inputHost, "Text");
+            AddButton(lan, "CreateNew", lan.OnCreateNew);
+            AddButton(lan, "Join", lan.OnJoin);
+            AddButton(lan, "Connect", lan.OnConnect);
+            var launcher = AddScreen<LANLanucherScreen>(screenManager, "LANLauncherScreen", ScreenId.LANLauncher);
+            AddMessageText(launcher, "HintLine").gameObject.AddComponent<HintController>();
+
             var poem = AddScreen<BRIREVAN.Screens.Zen.PoemScreen>(screenManager, "PoemScreen", ScreenId.Poem);
             poem.dynamicText = new BRIREVAN.Screens.Zen.PoemScreen.DynamicText
             {

@@ -234,6 +234,10 @@ namespace BRIREVAN.Campaigns {
 				if (valid) {
 					foreach (NetworkParticipant p in NetworkManager.NetworkController.Participants) {
 						NetworkParticipant participant = p;
+						// the mover's own peer has made the move already
+						if (participant.PlayerId == e.PlayerId) {
+							continue;
+						}
 						IPlayer player = Game.Campaign.Players.Find(_player => _player.Id == participant.PlayerId);
 						if (player != null) {
 							// raise BoardMoveCommandEvent with Handled == false, will call IPlayer.ControlBoard()

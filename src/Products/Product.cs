@@ -163,6 +163,10 @@ namespace BRIREVAN.Products {
 
 			CreatePrefab("CampaignPoetry", this.parent);
 
+			// Only the products that play over the network ship a NetworkManager prefab: the
+			// manager, its network controller child and the campaign's network handler.
+			NetworkManager = CreatePrefab("NetworkManager", this.parent)?.GetComponent<NetworkManager>();
+
 			ApplicationHelper.UnloadUnusedAssets();
 		}
 

@@ -194,7 +194,7 @@ namespace BRIREVAN.Random {
     			int count = 1;
     			for (int j = i+1; j < contents.Count; j++) {
 					BRIREVAN.Tokens.TokenSerializer token = contents[j];
-        			if (token == c) {
+        			if (token.Equals(c)) {
           				count += 1;
         			}
         			else {

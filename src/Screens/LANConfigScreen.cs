@@ -35,15 +35,14 @@ namespace BRIREVAN.Screens
 		public void OnJoin()
 		{
 			NetworkManager.Mode = NetworkMode.Client;
+			NetworkManager.NetworkController.ServerAddress = inputHost.text;
 			Events.Raise(new MenuOpenEvent() { ScreenId = ScreenId.LANLauncher });
 		}
 
 		public void OnConnect()
 		{
 			NetworkManager.Mode = NetworkMode.Client;
-			// The address is read from the displayed text component rather than from the input
-			// field's text.
-			NetworkManager.NetworkController.ServerAddress = inputHost.textComponent.text;
+			NetworkManager.NetworkController.ServerAddress = inputHost.text;
 			Events.Raise(new MenuOpenEvent() { ScreenId = ScreenId.LANLauncher });
 		}
 	}

@@ -41,5 +41,16 @@ namespace BRIREVAN.Tests
             bag.Reset();
             Assert.Equal(first, Deal(bag, 150));
         }
+
+        [Fact]
+        public void ABagReadBackFromItsJsonWritesTheSameJson()
+        {
+            // A LAN peer checks its copy of the game against the host's by the JSON they write.
+            ShuffleBag bag = ZenBag(new ParkerMiller("1A2B3C"));
+            Deal(bag, 50);
+            string json = bag.Serialize(false);
+
+            Assert.Equal(json, new ShuffleBag(new ParkerMiller("1A2B3C"), json).Serialize(false));
+        }
     }
 }
