@@ -296,8 +296,9 @@ namespace Example
 
         /// <summary>
         /// A token as the board shows it: a card by rank, suit and owner (Poker's notation, e.g.
-        /// "QhP1"), else its number, or the capitals of its flavour (C circle, BC Booby circle,
-        /// T triangle, BT Booby triangle).
+        /// "QhP1"), a Jugo particle by its number, a proto by P and its number, a void as V, else
+        /// its number, or the capitals of its flavour (C circle, BC Booby circle, T triangle,
+        /// BT Booby triangle).
         /// </summary>
         private static string Cell(BRIREVAN.Tokens.Token token)
         {
@@ -309,8 +310,12 @@ namespace Example
             {
                 return new BRIREVAN.Boards.Poker.CardNotationSerializer().ToNotation(token.Serializer);
             }
+            if (token.Kind == BRIREVAN.Tokens.TokenKind.Proto || token.Kind == BRIREVAN.Tokens.TokenKind.Void)
+            {
+                return token.Kind == BRIREVAN.Tokens.TokenKind.Void ? "V" : "P" + token.Number;
+            }
             BRIREVAN.Tokens.TokenFlavor flavor = token.Serializer.Flavor;
-            return flavor == BRIREVAN.Tokens.TokenFlavor.None ? token.Number.ToString() : new string(flavor.ToString().Where(char.IsUpper).ToArray());
+            return flavor == BRIREVAN.Tokens.TokenFlavor.None || token.Kind == BRIREVAN.Tokens.TokenKind.Particle ? token.Number.ToString() : new string(flavor.ToString().Where(char.IsUpper).ToArray());
         }
 
         private static Component[] Widgets()

@@ -37,6 +37,7 @@ namespace Example
             Add("Playback", Playback);
             Add("Board", Board);
             Add("RoomPoker", RoomPoker);
+            Add("BoardJugo", BoardJugo);
         }
 
         private static void Add(string name, Action build)
@@ -430,6 +431,57 @@ namespace Example
             Add<TextMeshProUGUI>(canvas, "Console").gameObject.AddComponent<HudConsole>();
 
             AddMessageText(canvas, "Prompt").gameObject.AddComponent<HudPrompt>();
+        }
+
+        /// <summary>
+        /// The Jugo puzzle: the board scene and its buttons; the board ("Jugo/Token") with its
+        /// score and tips; the camera; the tracks that sound the touched tokens; the HUD with the
+        /// scores of the player (against the level's target) and of Jugo, the prompt line, Jugo's
+        /// quip and the level badge.
+        /// </summary>
+        private static void BoardJugo()
+        {
+            BoardScene scene = AddBoardScene();
+            var board = Add<BRIREVAN.Boards.Jugo.Board>(scene, "Board");
+            board.tokenPrefab = Resources.Load<GameObject>("Jugo/Token");
+            // The visited tiles fade while the HUD's level badge lights its stars.
+            board.animations = new BoardAnimations
+            {
+                swapDuration = 0.25f, clearDuration = 0.25f, moveDuration = 0.25f, highlightClearDuration = 10f
+            };
+            board.clawAnimations = new BRIREVAN.Boards.Jugo.BoardAnimations { clawGrabDuration = 0.5f, clawSacrificeDuration = 0.5f };
+            board.gameObject.AddComponent<BRIREVAN.Boards.Jugo.BoardScore>();
+            board.gameObject.AddComponent<BRIREVAN.Boards.Jugo.BoardHint>();
+            AddCamera(scene);
+            Add<Canvas>(scene, "Canvas").tag = "MainCanvas";
+            foreach (Type type in new[] { typeof(BRIREVAN.Audio.Jugo.TokenTouchTrack), typeof(BRIREVAN.Audio.Jugo.Tone1Track), typeof(BRIREVAN.Audio.Jugo.Tone2Track) })
+            {
+                AudioSource source = Add<AudioSource>(scene, type.Name);
+                source.clip = AudioClip.Create(type.Name, 0.5f);
+                var track = (BRIREVAN.Audio.TrackHandler)source.gameObject.AddComponent(type);
+                track.MasterVolume = BRIREVAN.Audio.AudioVolume.Sfx;
+                track.fadeInTime = 0;
+            }
+
+            HudActions hud = Add<HudActions>(scene, "Hud");
+            hud.levelBadge = Add<LevelBadge>(hud, "LevelBadge");
+            hud.levelBadge.star1 = AddStar(hud.levelBadge, "Star1");
+            hud.levelBadge.star2 = AddStar(hud.levelBadge, "Star2");
+            hud.levelBadge.star3 = AddStar(hud.levelBadge, "Star3");
+            foreach (string player in new[] { "P1", "P2" })
+            {
+                ScoreText score = Add<TextMeshProUGUI>(hud, "Score" + player).gameObject.AddComponent<ScoreText>();
+                BRIREVAN.Players.PlayerScore display = score.gameObject.AddComponent<BRIREVAN.Players.PlayerScore>();
+                display.score = score;
+                display.playerId = player;
+                display.badge = Add<Image>(score, "Badge");
+            }
+            BRIREVAN.Players.PlayerTargetScore target = hud.transform.Find("ScoreP1").gameObject.AddComponent<BRIREVAN.Players.PlayerTargetScore>();
+            target.score = target.GetComponent<ScoreText>();
+            target.badge = Add<TextMeshProUGUI>(hud, "TargetBadge");
+            target.badge.text = "Target";
+            AddMessageText(hud, "Prompt").gameObject.AddComponent<BRIREVAN.Huds.Jugo.HudPrompt>();
+            Add<TextMeshProUGUI>(hud, "Quip").gameObject.AddComponent<BRIREVAN.Campaigns.Jugo.CampaignTipText>();
         }
 
         /// <summary>

@@ -95,6 +95,11 @@ namespace BRIREVAN.Boards
 
         readonly Dictionary<string, GameObject> markers = new Dictionary<string, GameObject>();
 
+        /// <summary>
+        /// The tokens sliding to their tiles, with their slides.
+        /// </summary>
+        readonly Dictionary<Token, Coroutine> travelling = new Dictionary<Token, Coroutine>();
+
         #endregion
 
         #region Properties
@@ -618,7 +623,7 @@ namespace BRIREVAN.Boards
                 {
                     Vector3 start = token.Location;
                     token.Location = LocationAt(coordinate);
-                    StartCoroutine(MoveToken(token, start, animations.swapDuration, animations.swapEaseType));
+                    Travel(token, start, animations.swapDuration, animations.swapEaseType);
                 }
             }
             yield return StartCoroutine(WaitForTokens(false));
@@ -628,12 +633,18 @@ namespace BRIREVAN.Boards
         /// <summary>
         /// Slides the token from the position to its Location; it is Moving meanwhile.
         /// </summary>
+        void Travel(Token token, Vector3 start, float duration, EaseType easeType)
+        {
+            travelling[token] = StartCoroutine(MoveToken(token, start, duration, easeType));
+        }
+
         IEnumerator MoveToken(Token token, Vector3 start, float duration, EaseType easeType)
         {
             token.State = TokenState.Moving;
             token.transform.localPosition = start;
             yield return StartCoroutine(Auto.MoveTo(token.transform, token.Location, duration, easeType));
             token.State = TokenState.Ready;
+            travelling.Remove(token);
         }
 
         /// <summary>
@@ -706,7 +717,7 @@ namespace BRIREVAN.Boards
         /// (Level.MagicSquares, announced by BoardMagicSquareEvent). Highlights only grow during
         /// a level, so the complete squares beyond the count are the new ones.
         /// </summary>
-        protected void CountMagicSquares()
+        protected virtual void CountMagicSquares()
         {
             int complete = 0;
             for (int left = 0; left + magicSquareSize <= width; left += magicSquareSize)
@@ -878,7 +889,7 @@ namespace BRIREVAN.Boards
                 if (animate)
                 {
                     Coordinate far = files ? new Coordinate(tile.X, sign > 0 ? height : -1) : new Coordinate(sign > 0 ? width : -1, tile.Y);
-                    StartCoroutine(MoveToken(token, LocationAt(far), animations.moveDuration, animations.moveEaseType));
+                    Travel(token, LocationAt(far), animations.moveDuration, animations.moveEaseType);
                 }
             }
         }
@@ -971,10 +982,15 @@ namespace BRIREVAN.Boards
         #region Input and events
 
         /// <summary>
-        /// Reads the pointer each frame while the board takes moves.
+        /// Reads the pointer each frame while the board takes moves: a click on a token touches it.
         /// </summary>
         protected virtual void HandleInput()
         {
+            Coordinate touched = Input.GetMouseButtonDown(0) ? TokenCoordinateAt(Input.mousePosition) : null;
+            if (touched != null)
+            {
+                Events.Raise(new TokenTouchDownEvent() { Token = TokenAt(touched), PointerLocation = Input.mousePosition, Drag = false });
+            }
         }
 
         /// <summary>
@@ -1134,7 +1150,16 @@ namespace BRIREVAN.Boards
         /// </summary>
         protected void SetHurryTokens(Token token)
         {
-            // Not carried out yet (the Poker board calls it).
+            foreach (var pair in travelling.Where(pair => pair.Key != token).ToList())
+            {
+                StopCoroutine(pair.Value);
+                travelling.Remove(pair.Key);
+                if (pair.Key != null)
+                {
+                    pair.Key.transform.localPosition = pair.Key.Location;
+                    pair.Key.State = TokenState.Ready;
+                }
+            }
         }
 
         #endregion

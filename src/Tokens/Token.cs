@@ -42,6 +42,11 @@ namespace BRIREVAN.Tokens
         /// </summary>
         bool raised;
 
+        /// <summary>
+        /// True from Pickup until the pointer is released; dragged, the token follows it.
+        /// </summary>
+        bool picked, dragged;
+
         #endregion
 
         #region Properties
@@ -179,13 +184,41 @@ namespace BRIREVAN.Tokens
         }
 
         /// <summary>
-        /// Lifts the token under the pointer: it is Moving and drawn above the others.
+        /// Lifts the token under the pointer: it is Moving and drawn above the others, and with
+        /// drag it follows the pointer while it is held.
         /// </summary>
         public virtual void Pickup(Vector3 pointerLocation, bool drag)
         {
-            // Not carried out yet: following the pointer while dragging, and TokenTouchUpEvent on release.
             State = TokenState.Moving;
             Raise();
+            picked = true;
+            dragged = drag;
+        }
+
+        /// <summary>
+        /// A picked token follows the held pointer; released, it goes back home, is Ready and
+        /// lowered, and TokenTouchUpEvent is raised.
+        /// </summary>
+        protected virtual void Update()
+        {
+            if (!picked)
+            {
+                return;
+            }
+            if (Input.GetMouseButton(0))
+            {
+                if (dragged && Camera.main != null)
+                {
+                    Vector3 point = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                    transform.position = new Vector3(point.x, point.y, transform.position.z);
+                }
+                return;
+            }
+            picked = false;
+            transform.localPosition = Location;
+            State = TokenState.Ready;
+            Lower();
+            Events.Raise(new TokenTouchUpEvent());
         }
 
         /// <summary>
