@@ -16,7 +16,7 @@ namespace Example
 {
     /// <summary>
     /// Starts the game on the engine and carries out the typed commands, one per line:
-    /// press &lt;Menu|Action1..Action6|Up|Down|Left|Right&gt;, key &lt;KeyCode&gt;,
+    /// press &lt;Menu|Action1..Action6|Up|Down|Left|Right|[-]action&gt;, hold &lt;action&gt; &lt;seconds&gt;, key &lt;KeyCode&gt;,
     /// call &lt;Component&gt;.&lt;Method&gt; [argument], set &lt;widget&gt; &lt;value&gt;, click &lt;x:y&gt;,
     /// swipe &lt;x:y&gt; &lt;North|South|East|West&gt;, wait &lt;seconds&gt;, show, quit.
     /// </summary>
@@ -33,6 +33,8 @@ namespace Example
         public static void Start()
         {
             EventManager.Instance.AddListener<ScreenOpenEvent>(OnScreenOpen);
+            deaths = 0;
+            EventManager.Instance.AddListener<EntityDiedEvent>(e => deaths++);
             SceneManager.LoadScene("Splash");
             for (float t = 0; t < StartSeconds && !Host.IsQuitting; t += Host.FrameTime)
             {
@@ -43,6 +45,9 @@ namespace Example
                 }
             }
         }
+
+        /// <summary>The entities that died (and were respawned) since the start.</summary>
+        private static int deaths;
 
         /// <summary>The open screen, or null.</summary>
         public static BRIREVAN.UI.Screen OpenScreen
@@ -70,6 +75,9 @@ namespace Example
                         return true;
                     case "press":
                         Press(argument);
+                        break;
+                    case "hold":
+                        Hold(argument);
                         break;
                     case "key":
                         Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), argument, true));
@@ -100,7 +108,7 @@ namespace Example
                         return true;
                 }
             }
-            catch (Exception e) when (e is FormatException || e is ArgumentException || e is InvalidCastException || e is OverflowException)
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is InvalidCastException || e is OverflowException || e is IndexOutOfRangeException)
             {
                 Console.WriteLine("?? " + e.Message);
                 return true;
@@ -110,17 +118,40 @@ namespace Example
         }
 
         /// <summary>
-        /// A Rewired action down for one frame; the directions are the Vertical and Horizontal axes.
+        /// A Rewired action down for one frame.
         /// </summary>
-        private static void Press(string action)
+        private static void Press(string name)
         {
-            switch (action)
+            bool negative;
+            ReInput.Press(ActionOf(name, out negative), negative);
+        }
+
+        /// <summary>
+        /// A Rewired action held down for the seconds given (as a stick held over), then released.
+        /// </summary>
+        private static void Hold(string argument)
+        {
+            string[] parts = argument.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            bool negative;
+            string action = ActionOf(parts[0], out negative);
+            float seconds = float.Parse(parts[1], CultureInfo.InvariantCulture);
+            ReInput.SetAxis(action, negative ? -1 : 1);
+            Host.RunSeconds(seconds);
+            ReInput.SetAxis(action, 0);
+        }
+
+        /// <summary>
+        /// The Rewired action a typed name stands for: Up, Down, Right and Left are the Vertical and
+        /// Horizontal axes, and a leading minus is the action's negative side (e.g. -Vertical2).
+        /// </summary>
+        private static string ActionOf(string name, out bool negative)
+        {
+            negative = name == "Down" || name == "Left" || name.StartsWith("-");
+            switch (name)
             {
-                case "Up": ReInput.Press("Vertical"); break;
-                case "Down": ReInput.Press("Vertical", negative: true); break;
-                case "Right": ReInput.Press("Horizontal"); break;
-                case "Left": ReInput.Press("Horizontal", negative: true); break;
-                default: ReInput.Press(action); break;
+                case "Up": case "Down": return "Vertical";
+                case "Right": case "Left": return "Horizontal";
+                default: return name.TrimStart('-');
             }
         }
 
@@ -230,6 +261,17 @@ namespace Example
             if (BRIREVAN.Boards.Board.Instance != null)
             {
                 ShowBoard(BRIREVAN.Boards.Board.Instance);
+            }
+            BRIREVAN.Controllers.PlayerController walker = UnityEngine.Object.FindObjectOfType<BRIREVAN.Controllers.PlayerController>();
+            if (walker != null)
+            {
+                // The walker of Puz: where it is, whether it stands on something, which way
+                // gravity pulls and how many deaths it was respawned from.
+                Vector3 position = walker.transform.position;
+                Vector3 gravity = Physics.gravity;
+                string pull = Math.Abs(gravity.x) > Math.Abs(gravity.y) ? (gravity.x > 0 ? "Right" : "Left") : (gravity.y > 0 ? "Up" : "Down");
+                Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "player: ({0:0.##}, {1:0.##})  grounded {2}  gravity {3}  deaths {4}",
+                    position.x, position.y, walker.Player.Grounded, pull, deaths));
             }
             BRIREVAN.Network.NetworkManager network = BRIREVAN.Network.NetworkManager.Instance;
             if (network != null && network.Mode != BRIREVAN.Network.NetworkMode.None)

@@ -38,6 +38,8 @@ namespace Example
             Add("Board", Board);
             Add("RoomPoker", RoomPoker);
             Add("BoardJugo", BoardJugo);
+            Add("Puz1", () => Puz("Puz1"));
+            Add("Bots1", () => Puz("Bots1"));
         }
 
         private static void Add(string name, Action build)
@@ -482,6 +484,30 @@ namespace Example
             target.badge.text = "Target";
             AddMessageText(hud, "Prompt").gameObject.AddComponent<BRIREVAN.Huds.Jugo.HudPrompt>();
             Add<TextMeshProUGUI>(hud, "Quip").gameObject.AddComponent<BRIREVAN.Campaigns.Jugo.CampaignTipText>();
+        }
+
+        /// <summary>
+        /// A Puz scene: the scene (back opens the main menu), its game controller, the level the
+        /// Loadable builds from "Puz/&lt;level&gt;", the walker (a box body that dies on a hard
+        /// impact, walks while it touches something and turns gravity) standing on the floor at
+        /// the origin, and the camera.
+        /// </summary>
+        private static void Puz(string level)
+        {
+            PuzScene scene = Add<PuzScene>(null, "Scene");
+            scene.id = ScreenId.Game;
+            Add<BRIREVAN.Controllers.Game.Platformer>(scene, "Platformer");
+            var loadable = Add<BRIREVAN.Loadable.Loadable>(scene, "Level");
+            loadable.serializedProduct = "Puz";
+            loadable.assetName = level;
+            Rigidbody player = Add<Rigidbody>(scene, "Player");
+            player.transform.localPosition = new Vector3(0f, 0.5f, 0f);
+            player.gameObject.AddComponent<BoxCollider>();
+            // A walk into a wall is survived, a fall of over three tiles is not.
+            player.gameObject.AddComponent<BRIREVAN.Entities.Entity>().terminalVelocity = 8f;
+            player.gameObject.AddComponent<BRIREVAN.Controllers.PlayerController>();
+            player.gameObject.AddComponent<GravityController2D>();
+            AddCamera(scene);
         }
 
         /// <summary>

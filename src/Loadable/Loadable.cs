@@ -269,17 +269,17 @@ namespace BRIREVAN.Loadable
 							{
 								if ( resource["transform"].Keys.Contains("position") && resource["transform"]["position"] != null)
 								{
-									// Values are cast straight to float. A missing axis key
+									// Values are read as the doubles the writer writes. A missing axis key
 									// throws, which ends the whole deserialize.
-									child.transform.localPosition = new Vector3((float)resource["transform"]["position"]["x"], (float)resource["transform"]["position"]["y"], (float)resource["transform"]["position"]["z"]);
+									child.transform.localPosition = new Vector3((float)(double)resource["transform"]["position"]["x"], (float)(double)resource["transform"]["position"]["y"], (float)(double)resource["transform"]["position"]["z"]);
 								}
 								if ( resource["transform"].Keys.Contains("scale") && resource["transform"]["scale"] != null)
 								{
-									child.transform.localScale = new Vector3((float)resource["transform"]["scale"]["x"], (float)resource["transform"]["scale"]["y"], (float)resource["transform"]["scale"]["z"]);
+									child.transform.localScale = new Vector3((float)(double)resource["transform"]["scale"]["x"], (float)(double)resource["transform"]["scale"]["y"], (float)(double)resource["transform"]["scale"]["z"]);
 								}
 								if ( resource["transform"].Keys.Contains("rotation") && resource["transform"]["rotation"] != null)
 								{
-									child.transform.localRotation = new Quaternion((float)resource["transform"]["rotation"]["x"], (float)resource["transform"]["rotation"]["y"], (float)resource["transform"]["rotation"]["z"], (float)resource["transform"]["rotation"]["w"]);
+									child.transform.localRotation = new Quaternion((float)(double)resource["transform"]["rotation"]["x"], (float)(double)resource["transform"]["rotation"]["y"], (float)(double)resource["transform"]["rotation"]["z"], (float)(double)resource["transform"]["rotation"]["w"]);
 								}
 							}
 							else

@@ -69,6 +69,7 @@ namespace UnityEngine
             Application.Reset();
             QualitySettings.Reset();
             Cursor.visible = true;
+            Physics.gravity = new Vector3(0, -9.81f, 0);
             PlayerPrefs.Reset();
             Resources.Reset();
             EventSystems.EventSystem.Reset();

@@ -14,6 +14,14 @@ namespace BRIREVAN.Controllers.Game {
             Load();
         }
 
+        /// <summary>
+        /// Once the scene has started, announces itself as the game's controller, as the boards do.
+        /// </summary>
+        protected virtual void Start() {
+            Events.Raise(new GameControllerInitializeEvent() { Controller = this });
+            Events.Raise(new GameControllerInitializedEvent() { Controller = this });
+        }
+
         #region IGameController implementation
 
         public void Load() {
