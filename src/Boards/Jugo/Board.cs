@@ -53,7 +53,7 @@ namespace BRIREVAN.Boards.Jugo
         /// The token the two make when the first is put onto the second, or null when they do not
         /// join.
         /// </summary>
-        public static TokenSerializer Made(Token from, Token to)
+        static TokenSerializer Made(Token from, Token to)
         {
             if (from.Kind == TokenKind.Particle && to.Kind == TokenKind.Particle && (from.Number == to.Number || from.Number + to.Number == 15))
             {
