@@ -215,11 +215,7 @@ namespace BRIREVAN.Boards
         {
             CreateTokens();
             CreateRegions();
-            // The keyboard cursor starts inside the move region, where BoardScene moves it.
-            if (MoveRegion.Count > 0 && !MoveRegion.Contains(Cursor.Coordinate.Key))
-            {
-                Cursor.Coordinate = new Coordinate(MoveRegion.First());
-            }
+            KeepCursorInMoveRegion();
             CreateCoordinateSelection();
             playback = !ApplicationManager<GameManager>.ValidateMode(ApplicationMode.Normal, this);
             restored = false;
@@ -287,6 +283,17 @@ namespace BRIREVAN.Boards
         #endregion
 
         #region Construction
+
+        /// <summary>
+        /// The keyboard cursor stays inside the move region, where BoardScene moves it.
+        /// </summary>
+        protected void KeepCursorInMoveRegion()
+        {
+            if (MoveRegion.Count > 0 && !MoveRegion.Contains(Cursor.Coordinate.Key))
+            {
+                Cursor.Coordinate = new Coordinate(MoveRegion.First());
+            }
+        }
 
         /// <summary>
         /// Makes every tile of the grid active and empty; the layout places the tokens.

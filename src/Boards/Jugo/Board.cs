@@ -210,10 +210,7 @@ namespace BRIREVAN.Boards.Jugo
             MoveRegion = Tokens.Where(pair => pair.Value != null).Select(pair => pair.Key).ToList();
             ActiveTiles = MoveRegion.Union(HighlightedTiles).ToList();
             MatchRegion = ActiveTiles.Except(HighlightedTiles).ToList();
-            if (MoveRegion.Count > 0 && !MoveRegion.Contains(Cursor.Coordinate.Key))
-            {
-                Cursor.Coordinate = new Coordinate(MoveRegion.First());
-            }
+            KeepCursorInMoveRegion();
         }
     }
 }
