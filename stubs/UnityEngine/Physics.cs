@@ -41,8 +41,9 @@ namespace UnityEngine
         /// it still touches, OnCollisionExit for one it left.</summary>
         internal static void Step(float dt)
         {
-            var colliders = Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToArray();
-            foreach (var rb in Object.FindObjectsOfType<Rigidbody>())
+            var bodies = Object.FindObjectsOfType<Rigidbody>();
+            var colliders = bodies.Length > 0 ? Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToArray() : new Collider[0];
+            foreach (var rb in bodies)
             {
                 rb.velocity += gravity * dt;
                 var own = rb.GetComponent<Collider>();
