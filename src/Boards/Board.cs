@@ -209,7 +209,8 @@ namespace BRIREVAN.Boards
 
         /// <summary>
         /// Builds the board, restoring the saved tokens when the checkpoint request is answered
-        /// with them (else a new layout), then announces it as the game's controller.
+        /// with them (else a new layout), then announces it as the game's controller; with no move
+        /// on it the game is over.
         /// </summary>
         protected virtual void Start()
         {
@@ -227,6 +228,10 @@ namespace BRIREVAN.Boards
             Events.Raise(new GameControllerInitializeEvent() { Controller = this });
             Events.Raise(new GameControllerInitializedEvent() { Controller = this });
             State = BoardState.Ready;
+            if (Moves.Count == 0)
+            {
+                StartCoroutine(GameOver());
+            }
         }
 
         protected virtual void Update()
@@ -656,7 +661,7 @@ namespace BRIREVAN.Boards
 
         /// <summary>
         /// Moves on to the next phase: resolve a move or selection, fill after a resolution, or
-        /// go to the next level.
+        /// go to the next level (after the campaign's last level the board stays LevelingUp).
         /// </summary>
         public virtual void AdvancePhase()
         {
@@ -671,7 +676,10 @@ namespace BRIREVAN.Boards
                     break;
                 case BoardPhase.LevelUp:
                     State = BoardState.LevelingUp;
-                    StartCoroutine(GotoLevelIndex(Level.Number + 1));
+                    if (Level.Number < Campaign.Levels.Count(l => l.Kind == LevelKind.Campaign))
+                    {
+                        StartCoroutine(GotoLevelIndex(Level.Number + 1));
+                    }
                     break;
             }
         }
@@ -1199,7 +1207,8 @@ namespace BRIREVAN.Boards
         }
 
         /// <summary>
-        /// Lays out the campaign's current level and makes the board ready.
+        /// Lays out the campaign's current level and makes the board ready; with no move on it the
+        /// game is over.
         /// </summary>
         protected virtual IEnumerator NewLevel()
         {
@@ -1207,7 +1216,10 @@ namespace BRIREVAN.Boards
             CreateInitialLayout();
             State = BoardState.NewLevel;
             State = BoardState.Ready;
-            yield break;
+            if (Moves.Count == 0)
+            {
+                yield return StartCoroutine(GameOver());
+            }
         }
 
         public virtual void Reset()

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using BRIREVAN.Boards;
 using BRIREVAN.Events;
 using BRIREVAN.Events.Jugo;
 using BRIREVAN.Tokens;
@@ -84,7 +85,7 @@ namespace BRIREVAN.Tests
         }
 
         [Fact]
-        public void AVoidGrabbingAPieGivesItsPointsAndWhatThePlayerCannotPayToJugo()
+        public void AVoidGrabbingAPieGivesItsPointsAndWhatThePlayerCannotPayToJugoAndTheLastLevelStaysOnTheBoard()
         {
             EventManager.Instance.Raise(new Commands.GamePlayCommandEvent() { Handled = false, ContentId = "L3" });
             Run("wait 1", "click 2:0", "click 3:0", "wait 2");
@@ -98,6 +99,12 @@ namespace BRIREVAN.Tests
             Assert.Equal(151500 + 150000, Game.Campaign.Players.Last().Score);
             Assert.True(((Players.Jugo.Player)Game.Campaign.Players.First()).PlayerStats.HasFlag(Players.Jugo.PlayerStats.Grab));
             Assert.Equal("Jugo won!", Prompt);
+
+            // L3 is the campaign's last level: the board stays on it with the scores.
+            Run("wait 10");
+            Assert.Equal(BoardState.LevelingUp, Board.State);
+            Assert.Equal("L3", Game.Campaign.Level.Id);
+            Assert.Equal(151500 + 150000, Game.Campaign.Players.Last().Score);
         }
     }
 }

@@ -73,5 +73,20 @@ namespace BRIREVAN.Tests
             }
             Assert.Equal(100 * flavors.Count, Game.Campaign.Player.Score);
         }
+
+        [Fact]
+        public void ABoobyBoardLaidOutWithNoMoveEndsTheGame()
+        {
+            Start(ProductCode.Booby);
+            // A seed whose layout has no swap that makes a match.
+            Campaigns.CampaignFactory.CampaignMetadata("C1").Levels[0].Seed = "39";
+            Restart();
+            Listen<BoardGameOverEvent>();
+            Run("call StartScreen.OnPlay", "wait 1");
+
+            Assert.Empty(Board.Instance.Moves);
+            Assert.Single(events.OfType<BoardGameOverEvent>());
+            Assert.Equal(GameState.GameOver, Game.State);
+        }
     }
 }
