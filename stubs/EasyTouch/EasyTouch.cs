@@ -1,5 +1,5 @@
 // Stand-in for the EasyTouch plug-in (global namespace): the gesture events the game subscribes to, raised by the
-// host through EasyTouch.Swipe and EasyTouch.Tap2Fingers.
+// host through EasyTouch.Swipe.
 using UnityEngine;
 
 /// <summary>What a gesture event reports.</summary>
@@ -52,15 +52,6 @@ public static class EasyTouch
             touchCount = 1, startPosition = from, position = to, swipeVector = vector, swipeLength = vector.magnitude, swipe = Direction(vector)
         };
         if (On_SwipeEnd != null) On_SwipeEnd(end);
-    }
-
-    /// <summary>A quick tap with two fingers at a screen point: raises On_SimpleTap2Fingers.</summary>
-    public static void Tap2Fingers(Vector2 position)
-    {
-        if (On_SimpleTap2Fingers != null)
-        {
-            On_SimpleTap2Fingers(new Gesture { touchCount = 2, startPosition = position, position = position });
-        }
     }
 
     /// <summary>The eight-way direction of a vector (45-degree sectors); None for a zero vector.</summary>

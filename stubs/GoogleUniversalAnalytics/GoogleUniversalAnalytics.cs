@@ -1,7 +1,6 @@
 // Stand-in for the Google Universal Analytics plug-in (global namespace): builds Measurement Protocol hits and
-// records them in Hits, and logs one line per hit ("analytics <hit>"), instead of sending them over the network.
+// logs one line per hit ("analytics <hit>") instead of sending them over the network.
 using System;
-using System.Collections.Generic;
 using System.Text;
 
 public class GoogleUniversalAnalytics
@@ -15,20 +14,15 @@ public class GoogleUniversalAnalytics
 
     public delegate void RequestSendHandler(string request, GoogleAnalyticsRequestType requestType);
 
-    /// <summary>Raised for each hit handed on (here: recorded).</summary>
+    /// <summary>Raised for each hit handed on (here: logged).</summary>
     public static event RequestSendHandler OnRequestSend;
-
-    private readonly List<string> hits = new List<string>();
 
     public string trackingID = "";
     public string clientID = Guid.NewGuid().ToString();
     public string appName = "";
     public string appVersion = "";
 
-    /// <summary>The hits made so far, as Measurement Protocol payloads, oldest first.</summary>
-    public IList<string> Hits { get { return hits.AsReadOnly(); } }
-
-    /// <summary>Hits waiting in the offline cache: none, every hit is recorded at once.</summary>
+    /// <summary>Hits waiting in the offline cache: none, every hit is logged at once.</summary>
     public int remainingEntriesInOfflineCache { get { return 0; } }
 
     /// <summary>An event hit; value below zero means no value.</summary>
@@ -57,7 +51,6 @@ public class GoogleUniversalAnalytics
     private void Record(StringBuilder hit)
     {
         string request = hit.ToString();
-        hits.Add(request);
         UnityEngine.Debug.Log("analytics " + request);
         if (OnRequestSend != null)
         {

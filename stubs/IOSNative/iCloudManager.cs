@@ -9,12 +9,6 @@ using UnityEngine;
 /// <summary>An error reported by the native side.</summary>
 public class ISN_Error
 {
-    public ISN_Error(int code, string description)
-    {
-        Code = code;
-        Description = description;
-    }
-
     public int Code { get; private set; }
 
     public string Description { get; private set; }
@@ -26,11 +20,6 @@ public class ISN_Result
     public ISN_Result(bool succeeded)
     {
         IsSucceeded = succeeded;
-    }
-
-    public ISN_Result(ISN_Error error)
-    {
-        Error = error;
     }
 
     public bool IsSucceeded { get; private set; }

@@ -45,11 +45,6 @@ namespace UnityEngine
         public bool IsName(string name) => stateName == name;
     }
 
-    /// <summary>Particles are not simulated; the system only keeps whether it plays.</summary>
-    public sealed class ParticleSystem : Component
-    {
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
-    }
+    /// <summary>Particles are not simulated.</summary>
+    public sealed class ParticleSystem : Component { }
 }

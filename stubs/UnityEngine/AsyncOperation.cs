@@ -6,7 +6,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; private set; }
-        public float progress => isDone ? 1f : 0f;
         public event Action<AsyncOperation> completed;
 
         internal void Complete() { isDone = true; completed?.Invoke(this); }

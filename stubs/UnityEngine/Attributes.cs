@@ -36,8 +36,6 @@ namespace UnityEngine
     {
         public Type m_Type0, m_Type1, m_Type2;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -48,7 +46,6 @@ namespace UnityEngine
     {
         public readonly string componentMenu;
         public readonly int componentOrder;
-        public AddComponentMenu(string menuName) { componentMenu = menuName; }
         public AddComponentMenu(string menuName, int order) { componentMenu = menuName; componentOrder = order; }
     }
 }

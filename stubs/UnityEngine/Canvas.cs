@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         public float scaleFactor { get; set; } = 1f;
         public float planeDistance { get; set; } = 100f;
-        public int sortingOrder { get; set; }
         public Rect pixelRect => new Rect(0, 0, Screen.width, Screen.height);
     }
 
@@ -29,8 +28,5 @@ namespace UnityEngine
         public int top { get; set; }
         public int bottom { get; set; }
         public RectOffset() { }
-        public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
-        public int horizontal => left + right;
-        public int vertical => top + bottom;
     }
 }

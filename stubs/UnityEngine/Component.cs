@@ -18,13 +18,9 @@ namespace UnityEngine
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
-        public Component[] GetComponents(Type type) => go.GetComponents(type);
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => go.GetComponentInChildren(type, includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => go.GetComponentsInChildren(type, includeInactive);
         public T GetComponentInParent<T>(bool includeInactive = false) => go.GetComponentInParent<T>(includeInactive);
-        public Component GetComponentInParent(Type type, bool includeInactive = false) => go.GetComponentInParent(type, includeInactive);
 
         internal override void DestroyNow() => Engine.DestroyComponent(this);
     }
@@ -50,12 +46,5 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) => Coroutines.Stop(this, routine, null);
         public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, null, routine);
         public void StopAllCoroutines() => Coroutines.StopAll(this);
-
-        /// <summary>Calls the named method after the given seconds of scaled time.</summary>
-        public void Invoke(string methodName, float time)
-        {
-            IEnumerator Run() { yield return new WaitForSeconds(time); Messages.Send(this, methodName, null); }
-            Coroutines.Start(this, Run());
-        }
     }
 }

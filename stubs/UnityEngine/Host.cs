@@ -4,7 +4,7 @@ using System;
 namespace UnityEngine
 {
     /// <summary>
-    /// Runs the engine: registers scene builders, steps frames (1/60 s each), feeds input and screen size,
+    /// Runs the engine: registers scene builders, steps frames (1/60 s each), feeds input
     /// and tells when the game asked to quit.
     /// </summary>
     public static class Host
@@ -36,27 +36,13 @@ namespace UnityEngine
 
         /// <summary>The key is down during the next frame and up the frame after.</summary>
         public static void PressKey(KeyCode key) => Input.Press(key);
-        /// <summary>Holds a key (or mouse button, as KeyCode.Mouse0 + n) down from the next frame until released.</summary>
-        public static void HoldKey(KeyCode key, bool down) => Input.Hold(key, down);
-        public static void SetAxis(string axisName, float value) => Input.axes[axisName] = value;
         /// <summary>Puts the mouse at that screen point (pixels from the bottom left).</summary>
         public static void SetMousePosition(Vector3 position) => Input.mousePosition = position;
-        /// <summary>Maps a named button (Input.GetButton) to a key.</summary>
-        public static void MapButton(string buttonName, KeyCode key) => Input.buttons[buttonName] = key;
-        public static void SetScreenSize(int width, int height) { Screen.width = width; Screen.height = height; }
-
-        /// <summary>Tells every live script the application gained or lost focus (OnApplicationFocus, OnApplicationPause).</summary>
-        public static void SetFocus(bool focused)
-        {
-            Engine.Broadcast("OnApplicationFocus", focused);
-            Engine.Broadcast("OnApplicationPause", !focused);
-        }
 
         /// <summary>True once the game called Application.Quit.</summary>
         public static bool IsQuitting => Application.quitRequested;
         /// <summary>Where Application.persistentDataPath points (default: a folder under local app data).</summary>
         public static string PersistentDataPath { get => Application.persistentDataPath; set => Application.persistentDataPath = value; }
-        public static SystemLanguage SystemLanguage { get => Application.systemLanguage; set => Application.systemLanguage = value; }
 
         /// <summary>Clears all engine state: objects, scenes, coroutines, time, input, loaded resources; prefs are read again.</summary>
         public static void Reset()

@@ -1,13 +1,12 @@
-// Stand-in for UnityEngine.Input: keys, buttons, axes and the mouse, as fed by the host (see Host).
+// Stand-in for UnityEngine.Input: keys, buttons, axes and the mouse; the host feeds the keys and the mouse (see Host).
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
     public static class Input
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> pressQueue = new HashSet<KeyCode>(), holdQueue = new HashSet<KeyCode>(), releaseQueue = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> pressQueue = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> pressedOnce = new HashSet<KeyCode>();
         internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         internal static readonly Dictionary<string, KeyCode> buttons = new Dictionary<string, KeyCode>();
@@ -21,14 +20,11 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-        /// <summary>A named axis, as set by the host (0 when never set).</summary>
+        /// <summary>A named axis (0: the host sets none).</summary>
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
-        /// <summary>A named button is the key the host mapped to that name.</summary>
-        public static bool GetButtonDown(string buttonName) => buttons.TryGetValue(buttonName, out var k) && GetKeyDown(k);
         public static bool GetButtonUp(string buttonName) => buttons.TryGetValue(buttonName, out var k) && GetKeyUp(k);
 
         internal static void Press(KeyCode key) => pressQueue.Add(key);
-        internal static void Hold(KeyCode key, bool on) { if (on) holdQueue.Add(key); else releaseQueue.Add(key); }
 
         /// <summary>Moves queued presses into this frame: a press is down for exactly one frame, up the next.</summary>
         internal static void NextFrame()
@@ -36,14 +32,13 @@ namespace UnityEngine
             down.Clear(); up.Clear();
             foreach (var k in pressedOnce) { held.Remove(k); up.Add(k); }
             pressedOnce.Clear();
-            foreach (var k in releaseQueue) if (held.Remove(k)) up.Add(k);
-            foreach (var k in pressQueue.Concat(holdQueue)) if (held.Add(k)) down.Add(k);
+            foreach (var k in pressQueue) if (held.Add(k)) down.Add(k);
             pressedOnce.UnionWith(pressQueue);
-            pressQueue.Clear(); holdQueue.Clear(); releaseQueue.Clear();
+            pressQueue.Clear();
         }
         internal static void Reset()
         {
-            held.Clear(); down.Clear(); up.Clear(); pressQueue.Clear(); holdQueue.Clear(); releaseQueue.Clear(); pressedOnce.Clear();
+            held.Clear(); down.Clear(); up.Clear(); pressQueue.Clear(); pressedOnce.Clear();
             axes.Clear(); buttons.Clear(); mousePosition = Vector3.zero;
         }
     }

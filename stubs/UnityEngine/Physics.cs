@@ -124,7 +124,6 @@ namespace UnityEngine
     {
         public Vector3 relativeVelocity { get; internal set; }
         public Collider collider { get; internal set; }
-        public GameObject gameObject => collider?.gameObject;
     }
 
     public class Rigidbody : Component
@@ -134,7 +133,6 @@ namespace UnityEngine
         public Vector3 velocity { get; set; }
         public Vector3 centerOfMass { get; set; }
         public bool IsSleeping() => velocity.sqrMagnitude < 0.005f * 0.005f;
-        public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
         public void AddForce(Vector3 force, ForceMode mode) => velocity += mode switch
         {
             ForceMode.Force or ForceMode.Acceleration => force * Time.deltaTime,   // a mass of 1
@@ -146,8 +144,6 @@ namespace UnityEngine
     {
         public Vector2 velocity { get; set; }
         public Vector2 centerOfMass { get; set; }
-        public bool IsSleeping() => velocity.sqrMagnitude < 0.005f * 0.005f;
-        public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
         public void AddForce(Vector2 force, ForceMode2D mode) => velocity += mode == ForceMode2D.Force ? force * Time.deltaTime : force;   // a mass of 1
     }
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Values.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetString(string key, string value) => Values[key] = value;
-        public static void DeleteAll() => Values.Clear();
         public static void Save() => System.IO.File.WriteAllText(File, JsonConvert.SerializeObject(Values, Formatting.Indented, new JsonSerializerSettings { ContractResolver = new DefaultContractResolver() }));
 
         /// <summary>Forgets the values read (a new run reads the file again).</summary>

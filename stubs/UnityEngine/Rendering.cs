@@ -69,7 +69,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material material0;
-        public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
         /// <summary>The renderer's own copy of its material (made on first use, as Unity does).</summary>
@@ -114,18 +113,10 @@ namespace UnityEngine
     public sealed class Mesh : Object
     {
         Vector3[] verts = new Vector3[0];
-        public Vector3[] vertices { get => (Vector3[])verts.Clone(); set { verts = (Vector3[])value.Clone(); RecalculateBounds(); } }
         public Color32[] colors32 { get; set; } = new Color32[0];
         public int vertexCount => verts.Length;
-        /// <summary>The box around the vertices, updated when they are set.</summary>
+        /// <summary>The box around the vertices.</summary>
         public Bounds bounds { get; set; }
-        public void RecalculateBounds()
-        {
-            if (verts.Length == 0) { bounds = default; return; }
-            var b = new Bounds(verts[0], Vector3.zero);
-            foreach (var v in verts) b.Encapsulate(v);
-            bounds = b;
-        }
         /// <summary>A hint for the renderer; nothing to do here.</summary>
         public void MarkDynamic() { }
     }
@@ -137,11 +128,7 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
     }
 
-    public sealed class Light : Behaviour
-    {
-        public Color color { get; set; } = Color.white;
-        public float intensity { get; set; } = 1f;
-    }
+    public sealed class Light : Behaviour { }
 
     public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
 
@@ -151,9 +138,6 @@ namespace UnityEngine
     public struct LayerMask
     {
         static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "Tokens" };
-        public int value { get; set; }
         public static int NameToLayer(string layerName) => System.Array.IndexOf(names, layerName);
-        public static implicit operator int(LayerMask mask) => mask.value;
-        public static implicit operator LayerMask(int intVal) => new LayerMask { value = intVal };
     }
 }

@@ -46,7 +46,6 @@ namespace UnityEngine
             if (o is GameObject go && typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
             return type.IsInstanceOfType(o) ? o : null;
         }
-        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
         public static ResourceRequest LoadAsync(string path, Type type)
         {
             var r = new ResourceRequest { loaded = Load(path, type) };
@@ -215,7 +214,6 @@ namespace UnityEngine
         public TextAsset(string text) { data = System.Text.Encoding.UTF8.GetBytes(text); }
         internal TextAsset(byte[] bytes) { data = bytes; }
         public string text => new StreamReader(new MemoryStream(data), System.Text.Encoding.UTF8, true).ReadToEnd();
-        public byte[] bytes => data;
         public override string ToString() => text;
     }
 }

@@ -18,7 +18,6 @@ namespace UnityEngine
         Color[] pixels;
         public TextureFormat format { get; }
 
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
             base.width = width; base.height = height; format = textureFormat;
@@ -38,13 +37,6 @@ namespace UnityEngine
         }
         public Color[] GetPixels() => (Color[])pixels.Clone();
         public Color[] GetPixels(int miplevel) => GetPixels();
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-        {
-            var r = new Color[blockWidth * blockHeight];
-            for (int j = 0; j < blockHeight; j++)
-                for (int i = 0; i < blockWidth; i++) r[j * blockWidth + i] = pixels[(y + j) * width + x + i];
-            return r;
-        }
         public void SetPixels(Color[] colors) => SetPixels(0, 0, width, height, colors);
         public void SetPixels(Color[] colors, int miplevel) => SetPixels(colors);
         public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
@@ -67,7 +59,6 @@ namespace UnityEngine
 
         /// <summary>Nothing is uploaded anywhere: the pixels already are the texture.</summary>
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
         public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 
         /// <summary>Reads the screen into the texture at (destX, destY): there is no renderer, so the screen is blank black.</summary>

@@ -8,7 +8,7 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
 
     /// <summary>Holds listeners in the order they were added; Invoke calls each once, on a snapshot
-    /// so that a listener may add or remove listeners while it runs.</summary>
+    /// so that a listener may add listeners while it runs.</summary>
     [Serializable]
     public abstract class UnityEventBase
     {
@@ -17,7 +17,6 @@ namespace UnityEngine.Events
         List<Delegate> Listeners => listeners ??= new List<Delegate>();
 
         protected void Add(Delegate d) { if (d != null) Listeners.Add(d); }
-        protected void Remove(Delegate d) => Listeners.RemoveAll(x => x.Equals(d));
         protected Delegate[] Snapshot() => Listeners.ToArray();
     }
 
@@ -25,7 +24,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Add(call);
-        public void RemoveListener(UnityAction call) => Remove(call);
         public void Invoke() { foreach (UnityAction a in Snapshot()) a(); }
     }
 
@@ -33,7 +31,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in Snapshot()) a(arg0); }
     }
 }

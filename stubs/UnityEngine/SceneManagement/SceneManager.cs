@@ -17,8 +17,6 @@ namespace UnityEngine.SceneManagement
         public string name => Info?.name;
         public bool isLoaded => Info?.loaded == true;
         public GameObject[] GetRootGameObjects() { int h = handle; return Engine.LiveRoots().Where(g => g.sceneHandle == h).ToArray(); }
-        public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
-        public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
         public bool Equals(Scene other) => handle == other.handle;
         public override bool Equals(object o) => o is Scene s && Equals(s);
         public override int GetHashCode() => handle;

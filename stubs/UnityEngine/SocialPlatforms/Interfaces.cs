@@ -25,58 +25,29 @@ namespace UnityEngine.SocialPlatforms
 
     public interface IUserProfile
     {
-        string userName { get; }
         string id { get; }
     }
 
     public interface ILocalUser : IUserProfile
     {
         void Authenticate(Action<bool> callback);
-        IUserProfile[] friends { get; }
         bool authenticated { get; }
-        bool underage { get; }
     }
 
     public interface IAchievement
     {
         string id { get; set; }
-        double percentCompleted { get; set; }
-        bool completed { get; }
-        bool hidden { get; }
-        DateTime lastReportedDate { get; }
     }
 
-    public interface IAchievementDescription
-    {
-        string id { get; set; }
-        string title { get; }
-        Texture2D image { get; }
-        string achievedDescription { get; }
-        string unachievedDescription { get; }
-        bool hidden { get; }
-        int points { get; }
-    }
+    public interface IAchievementDescription { }
 
     public interface ILeaderboard
     {
         bool loading { get; }
         string id { get; set; }
-        UserScope userScope { get; set; }
-        Range range { get; set; }
-        TimeScope timeScope { get; set; }
-        IScore[] scores { get; }
-        string title { get; }
     }
 
-    public interface IScore
-    {
-        string leaderboardID { get; set; }
-        long value { get; set; }
-        DateTime date { get; }
-        string formattedValue { get; }
-        string userID { get; }
-        int rank { get; }
-    }
+    public interface IScore { }
 
     public enum UserScope { Global, FriendsOnly }
     public enum TimeScope { Today, Week, AllTime }

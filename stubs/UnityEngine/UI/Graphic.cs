@@ -7,7 +7,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
-        public RectTransform rectTransform => transform as RectTransform;
     }
 
     public abstract class MaskableGraphic : Graphic { }
@@ -23,8 +22,6 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-
         public Sprite sprite { get; set; }
-        /// <summary>Fraction of the image shown, clamped to 0..1.</summary>
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.ScrollRect: holds the content and the normalized scroll position, and reports its changes.
+// Stand-in for UnityEngine.UI.ScrollRect: holds the normalized scroll position, and reports its changes.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -12,7 +12,6 @@ namespace UnityEngine.UI
 
         Vector2 m_NormalizedPosition = new Vector2(0f, 1f);   // Unity starts scrolled to the top left
 
-        public RectTransform content;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
 
         /// <summary>Scroll position, 0..1 on each axis (y = 1 is the top); a change raises onValueChanged.</summary>

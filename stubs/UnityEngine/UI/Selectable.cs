@@ -35,13 +35,6 @@ namespace UnityEngine.UI
                 }
             return true;
         }
-
-        /// <summary>Makes this the current event system's selected object.</summary>
-        public virtual void Select()
-        {
-            if (EventSystem.current == null) return;
-            EventSystem.current.SetSelectedGameObject(gameObject);
-        }
     }
 
     public class Button : Selectable, ISubmitHandler

@@ -20,9 +20,7 @@ namespace UnityEngine.SocialPlatforms.Impl
         IUserProfile[] m_Friends = new IUserProfile[0];
         bool m_Authenticated, m_Underage;
 
-        public IUserProfile[] friends => m_Friends;
         public bool authenticated => m_Authenticated;
-        public bool underage => m_Underage;
 
         /// <summary>Asks the active social platform to sign this user in.</summary>
         public void Authenticate(Action<bool> callback) => Social.Active.Authenticate(this, callback);
