@@ -54,8 +54,7 @@ namespace UnityEngine
         {
             if (type == typeof(Transform)) return ownTransform;
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (r != null && !r.IsAbstract && GetComponent(r) == null) AddComponent(r);
+                if (!req.m_Type0.IsAbstract && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             if (type == typeof(RectTransform) || type.IsSubclassOf(typeof(RectTransform)))
             {
                 var rt = (RectTransform)Activator.CreateInstance(type, true);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input: keys, buttons, axes and the mouse; the host feeds the keys and the mouse (see Host).
+// Stand-in for UnityEngine.Input: keys and the mouse as fed by the host (see Host); no named axis or button is mapped.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,8 +8,6 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> pressQueue = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> pressedOnce = new HashSet<KeyCode>();
-        internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        internal static readonly Dictionary<string, KeyCode> buttons = new Dictionary<string, KeyCode>();
 
         public static Vector3 mousePosition { get; internal set; }
         public static bool anyKey => held.Count > 0;
@@ -20,9 +18,10 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-        /// <summary>A named axis (0: the host sets none).</summary>
-        public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
-        public static bool GetButtonUp(string buttonName) => buttons.TryGetValue(buttonName, out var k) && GetKeyUp(k);
+        /// <summary>A named axis: 0, the host moves none.</summary>
+        public static float GetAxis(string axisName) => 0f;
+        /// <summary>A named button: the host maps none to a key, so it is never released.</summary>
+        public static bool GetButtonUp(string buttonName) => false;
 
         internal static void Press(KeyCode key) => pressQueue.Add(key);
 
@@ -39,7 +38,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             held.Clear(); down.Clear(); up.Clear(); pressQueue.Clear(); pressedOnce.Clear();
-            axes.Clear(); buttons.Clear(); mousePosition = Vector3.zero;
+            mousePosition = Vector3.zero;
         }
     }
 
