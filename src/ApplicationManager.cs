@@ -229,20 +229,17 @@ namespace BRIREVAN
                 // before settings are read below; the other options are handled after the product
                 // has loaded.
                 var arguments = Environment.GetCommandLineArgs();
-                var joinedArguments = String.Join(" ", arguments);
 
                 foreach (var argument in arguments)
                 {
                     if (Regex.IsMatch(argument, @"--settings-folder"))
                     {
-                        // The regex runs on the joined command line rather than on this argument,
-                        // because the path is the next argument; a quoted path keeps its quotes in
-                        // the captured value, and a path with spaces only matches when quoted.
-                        var regex = new Regex(@"--settings-folder\s+(?<path>[""].+?[""]|[^ ]+)");
-                        var match = regex.Match(joinedArguments);
-                        if (match.Success)
+                        // The path is the next argument, which arrives whole, spaces included,
+                        // because the command line is already split into arguments.
+                        var next = Array.IndexOf(arguments, argument) + 1;
+                        if (next < arguments.Length)
                         {
-                            var path = match.Groups["path"].Value;
+                            var path = arguments[next];
                             if (!Path.IsPathRooted(path))
                             {
                                 path = Path.Combine(Directory.GetCurrentDirectory(), path);
@@ -578,7 +575,9 @@ namespace BRIREVAN
                 int scaledHeight = System.Convert.ToInt32(capture.height * ratio);
                 int scaledWidth = System.Convert.ToInt32(capture.width * ratio);
 
-                capture = ScaleTexture(capture, scaledWidth, scaledHeight);
+                Texture2D scaled = ScaleTexture(capture, scaledWidth, scaledHeight);
+                Destroy(capture);
+                capture = scaled;
             }
 
             // A null or empty filename still captures and raises both events but writes no file.
@@ -588,6 +587,7 @@ namespace BRIREVAN
                 File.WriteAllBytes(filename, bytes);
             }
             Events.Raise(new BRIREVAN.Events.UI.ScreenCaptureAfterEvent { Filename = filename, Sender = this });
+            Destroy(capture);
             capture = null;
         }
 

@@ -331,9 +331,9 @@ namespace BRIREVAN.Achievements {
 
                     // only report unlocked achievements once
                     if(!ah.Completed) {
-                        // Progress adds up across calls and is not capped. For example 80 + 40
-                        // gives 120, which is both reported and stored.
-                        double progress = ah.PercentCompleted + percent;
+                        // Progress adds up across calls and is capped at 100. For example 80 + 40
+                        // gives 100, which is both reported and stored.
+                        double progress = System.Math.Min(ah.PercentCompleted + percent, 100.0);
 
                         this.ReportProgress(id, progress, success => {});
 
@@ -370,8 +370,8 @@ namespace BRIREVAN.Achievements {
         
         /// <summary>
         /// After a 5 second delay, shows one badge at a time for 5 seconds each. If no MainCanvas
-        /// tag is found, the coroutine ends without clearing its handle, so later achievements are
-        /// queued but not shown.
+        /// tag is found, the coroutine ends with the badge still queued, and the next achievement
+        /// starts it again.
         /// </summary>
         private IEnumerator DisplayLocalAchievments() {
             yield return WaitFor.Seconds(5.0f); //give time for loading screensto finish
@@ -379,12 +379,14 @@ namespace BRIREVAN.Achievements {
             Events.Raise(new AchievementPlaySoundEvent());
 
             while(achievementDisplayQueue.Count > 0) {
-                AchievementHandler achievementHandler = achievementDisplayQueue.Dequeue();
+                AchievementHandler achievementHandler = achievementDisplayQueue.Peek();
                 GameObject go = GameObject.FindWithTag("MainCanvas");
                 if(go == null) {
                     Log.Error(string.Format("AchievementsManager.DisplayLocalAchievments() failed to find MainCanvas", new object[] {}));
+                    displayLocalAchievmentHandler = null;
                     yield break;
                 }
+                achievementDisplayQueue.Dequeue();
 
                 Canvas canvas = go.GetComponent<Canvas>();
                 GameObject prefab = Instantiate(prefabBadge) as GameObject;

@@ -100,10 +100,10 @@ namespace BRIREVAN.Audio
             {
                 Audio.Stop();
             }
-            else if (beatObserver.beatMask.HasFlag(BeatMask.Sync))
+            else if (on && beatObserver.beatMask.HasFlag(BeatMask.Sync))
             {
                 // A track that is on but silent starts only on a beat flagged Sync. This is how
-                // synced Play waits for the beat.
+                // synced Play waits for the beat. A track fading out is left to its fade.
                 Audio.Play();
             }
         }

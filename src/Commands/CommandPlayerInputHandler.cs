@@ -113,15 +113,15 @@ namespace BRIREVAN.Commands
 
         protected virtual void HandleInput()
         {
-            // GetKey is true on every frame the key is held, so holding F8 raises a step event
-            // each frame. F8 wins over F9 when both are held.
-            if (Input.GetKey(KeyCode.F8))
+            // GetKeyDown is true only on the frame the key goes down, so one press raises one
+            // event. F8 wins over F9 when both go down together.
+            if (Input.GetKeyDown(KeyCode.F8))
             {
                 Events.Raise(new CommandPlayerStepEvent() { Handled = false });
             }
             else
             {
-                if (Input.GetKey(KeyCode.F9))
+                if (Input.GetKeyDown(KeyCode.F9))
                 {
                     Events.Raise(new CommandPlayerPlayEvent() { Handled = false });
                 }

@@ -260,8 +260,8 @@ namespace BRIREVAN.Leaderboards {
 						Rank = (int)d["rank"];
 					}
 					if(d.Keys.Contains("value")) {
-						// The value is read as an int even though Value is a long.
-						Value = (int)d["value"];
+						// Read as a long, since Serialize writes Value as one.
+						Value = (long)d["value"];
 					}
 					if(d.Keys.Contains("formattedValue")) {
 						FormattedValue = (string)d["formattedValue"];

@@ -211,7 +211,9 @@ namespace BRIREVAN.Leaderboards {
 		/// See also BRIREVAN.Events.LoadLeaderboardScoresEvent
 		/// \endparblock
 		private void OnLoadLeaderboardScores(LoadLeaderboardScoresEvent e) {
-			if(e.Handled) {
+			// Replies for another leaderboard than the one selected, such as an earlier
+			// selection's, are not shown.
+			if(e.Handled && e.Id == (checkboxPerfectGame.isOn ? LeaderboardIdPerfect : LeaderboardId)) {
 				bool clear = false;
 				if(e.Leaderboard != null) {
 					// A Global reply is accepted under any selected kind, because LoadPage asks

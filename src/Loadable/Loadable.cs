@@ -317,7 +317,7 @@ namespace BRIREVAN.Loadable
 						}
 						else
 						{
-							Log.Error(string.Format("Loadable.Deserialize() for product={0} failed to load 'assetName={1}'. Prefab resource missing.", Product.ProductCode.ToString(), assetName));
+							Log.Error(string.Format("Loadable.Deserialize() for product={0} failed to load 'assetName={1}'. Prefab resource missing.", Product.ProductCode.ToString(), prefabAssetName));
 						}
 					}
 				}

@@ -40,7 +40,7 @@ namespace BRIREVAN.Random {
 			StringBuilder result = new StringBuilder(DefaultLength);
 			foreach (byte b in data) {
 				// e.g. counter 0 and byte 5 give index 5, which is "F".
-				counter = (counter + b) % (ValidCharacters.Length - 1);
+				counter = (counter + b) % ValidCharacters.Length;
 				result.Append(ValidCharacters[counter]);
 			}
 			return result.ToString();

@@ -99,7 +99,7 @@ namespace BRIREVAN.Random {
 					Refill();
 	            }
 	            else if (mode == ShuffleBagMode.SequenceThenAuto) {
-	                if (reserveBag != null) {
+	                if (reserveBag.Count > 0) {
 	                    // The switch happens once. The reserve becomes both contents and fullBag,
 	                    // and mode becomes AutoRefill, so later draws are random.
 	                    Refill(reserveBag);
@@ -187,6 +187,7 @@ namespace BRIREVAN.Random {
 
 			// Only adjacent equal tokens merge: [A, A, B, A] is written as A×2, B×1, A×1.
 			List<BRIREVAN.Tokens.TokenSerializer> contentsDedup = new List<BRIREVAN.Tokens.TokenSerializer>();			
+			List<int> counts = new List<int>();
         	int i = 0;
 
 			while (i < contents.Count) {
@@ -202,8 +203,9 @@ namespace BRIREVAN.Random {
         			}
       			}
 
-    			// Count is set on the token object itself, which Add shares across all lists.
-    			c.Count = count;
+    			// Count is set on the token object itself, which Add shares across all lists and
+    			// runs, so each run's count is kept apart and set just before it is written.
+    			counts.Add(count);
     			contentsDedup.Add(c);
     			i += count;
  			}
@@ -211,7 +213,9 @@ namespace BRIREVAN.Random {
 			// Only id and contents are written; neither mode nor the prng state is saved.
 			writer.WritePropertyName("contents");
 			writer.WriteArrayStart();
+			int run = 0;
 			foreach(BRIREVAN.Tokens.TokenSerializer t in contentsDedup) {
+				t.Count = counts[run++];
 				writer.WriteObjectStart();
 				writer = t.Writer(writer);
     			writer.WriteObjectEnd();

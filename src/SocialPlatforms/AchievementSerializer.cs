@@ -41,8 +41,13 @@ namespace BRIREVAN.SocialPlatforms
         /// <param name="json">Json string to initialize from.</param>
         public AchievementSerializer(string json)
         {
-            // The result is discarded, and id is not yet set here, so the id check compares
-            // against the field's initial value.
+            // The saved entry's own id is taken first, so the id check in Deserialize passes. The
+            // result is discarded.
+            JsonData jData = JsonMapper.ToObject(json);
+            if (jData.Keys.Contains("id"))
+            {
+                id = (string)jData["id"];
+            }
             Deserialize(json);
         }
 
@@ -86,7 +91,7 @@ namespace BRIREVAN.SocialPlatforms
         /// <returns>Json string.</returns>
         public string Serialize(bool prettyPrint = true)
         {
-            var achievement = new { id = this.id, completed = this.completed, hidden = this.hidden, lastReportedDate = this.lastReportedDate.ToString(dateTimeFormat), percentCompleted = this.percentCompleted };
+            var achievement = new { id = this.id, completed = this.completed, hidden = this.hidden, lastReportedDate = this.lastReportedDate.ToString(dateTimeFormat, CultureInfo.InvariantCulture), percentCompleted = this.percentCompleted };
 
             var writer = new JsonWriter();
             writer.PrettyPrint = prettyPrint;

@@ -47,6 +47,12 @@ namespace BRIREVAN.SocialPlatforms
         public LeaderboardSerializer(string json)
         {
             Initialize();
+            // The saved data's own id is taken first, so the id check in Deserialize passes.
+            JsonData jData = JsonMapper.ToObject(json);
+            if (jData.Keys.Contains("id"))
+            {
+                id = (string)jData["id"];
+            }
             Deserialize(json);
         }
 
@@ -153,11 +159,12 @@ namespace BRIREVAN.SocialPlatforms
                         throw new InvalidOperationException("leaderboard data doesn't contain an id field");
                     }
 
-                    // Scores are appended without clearing, so deserializing into the same
-                    // instance twice duplicates every entry.
+                    // Scores are replaced, so deserializing into the same instance twice does
+                    // not duplicate entries.
                     if (jData.Keys.Contains("scores"))
                     {
                         JsonData scoresReader = jData["scores"];
+                        scores.Clear();
 
                         for (int i = 0; i < scoresReader.Count; i++ )
                         {

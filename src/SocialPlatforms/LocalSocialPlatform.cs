@@ -292,10 +292,11 @@ namespace BRIREVAN.SocialPlatforms
         /// <param name="callback">callback called with array of achievement descriptions.</param>
         public virtual void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback)
         {
-            // When not authenticated the callback is not invoked, whereas the other loaders pass
-            // an empty result.
+            // When not authenticated the callback gets an empty result, as in the other loaders.
             if (!localUser.authenticated)
             {
+                if (callback != null)
+                    callback(new IAchievementDescription[0]);
                 return;
             }
 

@@ -58,6 +58,24 @@ namespace BRIREVAN.Tests
         }
 
         [Fact]
+        public void ABadgeEarnedWhileNoCanvasIsThereShowsWithTheNextOne()
+        {
+            Run("call StartScreen.OnPlay", "wait 1");
+            UnityEngine.GameObject canvas = UnityEngine.GameObject.FindWithTag("MainCanvas");
+            canvas.tag = "Untagged";
+            EventManager.Instance.Raise(new AchievementEarnedEvent { AchievementHandler = AchievementManager.Instance.achievementHandlers["ZenPath"] });
+            Run("wait 6");
+            Assert.Empty(Badges());
+
+            canvas.tag = "MainCanvas";
+            EventManager.Instance.Raise(new AchievementEarnedEvent { AchievementHandler = AchievementManager.Instance.achievementHandlers["ZenMatches"] });
+            Run("wait 6");
+            Assert.Contains(Badges(), b => b.StartsWith("The Path: "));
+            Run("wait 5");
+            Assert.Single(Badges());
+        }
+
+        [Fact]
         public void MovesThatMatchAddUpToTheMatchAchievement()
         {
             Run("call StartScreen.OnPlay", "wait 1");

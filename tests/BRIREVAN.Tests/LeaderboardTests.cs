@@ -58,6 +58,11 @@ namespace BRIREVAN.Tests
             Click("ButtonLeaderboards");
             var cell = UnityEngine.Object.FindObjectOfType<LeaderboardCellView>();
             Assert.Equal(new[] { "1", "Local Player", score.Value.ToString() }, new[] { cell.textRank.text, cell.textUserId.text, cell.textScore.text });
+
+            // The scores of another board, asked for elsewhere, are not shown under this one.
+            string other = AchievementManager.Instance.leaderboardHandlers.Keys.First(id => id != "Zen");
+            EventManager.Instance.Raise(new LoadLeaderboardScoresEvent(other, LeaderboardKind.Local) { Handled = false });
+            Assert.Single(UnityEngine.Object.FindObjectOfType<LeaderboardViewController>().Scores);
         }
 
         [Fact]

@@ -51,6 +51,24 @@ namespace BRIREVAN.Tests
             string json = bag.Serialize(false);
 
             Assert.Equal(json, new ShuffleBag(new ParkerMiller("1A2B3C"), json).Serialize(false));
+
+            // One token added in two runs keeps each run's count.
+            var stone = new TokenSerializer { Kind = TokenKind.Stone, Number = 0 };
+            bag = new ShuffleBag(new ParkerMiller("1A2B3C"));
+            bag.Add(stone, 3);
+            bag.Add(new TokenSerializer { Kind = TokenKind.Stone, Number = 1 });
+            bag.Add(stone);
+            Assert.Equal(5, new ShuffleBag(new ParkerMiller("1A2B3C"), bag.Serialize(false)).contents.Count);
+        }
+
+        [Fact]
+        public void ASequenceThenAutoBagWithNoReserveRefillsFromItsOwnTokens()
+        {
+            var bag = new ShuffleBag(new ParkerMiller("1A2B3C")) { mode = ShuffleBagMode.SequenceThenAuto };
+            bag.Add(new TokenSerializer { Kind = TokenKind.Stone, Number = 0 });
+            bag.Add(new TokenSerializer { Kind = TokenKind.Stone, Number = 1 });
+
+            Assert.Equal(new List<int> { 0, 1, 0, 1 }, Deal(bag, 4));
         }
     }
 }

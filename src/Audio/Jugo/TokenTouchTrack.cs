@@ -51,7 +51,7 @@ namespace BRIREVAN.Audio.Jugo
             // not overlapped.
             if (Game.State == GameState.GameOver || Game.State == GameState.LevelUp)
             {
-                Log.Warning(string.Format("Jugo.TokenTouchTrack.OnBoardTokenSound() returning on GameState", Game.State));
+                Log.Warning(string.Format("Jugo.TokenTouchTrack.OnBoardTokenSound() returning on GameState {0}", Game.State));
                 return;
             }
 

@@ -96,11 +96,14 @@ namespace BRIREVAN.Network.Unity {
         }
 
         /// <summary>
-        /// The id comes from the current connection count. With one stored connection, the new one
+        /// The id is the lowest one no stored connection holds. With "P1" stored, the new one
         /// becomes "P2". The connected event is broadcast before the new connection is stored.
         /// </summary>
         private void OnConnect(NetworkMessage msg) {
-            int count = Connections.Count;
+            int count = 0;
+            while (Connections.ContainsKey(string.Format("P{0}", (count + 1).ToString()))) {
+                count++;
+            }
             string playerId = string.Format("P{0}", (count + 1).ToString());
             Send(
                 new NetworkParticipantConnectedEvent {
@@ -114,7 +117,9 @@ namespace BRIREVAN.Network.Unity {
         private void OnDisconnect(NetworkMessage msg) {
             // The map is keyed by player id, so the entry has to be found by its connection value.
             KeyValuePair<string, NetworkConnection> kv = Connections.FirstOrDefault(c => c.Value == msg.conn);
-            Connections.Remove(kv.Key);
+            if (kv.Key != null) {
+                Connections.Remove(kv.Key);
+            }
             Send(
                 new NetworkParticipantDisconnectedEvent {
                     ConnectionId = msg.conn.connectionId.ToString(),
