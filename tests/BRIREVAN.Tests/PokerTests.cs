@@ -42,7 +42,8 @@ namespace BRIREVAN.Tests
         public void FourClaimedCardsInARowMakeAHandWithTheHoleCardThatScoresClearsAndRefills()
         {
             Run("call StartScreen.OnPlay", "wait 1");
-            string hole = Board.HoleCards["P1"].Serialize();
+            int dealt = 0;
+            EventManager.Instance.AddListener<BoardDealHoleCardsEvent>(e => dealt++);
             int deck = Game.Campaign.Level.ShuffleBag.contents.Count;
 
             Run(ClaimFromTheLeft);
@@ -58,7 +59,8 @@ namespace BRIREVAN.Tests
             Assert.Equal(((int)hand.Id + 1) * 100, Game.Campaign.Player.Score);
             Assert.Equal(new[] { hand.Id }, ((Players.Poker.Player)Game.Campaign.Player).Hands);
             Assert.EndsWith(hand.Id.ToString(), UnityEngine.Object.FindObjectOfType<Huds.HudConsole>().GetComponent<TMPro.TMP_Text>().text);
-            Assert.NotEqual(hole, Board.HoleCards["P1"].Serialize());
+            // A new hole card is dealt (with two decks it may be the same card as before).
+            Assert.Equal(1, dealt);
             Assert.All(Board.Tokens.Values, token => Assert.NotNull(token));
             Assert.Equal(deck - 5, Game.Campaign.Level.ShuffleBag.contents.Count);
         }
