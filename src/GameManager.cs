@@ -522,7 +522,9 @@ namespace BRIREVAN {
 
    try {
     var snapshot = JsonMapper.ToObject(value);
-    Deserialize(JsonMapper.ToJson(snapshot["game"]));
+    if (!Deserialize(JsonMapper.ToJson(snapshot["game"]))) {
+     throw new InvalidOperationException("GameManager.SetSnapshot() game failed to deserialize");
+    }
     if (prelevel != Campaign.Level.Number) {
      Controller.Reset();
     }

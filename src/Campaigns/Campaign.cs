@@ -121,7 +121,8 @@ namespace BRIREVAN.Campaigns
         }
 
         /// <summary>
-        /// The finalizer calls Dispose, which unsubscribes from EventManager.Instance.
+        /// The finalizer calls Dispose, which unsubscribes from EventManager.Instance, unless
+        /// Dispose already ran.
         /// </summary>
         ~Campaign()
         {
@@ -234,6 +235,7 @@ namespace BRIREVAN.Campaigns
             {
                 player.Dispose();
             }
+            GC.SuppressFinalize(this);
         }
 
         #region Event handling methods
@@ -339,8 +341,8 @@ namespace BRIREVAN.Campaigns
         public string GotoLevelId(string id)
         {
 
-            // On an unknown id the previous level stays current, and the return below throws on
-            // the null _level.
+            // On an unknown id the previous level stays current and its id is returned, as
+            // GotoLevelIndex does with an unknown index.
             ILevel _level = Levels.Find(l => l.Id == id);
 
             if (_level != null)
@@ -362,7 +364,7 @@ namespace BRIREVAN.Campaigns
             // back first player
             Player = Players.First();
 
-            return _level.Id;
+            return Level.Id;
         }
 
         public virtual int GotoLevelIndex(int index, LevelKind kind = LevelKind.Campaign)
@@ -462,24 +464,25 @@ namespace BRIREVAN.Campaigns
                 {
 
                     string id = (string)jsonData["level"]["id"];
+                    // The campaign id is checked before navigating, so a save of another campaign
+                    // leaves the current level and players as they are.
+                    if (jsonData.Keys.Contains("id"))
+                    {
+                        if (Id != (string)jsonData["id"])
+                        {
+                            // Throwing inside the try turns the mismatch into a logged false
+                            // result.
+                            throw new InvalidOperationException($"Campaign.Deserialize() Id mismatch");
+
+                        }
+                    } else {
+                        throw new InvalidOperationException($"Campaign.Deserialize() id not found");
+                    }
+
                     // Navigating first resets the level and players, so the saved state below
                     // overwrites defaults.
                     if (GotoLevelId(id) == id)
                     {
-
-                        if (jsonData.Keys.Contains("id"))
-                        {
-                            if (Id != (string)jsonData["id"])
-                            {
-                                // Throwing inside the try turns the mismatch into a logged false
-                                // result.
-                                throw new InvalidOperationException($"Campaign.Deserialize() Id mismatch");
-
-                            }
-                        } else {
-                            throw new InvalidOperationException($"Campaign.Deserialize() id not found");
-                        }
-
                         result = Level.Deserialize(jsonData["level"].ToJson());
                     }
 

@@ -88,8 +88,8 @@ namespace BRIREVAN.Campaigns {
         #endregion
 
         /// <summary>
-        /// The finalizer calls Dispose, so a collected instance also unsubscribes its listeners and
-        /// clears the static instance.
+        /// The finalizer calls Dispose, so a collected instance that was not disposed also
+        /// unsubscribes its listeners, and clears the static instance if it is still this one.
         /// </summary>
         ~CampaignProgress() {
             Dispose();
@@ -311,9 +311,12 @@ namespace BRIREVAN.Campaigns {
         ///  Unsubscribes events and clears the instance, manually or by garbage collector.
         /// </summary>
         public void Dispose() {
-            // Dispose clears the static instance even if another object has since replaced it.
+            // Dispose clears the static instance only while it is this object.
             UnsubscribeEvents();
-            instance = null;
+            if (instance == this) {
+                instance = null;
+            }
+            System.GC.SuppressFinalize(this);
         }
 
         #endregion

@@ -366,9 +366,10 @@ namespace BRIREVAN.Levels {
                         // section.
                         ShuffleBag = new ShuffleBag(Prng, null);
                     }
-                    // This result is overwritten further down, so a failed bag restore does not on
-                    // its own make Deserialize return false.
-                    succeeded = ShuffleBag.Deserialize(jsonData["shuffleBag"].ToJson());
+                    // A failed bag restore aborts the whole restore through the catch.
+                    if (!ShuffleBag.Deserialize(jsonData["shuffleBag"].ToJson())) {
+                        throw new InvalidOperationException("unable to restore the shuffle bag");
+                    }
                 }
                 if (jsonData.Keys.Contains("shuffleBags") && jsonData["shuffleBags"] != null) {
                     JsonData shuffleBagsJsonData = jsonData["shuffleBags"];
@@ -392,8 +393,8 @@ namespace BRIREVAN.Levels {
                             sb = new ShuffleBag(Prng, sbJson);
                             ShuffleBags.Add(sb);
                         }
-                        else {
-                            sb.Deserialize(sbJson);
+                        else if (!sb.Deserialize(sbJson)) {
+                            throw new InvalidOperationException("unable to restore the shuffle bag " + bagId);
                         }
                     }
                 }

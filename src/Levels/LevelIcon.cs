@@ -209,6 +209,7 @@ namespace BRIREVAN.Levels
                         texture.SetPixel(x, y, backgroundColor);
                     }
                 }
+                texture.Apply(false, false);
 
                 // write the puzzle buffer into the texture
                 // icon coordinate system starts at bottom left

@@ -60,6 +60,7 @@ namespace BRIREVAN.Levels
             Seed = string.Empty;
             DesignScore = 0;
             LevelDifficulty = LevelDifficulty.None;
+            LeaderboardId = null;
             ShuffleBag = null;
             ShuffleBags = null;
             SpawnPoints = null;

@@ -88,8 +88,8 @@ namespace BRIREVAN.Levels
 			return on;
 		}
 		/// <summary>
-		/// Switching on with Animate false sets the color at once. Switching off always sets the
-		/// disabled color, but it does not stop an on-animation that is still running.
+		/// Switching on with Animate false sets the color at once. Switching off stops an
+		/// on-animation that is still running and sets the disabled color.
 		/// </summary>
 		protected virtual void SetOn(bool value)
 		{
@@ -98,11 +98,11 @@ namespace BRIREVAN.Levels
             {
                 if (Animate == true)
                 {
-                    // Stopping the previous run keeps two scale coroutines from fighting over the
-                    // transform when On is set true twice in a row.
+                    // Stopping the previous run, with the scale and colour steps it started, keeps
+                    // two runs from fighting over the transform when On is set true twice in a row.
                     if (animateOn != null)
                     {
-                        StopCoroutine(animateOn);
+                        StopAllCoroutines();
                     }
                     animateOn = AnimateOn();
                     StartCoroutine(animateOn);
@@ -114,6 +114,9 @@ namespace BRIREVAN.Levels
             }
             else
             {
+                // A running on-animation is stopped, so its fade does not turn the star gold again.
+                StopAllCoroutines();
+                transform.localScale = Vector3.one;
                 Color = colors.disabledColor;
             }
 		}

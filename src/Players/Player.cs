@@ -211,7 +211,7 @@ namespace BRIREVAN.Players {
             }
             // Only objects whose runtime type is exactly this base class compare by Id. A subclass
             // instance equals nothing but itself.
-            if (obj.GetType() != typeof(BRIREVAN.Players.Player)) {
+            if (obj.GetType() != typeof(BRIREVAN.Players.Player) || GetType() != typeof(BRIREVAN.Players.Player)) {
                 return false;
             }
             Player p = (Player)obj;

@@ -16,12 +16,14 @@ namespace BRIREVAN.Players {
         private Color normalScoreColor = new Color(80f / 255, 80f / 255, 80f / 255, 1f);
 
         /// <summary>
-        /// Captures the text colour at enable, replacing the field's initial value. The colour set
-        /// in the inspector is what gets restored.
+        /// Captures the text colour at enable, replacing the field's initial value, unless it is
+        /// the highlight. The colour set in the inspector is what gets restored.
         /// </summary>
         protected override void OnEnable() {
             base.OnEnable();
-            normalScoreColor = score.Text.color;
+            if (score.Text.color != targetScoreColor) {
+                normalScoreColor = score.Text.color;
+            }
         }
 
         public override void SubscribeEvents() {

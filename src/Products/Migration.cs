@@ -40,8 +40,9 @@ namespace BRIREVAN.Products {
 		/// Migrate this instance.
 		/// </summary>
 		public virtual void Migrate() {
-			// Compares version strings, so any difference, including a downgrade, saves To.
-			if (From.version != To.version) {
+			// Compares version strings, so any difference, including a downgrade, saves To. With
+			// no version asset there is nothing to save.
+			if (To != null && From.version != To.version) {
 				Debug.Log(string.Format("Migration.Migrate() calling To.Save() from this={0}", this));
 				To.Save();
 			}

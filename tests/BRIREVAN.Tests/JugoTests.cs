@@ -106,5 +106,16 @@ namespace BRIREVAN.Tests
             Assert.Equal("L3", Game.Campaign.Level.Id);
             Assert.Equal(151500 + 150000, Game.Campaign.Players.Last().Score);
         }
+
+        [Fact]
+        public void ASacrificeOnAPlayLevelShowsItsTipAndLeavesTheTutorialToTheLearningLevel()
+        {
+            EventManager.Instance.Raise(new Commands.GamePlayCommandEvent() { Handled = false, ContentId = "L3" });
+            Run("wait 1", "click 1:0", "click 0:0", "wait 1");
+
+            Assert.Equal("A sacrifice costs you 150,000 points.", Prompt);
+            string viewed = Settings.FilenameFromKey(SettingsKey.ViewedTutorialTips, ".txt");
+            Assert.False(System.IO.File.Exists(viewed) && System.IO.File.ReadAllText(viewed).Contains("AbandonLearning"));
+        }
     }
 }

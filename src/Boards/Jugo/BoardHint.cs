@@ -543,7 +543,8 @@ namespace BRIREVAN.Boards.Jugo
 
 		protected virtual void OnTokenSacrifice (TokenSacrificeEvent e)
 		{
-			if (!ShowTutorialTipSacrificeToken (e)) {
+			// The tutorial runs on the learning level only, as for added tokens.
+			if (Game.Campaign.Level.LevelDifficulty != LevelDifficulty.Learning || !ShowTutorialTipSacrificeToken (e)) {
 				ShowTip(new string[] {"Sacrifice1", "Sacrifice2"});
 			}
 		}

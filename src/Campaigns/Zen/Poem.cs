@@ -135,8 +135,8 @@ namespace BRIREVAN.Campaigns.Zen
             if (lines.Length != 5)
             {
                 Log.Error("Poem.FormatPoemText() parsing error on poem number {0}, incorrect number of lines={1}".Format2(number, lines.Length));
-                // The array is passed as the params argument, so {0} takes only the first line.
-                return string.Format("{0}\n", lines);
+                // The poem is returned whole, without the indents.
+                return string.Format("{0}\n", poem);
             }
             return string.Format("{0}\n  {1}\n{2}\n  {3}\n  {4}", lines[0], lines[1], lines[2], lines[3], lines[4]);
         }
