@@ -30,14 +30,15 @@ namespace BRIREVAN {
                 StopAllCoroutines();
 
                 // Snaps to the next multiple of lookRotation above the current yaw. Example at 90:
-                // yaw 135 gives (int)1.5 = 1, plus 1, so the target is 180.
-                int lookRotationMultiplier = (int)(transform.localEulerAngles.y / lookRotation) + 1;
+                // yaw 135 gives 1, plus 1, so the target is 180. A yaw a hair below a multiple, as
+                // a finished rotation leaves it, counts as that multiple.
+                int lookRotationMultiplier = Mathf.FloorToInt(transform.localEulerAngles.y / lookRotation + 0.01f) + 1;
                 StartCoroutine(transform.RotateTo(Quaternion.Euler(0, lookRotationMultiplier * lookRotation, 0), animationDuration));
             } 
             else if (input.GetNegativeButtonDown("Horizontal2")) {
                 StopAllCoroutines();
 
-                var lookRotationMultiplier = (int)(transform.localEulerAngles.y / lookRotation) - 1;
+                var lookRotationMultiplier = Mathf.FloorToInt(transform.localEulerAngles.y / lookRotation + 0.01f) - 1;
                 // Adding 360 keeps the angle from going negative. Example: at yaw 0 the multiplier
                 // is -1 and the target is 270.
                 StartCoroutine(transform.RotateTo(Quaternion.Euler(0, (360 + lookRotationMultiplier * lookRotation), 0), animationDuration));

@@ -66,9 +66,9 @@ namespace BRIREVAN {
              */
 
             transform.RotateAround(t, Vector3.up, y_rotate);
-            // Pitch is applied around the world left axis. LookAt then re-aims at t, so the camera
-            // always faces the pivot after orbiting.
-            transform.RotateAround(t, Vector3.left, x_rotate);
+            // Pitch is applied around the camera's own left axis, which turns with the yaw. LookAt
+            // then re-aims at t, so the camera always faces the pivot after orbiting.
+            transform.RotateAround(t, transform.rotation * Vector3.left, x_rotate);
             transform.LookAt(t);
         }
 
@@ -128,13 +128,13 @@ namespace BRIREVAN {
                         }
                     }
                     else {
-                        if (Input.GetMouseButton(0) && (Input.GetKey(KeyCode.LeftAlt) || Input.GetKey(KeyCode.RightAlt))) {
+                        if (Input.GetMouseButton(0) && (Input.GetKey(KeyCode.LeftAlt) || Input.GetKey(KeyCode.RightAlt)) && this.Target != null) {
                             // Orbit
                             var mousex = Input.GetAxis(INPUT_MOUSE_X);
                             var mousey = -Input.GetAxis(INPUT_MOUSE_Y);
 
                             // The two negations cancel, so x_rotate is the raw Mouse Y times
-                            // orbitSpeed. Orbiting requires Target to be set.
+                            // orbitSpeed. Orbiting waits until Target is set.
                             this.OrbitCamera(this.Target.position, mousex * this.orbitSpeed, -mousey * this.orbitSpeed);
                         }
                         else if (Input.GetAxis(INPUT_MOUSE_SCROLLWHEEL) != 0) {

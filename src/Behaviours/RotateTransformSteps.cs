@@ -12,6 +12,10 @@ namespace BRIREVAN.Behaviours
         {
             StartCoroutine(Rotate());
         }
+        public void OnDisable()
+        {
+            StopAllCoroutines();
+        }
         public IEnumerator Rotate()
         {
             while(true)

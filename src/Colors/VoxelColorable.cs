@@ -63,9 +63,9 @@ namespace BRIREVAN.Colors
 
 		protected void Initialize()
 		{
-			if (Volume)
+			if (volume)
 			{
-				foreach (Frame frame in Volume.Frames)
+				foreach (Frame frame in volume.Frames)
 				{
 					for (int i = 0; i < frame.Voxels.Length; i++)
 					{
@@ -76,7 +76,7 @@ namespace BRIREVAN.Colors
 						}
 					}
 				}
-				Volume.UpdateAllChunks();
+				volume.UpdateAllChunks();
 			}
 			else
 			{

@@ -96,8 +96,8 @@ namespace BRIREVAN.Entities {
         }
 
         /// <summary>
-        /// Grounded means touching any collider, not only floors. These are 3D collision messages,
-        /// so 2D bodies never set it.
+        /// Grounded means touching any collider, not only floors. 2D bodies get the 2D messages
+        /// below, which do the same.
         /// </summary>
         protected virtual void OnCollisionStay() {
             if (this.grounded == false) {
@@ -113,6 +113,14 @@ namespace BRIREVAN.Entities {
             if (this.grounded) {
                 this.grounded = false;
             }
+        }
+
+        protected virtual void OnCollisionStay2D() {
+            OnCollisionStay();
+        }
+
+        protected virtual void OnCollisionExit2D() {
+            OnCollisionExit();
         }
 
         protected virtual Vector3 GetVelocity() {

@@ -76,6 +76,16 @@ namespace BRIREVAN.Huds
             }
         }
 
+        /// <summary>
+        /// Disabling stops the drain, so its handle is cleared and Update starts a new one once
+        /// enabled again.
+        /// </summary>
+        protected override void OnDisable()
+        {
+            base.OnDisable();
+            this.displayScoresHandler = null;
+        }
+
         private void Update()
         {
             // Starts a drain only when none is running; DisplayScores clears displayScoresHandler
@@ -287,6 +297,8 @@ namespace BRIREVAN.Huds
                 yield return WaitFor.Seconds( duration );
             }
 
+            // The move runs longer than the fade, so it is stopped before the pop-up is reused.
+            mt.transform.DOKill();
             ObjectPool.Recycle( mt.gameObject );
         }
 

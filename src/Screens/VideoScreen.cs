@@ -61,6 +61,8 @@ namespace BRIREVAN.Screens
 		protected override void OnEnable()
 		{
 			base.OnEnable();
+			// Cleared until the dropdowns are filled again, as on the first opening.
+			initialized = false;
 
 			dropdownQuality.options.Clear();
 			var localizedPreset = LocalizedTextIO.Text("VideoPreset", "preset", true).Text;

@@ -91,7 +91,7 @@ namespace BRIREVAN.Scrollers
 
         public override string ToString()
         {
-            return string.Format("{0}, active {1}, dataIndex {2}, cellIndex {3}, cellIdentifier",
+            return string.Format("{0}, active {1}, dataIndex {2}, cellIndex {3}, cellIdentifier {4}",
                 base.ToString(), active, dataIndex, cellIndex, cellIdentifier);
         }
 

@@ -237,6 +237,11 @@ namespace BRIREVAN.Scrollers
         /// <param name="e">The <see cref="ViewControllerStateEvent"/> instance containing the event data.</param>
         protected virtual void OnViewControllerState(ViewControllerStateEvent e)
         {
+            // Other view controllers' changes are theirs to show.
+            if (e.ViewController != this)
+            {
+                return;
+            }
             switch (e.State)
             {
                 case ViewControllerState.None:

@@ -30,10 +30,11 @@ namespace BRIREVAN.UI
                 // True means the behaviour gets switched off, despite the name.
                 bool enableBehavior = false;
 
-                // Only the Standalone and StandaloneWin flags are read here, and the platform the
-                // game is running on is not checked. Any other flag in the mask changes nothing.
-                enableBehavior |= platformsExcluded.HasFlag(PlatformFlags.Standalone);
-                enableBehavior |= platformsExcluded.HasFlag(PlatformFlags.StandaloneWin);
+                // A flag counts only on its own platform: Standalone on any desktop, StandaloneWin
+                // on Windows.
+                enableBehavior |= platformsExcluded.HasFlag(PlatformFlags.Standalone) && ApplicationHelper.IsDesktop();
+                enableBehavior |= platformsExcluded.HasFlag(PlatformFlags.StandaloneWin)
+                    && (Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.WindowsEditor);
 
                 // A missing reference is logged and nothing is toggled.
                 if (behaviour != null)

@@ -44,7 +44,7 @@ namespace BRIREVAN.UI
 
         /// <summary>
         /// Filled once on first access with every Image under this object, including inactive ones
-        /// and any Image on this object itself. After that only CreateCrumbs changes the list.
+        /// but not an Image on this object itself. After that only CreateCrumbs changes the list.
         /// </summary>
         protected List<Image> GetCrumbs()
         {
@@ -54,7 +54,10 @@ namespace BRIREVAN.UI
                 Image[] images = GetComponentsInChildren<Image>(true);
                 foreach(Image image in images)
                 {
-                    crumbs.Add(image);
+                    if(image.gameObject != gameObject)
+                    {
+                        crumbs.Add(image);
+                    }
                 }
             }
             return crumbs;

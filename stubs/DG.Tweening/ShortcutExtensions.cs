@@ -1,4 +1,4 @@
-// Stand-in for DOTween's shortcut extensions (DOScale, DOLocalMove, DOFade, DOShakePosition, DOShakeScale).
+// Stand-in for DOTween's shortcut extensions (DOScale, DOLocalMove, DOFade, DOShakePosition, DOShakeScale, DOKill).
 using System;
 using UnityEngine;
 
@@ -15,6 +15,12 @@ namespace DG.Tweening
                 Vector3 start = target.localScale;
                 return t => target.localScale = Lerp(start, endValue, t);
             });
+        }
+
+        /// <summary>Stops this target's tweens where they are; returns how many were stopped.</summary>
+        public static int DOKill(this Component target)
+        {
+            return TweenEngine.Kill(target);
         }
 
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)

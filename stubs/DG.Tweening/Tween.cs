@@ -160,6 +160,20 @@ namespace DG.Tweening
             tweens.Add(tween);
         }
 
+        internal static int Kill(object target)
+        {
+            int killed = 0;
+            foreach (Tween tween in tweens)
+            {
+                if (tween.target == target && !tween.killed && !tween.complete)
+                {
+                    tween.killed = true;
+                    killed++;
+                }
+            }
+            return killed;
+        }
+
         internal static bool TargetGone(Tween tween)
         {
             UnityEngine.Object obj = tween.target as UnityEngine.Object;

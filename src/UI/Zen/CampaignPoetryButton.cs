@@ -53,9 +53,9 @@ namespace BRIREVAN.UI.Zen
                 if (poem != null)
                 {
                     text.text = poem.number.ToString();
-                    if (poem.enabled == true)
+                    if (poem.enabled == false)
                     {
-                        // Unlocked poems get a tint with 0.25 alpha.
+                        // Locked poems get a tint with 0.25 alpha.
                         image.color = new Color(1,1,1,0.25f);
                     }
                 }
@@ -67,6 +67,10 @@ namespace BRIREVAN.UI.Zen
         /// </summary>
         public void OnClick()
         {
+            if (poem == null)
+            {
+                return;
+            }
 
             Dictionary<string, string> parameters = new Dictionary<string, string>();
             parameters["poemNumber"] = poem.number.ToString();
