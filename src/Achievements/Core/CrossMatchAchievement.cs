@@ -33,9 +33,9 @@ namespace BRIREVAN.Achievements.Core {
 
             foreach(List<string> tokens in e.Matches) {
                 if(e.Board.MatchAxis(tokens) == BoardAxis.File) {
-                    horizontal++;
-                } else {
                     vertical++;
+                } else {
+                    horizontal++;
                 }
             }
             // Both counts must be nonzero. Then every match in the event counts. With 2 matches

@@ -37,9 +37,9 @@ namespace BRIREVAN.Leaderboards.Jugo
                         Debug.Log(string.Format("LevelLeaderboardLoader.OnBoardLevelUp(e: {0}) leaderboardId={1} reporting perfect game", e, leaderboardId));
 
                         // Perfect-game board id is the level board id plus "_" and the group name.
-                        string partialId = string.Format("{0}_{1}", leaderboardId, LeaderboardGroup.Perfect.ToString());
+                        string leaderboardIdPerfect = string.Format("{0}_{1}", leaderboardId, LeaderboardGroup.Perfect.ToString());
 
-                        Achievements.ReportScore(e.Campaign.Player.Score, partialId);
+                        Achievements.ReportScore(e.Campaign.Player.Score, leaderboardIdPerfect);
                     }
                 }
             }
