@@ -192,8 +192,7 @@ namespace BRIREVAN.Ads
 		private string GetGameId()
 		{
 			// dummy
-			string id = null;
-			return id;
+			return null;
 		}
 	}
 }

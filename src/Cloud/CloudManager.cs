@@ -137,11 +137,7 @@ namespace BRIREVAN.Cloud
             if (outbox.Count > 0)
             {
                 // delete any outbox messages with the same cloud key
-                List<CloudEvent> ce = outbox.Where(ev =>
-                {
-                    bool b = (ev.CloudKey== e.CloudKey);
-                    return b;
-                }).ToList();
+                List<CloudEvent> ce = outbox.Where(ev => ev.CloudKey == e.CloudKey).ToList();
                 foreach(CloudEvent c in ce)
                 {
                     outbox.Remove(c);

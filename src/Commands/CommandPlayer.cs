@@ -380,12 +380,12 @@ namespace BRIREVAN.Commands
 		{
 			get
 			{
-				int index = Index + 1;
-				if (index < Commands.Count)
+				int nextIndex = Index + 1;
+				if (nextIndex < Commands.Count)
 				{
 					try
 					{
-						string nextJson = Commands[index];
+						string nextJson = Commands[nextIndex];
 						return DeserializeCommandEvent(nextJson);
 					}
 					catch (Exception e)
@@ -586,9 +586,7 @@ namespace BRIREVAN.Commands
 
 		public string CompileScript(string source)
 		{
-			string script = source;
-
-			return script;
+			return source;
 		}
 
 		public CommandEvent DeserializeCommandEvent(string json)

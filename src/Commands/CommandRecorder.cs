@@ -293,8 +293,7 @@ namespace BRIREVAN.Commands
             }
                             
             // reset
-            string text = string.Empty;// sets up a new file because we are always opening the FileMode.Append
-            File.WriteAllText(Filename, text);
+            File.WriteAllText(Filename, string.Empty); // sets up a new file because we are always opening the FileMode.Append
         }
 
         protected virtual JsonSerializerSettings GetSerializerSettings()

@@ -158,8 +158,7 @@ namespace BRIREVAN.Leaderboards {
 				// The file name depends on both the leaderboard id and this score's ID, so two
 				// scores on one board never share a recording file.
 				string key = SettingsKey.Leaderboards.ToString() + LeaderboardID + "." + ID;
-				string filename = Settings.FilenameFromKey(key, ".txt");
-				return filename;
+				return Settings.FilenameFromKey(key, ".txt");
 			}
 		}
 
@@ -229,8 +228,7 @@ namespace BRIREVAN.Leaderboards {
 		/// \brief
 		/// Returns a platform specific Score.
 		public Score Score() {
-			Score score = new Score(LeaderboardID, Value, UserID, Date, FormattedValue, Rank);
-			return score;
+			return new Score(LeaderboardID, Value, UserID, Date, FormattedValue, Rank);
 		}
 
 		public string Serialize(bool prettyPrint = true) {
@@ -311,8 +309,7 @@ namespace BRIREVAN.Leaderboards {
 		}
 
 		public override string ToString() {
-			string result = string.Format("LeaderboardScore: LeaderboardID {0}, UserID {1}, Value {2}, Details.Count {3}, Version {4}, Flags {5}", LeaderboardID, UserID, Value, Details.Count, Version, Flags);
-			return result;
+			return string.Format("LeaderboardScore: LeaderboardID {0}, UserID {1}, Value {2}, Details.Count {3}, Version {4}, Flags {5}", LeaderboardID, UserID, Value, Details.Count, Version, Flags);
 		}
 	}
 }

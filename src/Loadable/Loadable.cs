@@ -257,7 +257,7 @@ namespace BRIREVAN.Loadable
 						
 						if (prefab != null)
 						{
-							child = (GameObject)Instantiate(prefab);
+							child = Instantiate(prefab);
                             // NOTE: disables Awake(), OnEnable(), and Start() calls
                             child.SetActive(false);
 

@@ -68,8 +68,7 @@ namespace BRIREVAN.Random {
 	        this.seed = generate(this.seed);
 	        // For a seed between 1 and 2^31−2, the state stays in that range, so the value falls
 	        // in (0, 1). e.g. seed 1 becomes 16807, which gives about 0.0000078.
-	        double value = (double)this.seed / (double)Int32.MaxValue;
-	        return value;
+	        return (double)this.seed / (double)Int32.MaxValue;
 	    }
 
 	    /// <summary>

@@ -81,8 +81,7 @@ namespace BRIREVAN.Random {
 			// e.g. days = 2: 2 × 16807 = 33614, which scaled into 10000..2000000000 gives 41305,
 			// returned as "A159".
 			long seed = ParkerMiller.Random(days, 10000, 2000000000);
-			string result = seed.ToString("X");
-			return result;
+			return seed.ToString("X");
 		}
 	}
 }

@@ -94,7 +94,7 @@ namespace BRIREVAN.Recorders
 		public bool LoadFromResource(string filename)
 		{
 			var filepath =  String.Format("{0}/Recordings/{1}", Product.ProductCode.ToString(), filename);
-			var textAsset = (TextAsset) Resources.Load(filepath, typeof(TextAsset)) as TextAsset;
+			var textAsset = (TextAsset) Resources.Load(filepath, typeof(TextAsset));
 
 
 			if (textAsset != null) 

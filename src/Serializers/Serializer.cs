@@ -110,9 +110,7 @@ namespace BRIREVAN.Serializers
                 throw result.AsException;
             }
 
-            T value = (T)obj;
-            
-            return value;
+            return (T)obj;
         }
     }
 

@@ -78,7 +78,7 @@ namespace BRIREVAN.Network.Unity {
             Protocol.Channels channel = Protocol.Channels.Reliable;
             // Payloads over 1200 characters go on the fragmented channel so they can be split
             // across packets. Shorter ones use the plain reliable channel.
-            if (compressedMessage.Length > 1200) {
+            if (compressedMessage.Length > Protocol.MaxMessageLength) {
                 channel = Protocol.Channels.ReliableFragmented;
             }
             if (connection != null) {
