@@ -165,10 +165,7 @@ namespace BRIREVAN
 			if (!CanHandleInput ())
 				return;
 			
-			Coordinate moveTo = null;
-			moveTo = Board.CoordinateAt (Board.Cursor.Coordinate, Compass.North, 1);
-
-			Move (moveTo);
+			Move (Board.CoordinateAt (Board.Cursor.Coordinate, Compass.North, 1));
 		}
 
 		protected override void OnSouth()
@@ -176,10 +173,7 @@ namespace BRIREVAN
 			if (!CanHandleInput ())
 				return;
 			
-			Coordinate moveTo = null;
-			moveTo = Board.CoordinateAt (Board.Cursor.Coordinate, Compass.South, 1);
-
-			Move (moveTo);
+			Move (Board.CoordinateAt (Board.Cursor.Coordinate, Compass.South, 1));
 		}
 
 		protected override void OnEast()
@@ -187,10 +181,7 @@ namespace BRIREVAN
 			if (!CanHandleInput ())
 				return;
 			
-			Coordinate moveTo = null;
-			moveTo = Board.CoordinateAt (Board.Cursor.Coordinate, Compass.East, 1);
-
-			Move (moveTo);
+			Move (Board.CoordinateAt (Board.Cursor.Coordinate, Compass.East, 1));
 		}
 
 		protected override void OnWest()
@@ -198,10 +189,7 @@ namespace BRIREVAN
 			if (!CanHandleInput ())
 				return;
 			
-			Coordinate moveTo = null;
-			moveTo = Board.CoordinateAt (Board.Cursor.Coordinate, Compass.West, 1);
-
-			Move (moveTo);
+			Move (Board.CoordinateAt (Board.Cursor.Coordinate, Compass.West, 1));
 		}
 
 		protected override void OnAction1()

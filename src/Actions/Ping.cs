@@ -59,7 +59,7 @@ namespace BRIREVAN.Actions
 				if (ObjectToSpawn != null)
 				{
 					// instantiate the spawned object
-					spawnedGameObject = GameObject.Instantiate(ObjectToSpawn) as GameObject;
+					spawnedGameObject = GameObject.Instantiate(ObjectToSpawn);
 					spawnedGameObject.name = "Ping";
 
 					// check if the target game object is 'rect transform'

@@ -157,12 +157,12 @@ namespace BRIREVAN.Boards
                 }
 
                     string move = lines.Last();
-                    JObject header = JObject.Parse(move);
+                    JObject lastMove = JObject.Parse(move);
                     // The last line must carry a turn field matching the expected turn; a missing
                     // field leaves the result false.
-                    if (header["turn"] != null || header["Turn"] != null)
+                    if (lastMove["turn"] != null || lastMove["Turn"] != null)
                     {
-                        var val = header.GetValue("turn", StringComparison.OrdinalIgnoreCase).Value<int>();
+                        var val = lastMove.GetValue("turn", StringComparison.OrdinalIgnoreCase).Value<int>();
                         int result = turn - val;
                         if (result == 0)
                         {
@@ -179,8 +179,8 @@ namespace BRIREVAN.Boards
                     if(id != null)
                     {
                         string startingPoint = lines[1];
-                        JObject header2 = JObject.Parse(startingPoint);
-                        string levelId = (string)header2["game"]["campaign"]["level"]["id"];
+                        JObject header = JObject.Parse(startingPoint);
+                        string levelId = (string)header["game"]["campaign"]["level"]["id"];
                         if(levelId != id)
                         {
                             isValid = false;

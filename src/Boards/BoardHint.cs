@@ -137,9 +137,8 @@ namespace BRIREVAN.Boards
         {
             if (!Game.ShowTips) { return; }
 
-            var state = e.State;
             // The button pulses only once the board settles into Ready.
-            if (state != BoardState.Ready) { return; }
+            if (e.State != BoardState.Ready) { return; }
 
             // Animate the button only for auto-tips.
             if (HasAutoTip)
@@ -199,9 +198,9 @@ namespace BRIREVAN.Boards
         {
             if (!Game.ShowTips)
             {
-                var ee = new TipDisplayCommandEvent();
-                ee.Handled = true;
-                Events.Raise(ee);
+                var clearTips = new TipDisplayCommandEvent();
+                clearTips.Handled = true;
+                Events.Raise(clearTips);
                 return false;
             }
 
@@ -210,9 +209,9 @@ namespace BRIREVAN.Boards
             {
                 if (AutoTipIndex >= count)
                 {
-                    var ee = new TipDisplayCommandEvent();
-                    ee.Handled = true;
-                    Events.Raise(ee);
+                    var clearTips = new TipDisplayCommandEvent();
+                    clearTips.Handled = true;
+                    Events.Raise(clearTips);
                     return false;
                 }
 
@@ -289,7 +288,7 @@ namespace BRIREVAN.Boards
 
             if (string.IsNullOrEmpty(tipId)) { return false; }
 
-            bool isReoccurring = true;
+            bool recordAsViewed = true;
 
             int index = -1;
 
@@ -303,7 +302,7 @@ namespace BRIREVAN.Boards
                     // shown again.
                     if (this.Tips[i].Kind == TipKind.EventRepeat || this.Tips[i].Kind == TipKind.Tutorial)
                     {
-                        isReoccurring = false;
+                        recordAsViewed = false;
                     }
                     break;
                 }
@@ -311,7 +310,7 @@ namespace BRIREVAN.Boards
 
             if (index >= 0)
             {
-                if (isReoccurring)
+                if (recordAsViewed)
                 {
                     ViewedTipIds.Add(tipId);
                     // Saved right away so the viewed state survives a restart.
@@ -427,10 +426,9 @@ namespace BRIREVAN.Boards
                 fromToken.Lower();
                 Stop(false);
 
-                var board = e.Board;
                 // A handled request announces the finished hint; OnBoardHintRequest ignores
                 // handled requests, so this does not loop.
-                Events.Raise(new BoardHintRequestEvent() { Handled = true, Board = board, Animations = e.Animations });
+                Events.Raise(new BoardHintRequestEvent() { Handled = true, Board = e.Board, Animations = e.Animations });
             }
             else
             {

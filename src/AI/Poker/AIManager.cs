@@ -22,7 +22,6 @@ namespace BRIREVAN.AI.Poker {
         /// </summary>
         protected override IEnumerator Think(MoveStartEvent e, IPlayer player) {
             List<PokerMove> moves = new List<PokerMove>();
-            PokerMove move = null;
             Board board = (Board)Game.Controller;
 
             // Falls back to the event's current player when no player is given.
@@ -37,8 +36,7 @@ namespace BRIREVAN.AI.Poker {
                     // scoring is spread across frames and pauses behind menus. Stop() clears
                     // thinking, which ends this loop early.
                     foreach(List<Coordinate> swap in swaps) {
-                        move = new PokerMove(board, player, swap.First(), swap.Last());
-                        moves.Add(move);
+                        moves.Add(new PokerMove(board, player, swap.First(), swap.Last()));
                         if(thinking == false) {
                             break;
                         }

@@ -236,9 +236,9 @@ namespace BRIREVAN.Boards.Booby
                         from s in serializers
                         group s by new { Kind = s.Kind, Flavor = s.Flavor, Number = s.Number } into g
                         select g.First();
-                    var duplicateKinds = kindFlavorNumberProducts.ToList();
+                    var distinctTokens = kindFlavorNumberProducts.ToList();
                     // A single Kind, Flavor and Number group means all four tokens are identical.
-                    if (duplicateKinds.Count == 1)
+                    if (distinctTokens.Count == 1)
                     {
                         results.Add(MatchRegions[index]);
                         continue;
@@ -248,7 +248,7 @@ namespace BRIREVAN.Boards.Booby
                     // red, green, blue, purple, yellow, orange
                     var circles = serializers.Where(s => s.Flavor == TokenFlavor.Circle);
                     var boobyCircles = serializers.Where(s => s.Flavor == TokenFlavor.BoobyCircle);
-                    if (duplicateKinds.Count == 2)
+                    if (distinctTokens.Count == 2)
                     {
                         // With exactly two distinct groups, a mix of Circle and BoobyCircle also
                         // counts as a match.
@@ -262,7 +262,7 @@ namespace BRIREVAN.Boards.Booby
                     // red, green, blue, purple, yellow, orange
                     var triangles = serializers.Where(s => s.Flavor == TokenFlavor.Triangle);
                     var boobyTriangles = serializers.Where(s => s.Flavor == TokenFlavor.BoobyTriangle);
-                    if (duplicateKinds.Count == 2)
+                    if (distinctTokens.Count == 2)
                     {
                         // Both checks can add the same region twice when a region holds circles
                         // and triangles of both kinds.

@@ -133,11 +133,11 @@ namespace BRIREVAN.Boards.Jugo
 				ignoreMoveCoordinateCheck = true;
 			}
 			if (!ignoreMoveCoordinateCheck) {
-				int level = Game.Campaign.Level.Turn;
-				string levelString = null;
+				int turn = Game.Campaign.Level.Turn;
+				string tipTurn = null;
 				if (TutorialTipIndex < TutorialTips.Count ()) {
-					levelString = TutorialTips [TutorialTipIndex].Turn;
-					if (levelString == null || levelString == string.Empty) {
+					tipTurn = TutorialTips [TutorialTipIndex].Turn;
+					if (tipTurn == null || tipTurn == string.Empty) {
 						Log.Warning (string.Format ("Jugo.BoardHint.ShowTutorialTipHintButton TutorialTips.id={0}, index={1} has no turn value, abandoning tutorial", TutorialTips [TutorialTipIndex].Id, TutorialTipIndex));
 						QuitTutorial ();
 						return false; // Config error, don't tell player, just eat it on live and abandon tutorial
@@ -146,14 +146,14 @@ namespace BRIREVAN.Boards.Jugo
 				// The hint button reads the turn as it stands, with no +1, because no move is in
 				// progress. For example, tip turn "3" with turn 3 means the player is on the
 				// expected step.
-				if (level.ToString () != levelString) {
+				if (turn.ToString () != tipTurn) {
 					if (TutorialTipIndex > 0) {
 						Tip lastTip = TutorialTips [TutorialTipIndex - 1];
-						string lastTipLevel = lastTip.Turn;
+						string lastTipTurn = lastTip.Turn;
 						// If the player is still on the previous tip's turn and that tip had a
 						// move, step back to replay its move animation. goingBack keeps the tip
 						// from being re-recorded as viewed.
-						if (level.ToString () == lastTipLevel && lastTip.MoveFrom != null && lastTip.MoveTo != null) {
+						if (turn.ToString () == lastTipTurn && lastTip.MoveFrom != null && lastTip.MoveTo != null) {
 							TutorialTipIndex--;
 							goingBack = true;
 						} else {
@@ -243,16 +243,16 @@ namespace BRIREVAN.Boards.Jugo
 				ignoreMoveCoordinateCheck = true;
 			}
 			if (!ignoreMoveCoordinateCheck) {
-				string levelString = TutorialTips [TutorialTipIndex].Turn;
-				if (levelString == null || levelString == string.Empty) {
+				string tipTurn = TutorialTips [TutorialTipIndex].Turn;
+				if (tipTurn == null || tipTurn == string.Empty) {
 					QuitTutorial ();
 					Log.Warning (string.Format ("Jugo.BoardHint.ShowTutorialTipSacrificeToken() TutorialTips.id={0}, index={1} has no turn value, abandoning tutorial", TutorialTips [TutorialTipIndex].Id, TutorialTipIndex));
 					return false; // Config error, don't tell player, just eat it on live and abandon tutorial
 				}
 				// For example, if the board is on turn 4, the sacrifice belongs to turn 5, so a
 				// tip with Turn "5" matches.
-				int level = Game.Campaign.Level.Turn + 1; // +1 because happens before completing move
-				if (level.ToString () != levelString) {
+				int turn = Game.Campaign.Level.Turn + 1; // +1 because happens before completing move
+				if (turn.ToString () != tipTurn) {
 					if (TutorialTipIndex > 0) {
 						// Mid-tutorial, notify shows the abandon tip so the player knows guidance
 						// has stopped. Returning true keeps the generic sacrifice tips from also
@@ -329,16 +329,16 @@ namespace BRIREVAN.Boards.Jugo
 			}
 			if (!ignoreMoveCoordinateCheck) {
 				// Get the next tip to check against to display, if its movefrom is wrong don't display and abandon the tutorial
-				string levelString = TutorialTips [TutorialTipIndex].Turn;
-				if (levelString == null || levelString == string.Empty) {
+				string tipTurn = TutorialTips [TutorialTipIndex].Turn;
+				if (tipTurn == null || tipTurn == string.Empty) {
 					QuitTutorial ();
 					Log.Warning (string.Format ("Jugo.BoardHint.ShowTutorialTipAddToken() TutorialTips.id={0}, index={1} has no turn value, abandoning tutorial", TutorialTips [TutorialTipIndex].Id, TutorialTipIndex));
 					return false; // Config error, don't tell player, just eat it on live and abandon tutorial
 				}
 				// The same +1 applies as for sacrifice, because the add event fires before the
 				// turn counter advances.
-				int level = Game.Campaign.Level.Turn + 1; // +1 because happens before completing move
-				if (level.ToString () != levelString) {
+				int turn = Game.Campaign.Level.Turn + 1; // +1 because happens before completing move
+				if (turn.ToString () != tipTurn) {
 					if (TutorialTipIndex > 0) {
 						QuitTutorial (true); // player did out of order, abandon the tutorial (and tell player we are abandoning with the animations)
 						return true;
@@ -521,13 +521,13 @@ namespace BRIREVAN.Boards.Jugo
 						switch (e.TokenNew.Number) {
 							// Proto numbers 16 to 18 and 19 to 20 pick separate tips. Any other
 							// number shows nothing.
-							case 16:
-							case 17:
-							case 18:
+							case (int) TokenName.PipLower:
+							case (int) TokenName.PipMiddle:
+							case (int) TokenName.PipHigher:
 								ShowTip(new string[] {"PieCreated"});
 								break;
-							case 19:
-							case 20:
+							case (int) TokenName.OmegaLower:
+							case (int) TokenName.OmegaHigher:
 								ShowTip(new string[] {"OmCreated"});
 								break;
 						}

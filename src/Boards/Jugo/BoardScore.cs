@@ -60,8 +60,7 @@ namespace BRIREVAN.Boards.Jugo {
 		}
 
 		protected virtual void OnGameState(GameStateEvent e) {
-			GameState state = e.State;
-			switch (state) {
+			switch (e.State) {
 			case GameState.Ready:
 				OnGameReady();
 				break;
@@ -165,7 +164,6 @@ namespace BRIREVAN.Boards.Jugo {
 
 			// Create a coroutine to track when tokenEffects are running
 			Coroutine flareCoroutine = null;
-			Coroutine animationsSeries = null;
 
 			// NOTE these control the animation pacing
 			float breatheDuration = 0.01f;
@@ -190,29 +188,29 @@ namespace BRIREVAN.Boards.Jugo {
 			    	flareEaseType,
 					tokens,
 					onScoreSource:
-					(token_score) => {
+					(scoreSource) => {
 						// Any token that is neither a pip nor an omega reports a score of 0.
-						int token_score_int = 0;
+						int tokenScore = 0;
 						if (
-							token_score.Number == (int) TokenName.PipLower ||
-							token_score.Number == (int) TokenName.PipMiddle ||
-							token_score.Number == (int) TokenName.PipHigher
+							scoreSource.Number == (int) TokenName.PipLower ||
+							scoreSource.Number == (int) TokenName.PipMiddle ||
+							scoreSource.Number == (int) TokenName.PipHigher
 						) {
-							token_score_int = pie_score;
+							tokenScore = pie_score;
 						} else if (
-							token_score.Number == (int) TokenName.OmegaLower ||
-							token_score.Number == (int) TokenName.OmegaHigher
+							scoreSource.Number == (int) TokenName.OmegaLower ||
+							scoreSource.Number == (int) TokenName.OmegaHigher
 						) {
-							token_score_int = om_score;
+							tokenScore = om_score;
 						}
     					Events.Raise(
 							new BoardScoreEvent() {
 								Board = board,
 								Campaign = campaign,
 								Player = player,
-								Score = token_score_int,
+								Score = tokenScore,
 								ScoreSourceBonus = true,
-								TokenSource = token_score,
+								TokenSource = scoreSource,
 								Token = token
 							});
 						return null;
@@ -257,17 +255,13 @@ namespace BRIREVAN.Boards.Jugo {
 
 			case BoardState.LevelBonus:
 
-				IPlayer player = e.Campaign.Player;
-
-				StartCoroutine(CalculateTotalScore(e.Board, e.Campaign, player, true));
+				StartCoroutine(CalculateTotalScore(e.Board, e.Campaign, e.Campaign.Player, true));
 
 				break;
 
 			case BoardState.Resolved:
 
-				IPlayer o_player = e.Campaign.Player;
-
-				StartCoroutine(CalculateTotalScore(e.Board, e.Campaign, o_player, false));
+				StartCoroutine(CalculateTotalScore(e.Board, e.Campaign, e.Campaign.Player, false));
 
 				break;
 
@@ -355,7 +349,7 @@ namespace BRIREVAN.Boards.Jugo {
 			// the grabber as well. Example: a grab worth 151500 against a payer with 100000 leaves
 			// the payer at 0, and the grabber gains 151500 + 51500.
 			if (otherPlayer.Score < score) {
-				int score2 = score - otherPlayer.Score;
+				int uncovered = score - otherPlayer.Score;
 
 				otherPlayer.Score = 0;
 				Events.Raise(new BoardScoreEvent() {
@@ -363,9 +357,9 @@ namespace BRIREVAN.Boards.Jugo {
 					Score = -score
 				});
 
-				player.Score += score2;
+				player.Score += uncovered;
 				Events.Raise(new BoardScoreEvent() {
-						Board = e.Board, Campaign = e.Campaign, Player = player, Score = score2
+						Board = e.Board, Campaign = e.Campaign, Player = player, Score = uncovered
 					});
 			} else {
 				otherPlayer.Score -= score;
@@ -384,7 +378,7 @@ namespace BRIREVAN.Boards.Jugo {
 			IPlayer player = e.Campaign.Players.First();
 
 			if (player.Score < score) {
-				int score2 = score - player.Score;
+				int uncovered = score - player.Score;
 
 				player.Score = 0;
 				Events.Raise(new BoardScoreEvent() {
@@ -392,9 +386,9 @@ namespace BRIREVAN.Boards.Jugo {
 					});
 
 				player = e.Campaign.Players.Last();
-				player.Score += score2;
+				player.Score += uncovered;
 				Events.Raise(new BoardScoreEvent() {
-					Board = e.Board, Campaign = e.Campaign, Player = player, Score = score2
+					Board = e.Board, Campaign = e.Campaign, Player = player, Score = uncovered
 					});
 			} else {
 				player.Score -= score;

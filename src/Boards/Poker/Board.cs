@@ -66,10 +66,10 @@ namespace BRIREVAN.Boards.Poker {
 
             if (Rules.HasFlag(GameRules.SharedHoleCard)) {
                 foreach (IPlayer p in Campaign.Players) {
-                    var tokenSlug = new TokenSerializer(holeCard);
-                    tokenSlug.Owner = p.Id;
-                    HoleCards[p.Id] = tokenSlug;
-                    Events.Raise(new BoardDealHoleCardsEvent() { Board = this, TokenSerializer = tokenSlug, Player = p });
+                    var holeCardCopy = new TokenSerializer(holeCard);
+                    holeCardCopy.Owner = p.Id;
+                    HoleCards[p.Id] = holeCardCopy;
+                    Events.Raise(new BoardDealHoleCardsEvent() { Board = this, TokenSerializer = holeCardCopy, Player = p });
 
                 }
 
@@ -242,11 +242,9 @@ namespace BRIREVAN.Boards.Poker {
             if (tokenGroup.Count < 4) { return result; }
 
             //  create the result list from the max region
-            var list = new List<string>();
             foreach (var t in tokenGroup) {
-                list.Add(t.Coordinate.Key);
+                result.Add(t.Coordinate.Key);
             }
-            result = list;
 
             var evaluator = new HandEvaluator();
             string owner = evaluator.Owner(tokenGroup);
@@ -328,24 +326,24 @@ namespace BRIREVAN.Boards.Poker {
 
             // Only the cards that are in the best hand are animated; the rest of the run is still
             // cleared afterwards.
-            var _tokens = new List<Token>();
+            var handTokens = new List<Token>();
 
             foreach(string key in keys) {
                 if (hand.Cards.Contains(Tokens[key].Serializer)) {
-                    _tokens.Add(Tokens[key]);
+                    handTokens.Add(Tokens[key]);
                 }
             }
 
             Coroutine lastScaler = null;
             Vector3 scaleOriginal = Vector3.one;
-            if (_tokens.Count > 0) {
+            if (handTokens.Count > 0) {
 
                 // Every token is scaled back to the first token's design scale, which assumes all
                 // tokens share one scale.
-                scaleOriginal = _tokens.First().designScale;
+                scaleOriginal = handTokens.First().designScale;
             }
 
-            foreach(Token token in _tokens) {
+            foreach(Token token in handTokens) {
                 Vector3 scaleTo = new Vector3(1.2f, 1.2f, 1.2f);
                 lastScaler = StartCoroutine(AutoMotion.Auto.ScaleTo(token.transform, scaleTo, animations.highlightDuration, animations.highlightEaseType));
             }
@@ -356,7 +354,7 @@ namespace BRIREVAN.Boards.Poker {
 
             yield return BRIREVAN.WaitFor.Seconds(0.75f);
 
-            foreach (Token token in _tokens) {
+            foreach (Token token in handTokens) {
                 lastScaler = StartCoroutine(AutoMotion.Auto.ScaleTo(token.transform, scaleOriginal, animations.highlightDuration, animations.highlightEaseType));
             }
 
@@ -507,7 +505,7 @@ namespace BRIREVAN.Boards.Poker {
 
         public virtual void ConfigureTokenFor(Token token, IPlayer player) {
             if (player == null) {
-                token.Color = new Color(1f,1f,1f,1f);
+                token.Color = Color.white;
 
             } else {
                 token.Color = player.Color;
@@ -537,10 +535,7 @@ namespace BRIREVAN.Boards.Poker {
 
                 Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
                 RaycastHit hit;
-                // The layer mask is passed as Unity's layerMask argument; the name rayLength does
-                // not stand for a distance.
-                int rayLength = layerMask;
-                if (Physics.Raycast(ray, out hit, Mathf.Infinity, rayLength)) {
+                if (Physics.Raycast(ray, out hit, Mathf.Infinity, layerMask)) {
                     token = hit.collider.GetComponent<Token>();
                     if (token != null) {
                         if (token.State == TokenState.Ready || token.State == TokenState.Moving) {
@@ -556,12 +551,12 @@ namespace BRIREVAN.Boards.Poker {
 
             if (State == BoardState.Ready || State == BoardState.Select) {
                 
-                Coordinate c1 = CoordinateAt(token);
-                Coordinate c2 = SelectedCoordinate();
+                Coordinate touched = CoordinateAt(token);
+                Coordinate selected = SelectedCoordinate();
 
 
                 //  if token is of class Token and non-empty
-                if (c1 == null) {
+                if (touched == null) {
                     return;
                 }
 
@@ -570,11 +565,11 @@ namespace BRIREVAN.Boards.Poker {
 
                     bool tokenIsMovable = false;
                     if (Rules.HasFlag(GameRules.SwapInMatchAreaOnly)) {
-                        if (MatchRegion.Contains(c1.Key)) {
+                        if (MatchRegion.Contains(touched.Key)) {
                             tokenIsMovable = true;
                         }
                     } else {
-                        if (MoveRegion.Contains(c1.Key)) {
+                        if (MoveRegion.Contains(touched.Key)) {
                             tokenIsMovable = true;
                         }
                     }
@@ -584,7 +579,7 @@ namespace BRIREVAN.Boards.Poker {
 
                         // Pressing the already selected coordinate selects it again without
                         // lifting the card.
-                        if (c1 != c2) {
+                        if (touched != selected) {
 
                             //  Animates the move
                             Events.Raise(new BoardPickupEvent() { Board = this, Token = token });
@@ -593,7 +588,7 @@ namespace BRIREVAN.Boards.Poker {
 
                         }
 
-                        SelectedCoordinate(c1);
+                        SelectedCoordinate(touched);
                     }
 
                 }
@@ -733,11 +728,8 @@ namespace BRIREVAN.Boards.Poker {
                 }
             }
 
-            var results = new List<List<Coordinate>>();
-
             //  order by token key
-            results = moves.OrderByDescending(m => m.First().Key).ToList();
-            return results;
+            return moves.OrderByDescending(m => m.First().Key).ToList();
         }
 
 
@@ -765,8 +757,8 @@ namespace BRIREVAN.Boards.Poker {
                             Log.Error(string.Format("Poker.Board.ToString() tried to reference null token at coordinate={0}", address));
                             line.Add("?");
                         } else {
-                            var cardDict = new CardNotationSerializer();
-                            line.Add(string.Format("{0,-4}", cardDict.ToNotation(Tokens[address].Serializer)));
+                            var notation = new CardNotationSerializer();
+                            line.Add(string.Format("{0,-4}", notation.ToNotation(Tokens[address].Serializer)));
                         }
                     } else {
                         line.Add("    ");

@@ -311,16 +311,16 @@ namespace BRIREVAN.Boards.Zen
         {
 
             // detect inputs
-            bool up = Input.GetMouseButtonDown(0);
+            bool pressed = Input.GetMouseButtonDown(0);
             bool hold = false;
 
-            if (!up)
+            if (!pressed)
             {
                 hold = Input.GetMouseButton(0);
             }
 
             // no input
-            if (!up && !hold)
+            if (!pressed && !hold)
             {
                 return;
             }
@@ -330,8 +330,8 @@ namespace BRIREVAN.Boards.Zen
                 int layerMask = 0;
                 Token token = null;
 
-                // up
-                if (up)
+                // pressed
+                if (pressed)
                 {
 
                     // layer mask
