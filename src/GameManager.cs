@@ -461,8 +461,8 @@ namespace BRIREVAN {
   /// <summary>
   /// Coroutine to halt execution until game is in the specified state
   /// </summary>
-  public IEnumerator WaitFor(GameState _state) {
-   while (State != _state) {
+  public IEnumerator WaitFor(GameState target) {
+   while (State != target) {
     yield return null;
    }
   }
@@ -718,14 +718,14 @@ namespace BRIREVAN {
     return;
    }
 
-   int syncLevel = Campaign.Level.Number;
-   int syncTurn = Campaign.Level.Turn;
+   int localLevel = Campaign.Level.Number;
+   int localTurn = Campaign.Level.Turn;
 
-   if (e.LevelNumber > syncLevel || (e.LevelNumber == syncLevel && e.Turn > syncTurn)) {
+   if (e.LevelNumber > localLevel || (e.LevelNumber == localLevel && e.Turn > localTurn)) {
     Save(e.Snapshot);
     Load();
    } else {
-    Log.Warning(String.Format("GameManager.OnSync() CloudManager sync ignore e.LevelNumber={0} less than levelNumber={1} or same level but e.Turn={2} is less than turn={3} ", e.LevelNumber, syncLevel, e.Turn, syncTurn));
+    Log.Warning(String.Format("GameManager.OnSync() CloudManager sync ignore e.LevelNumber={0} less than levelNumber={1} or same level but e.Turn={2} is less than turn={3} ", e.LevelNumber, localLevel, e.Turn, localTurn));
    }
   }
   #region serialization

@@ -139,8 +139,8 @@ namespace BRIREVAN.Campaigns
                 return null;
             }
 
-            List<IPlayer> _players = ActivePlayers;
-            int count = _players.Count;
+            List<IPlayer> activePlayers = ActivePlayers;
+            int count = activePlayers.Count;
 
             if (count < 1)
             {
@@ -148,7 +148,7 @@ namespace BRIREVAN.Campaigns
                 return null;
             }
 
-            int index = _players.IndexOf(Player);
+            int index = activePlayers.IndexOf(Player);
             if (index < 0)
             {
                 Log.Error($"Campaign.NextActivePlayer() Player not found in ActivePlayers, returning null");
@@ -157,15 +157,15 @@ namespace BRIREVAN.Campaigns
 
             // Wraps round: the last of 3 active players (index 2) is followed by index 0.
             int newIndex = index == count - 1 ? 0 : index + 1;
-            return _players[newIndex];
+            return activePlayers[newIndex];
         }
 
         public virtual void Reset()
         {
 
-            foreach (IPlayer _player in Players)
+            foreach (IPlayer player in Players)
             {
-                _player.Reset();
+                player.Reset();
             }
 
             // Throws when Players is empty.
@@ -343,11 +343,11 @@ namespace BRIREVAN.Campaigns
 
             // On an unknown id the previous level stays current and its id is returned, as
             // GotoLevelIndex does with an unknown index.
-            ILevel _level = Levels.Find(l => l.Id == id);
+            ILevel found = Levels.Find(l => l.Id == id);
 
-            if (_level != null)
+            if (found != null)
             {
-                Level = _level;
+                Level = found;
             } else {
                 Log.Error($"Campaign.GotoLevelId({id}) called with invalid id");
             }
@@ -370,13 +370,13 @@ namespace BRIREVAN.Campaigns
         public virtual int GotoLevelIndex(int index, LevelKind kind = LevelKind.Campaign)
         {
 
-            List<ILevel> _levels = LevelsByKind(kind);
+            List<ILevel> levelsOfKind = LevelsByKind(kind);
 
             // Index is 1-based within levels of the given kind; an invalid index logs and keeps
             // the current level.
-            if (index > 0 && index <= _levels.Count)
+            if (index > 0 && index <= levelsOfKind.Count)
             {
-                Level = _levels[index - 1];
+                Level = levelsOfKind[index - 1];
             } else {
                 Log.Error($"Campaign.GotoLevelIndex({index}) called with invalid index");
             }
@@ -501,11 +501,11 @@ namespace BRIREVAN.Campaigns
                 for (int i = 0; i < jsonPlayers.Count; i++)
                 {
 
-                    IPlayer _player = PlayerFactory.Create();
+                    IPlayer savedPlayer = PlayerFactory.Create();
                     // result stays false if the level part failed, yet players are still restored.
-                    result = result && _player.Deserialize(JsonMapper.ToJson(jsonPlayers[i]));
-                    IPlayer player = Players.Find(p => p.Id == _player.Id);
-                    player.Deserialize(_player.Serialize());
+                    result = result && savedPlayer.Deserialize(JsonMapper.ToJson(jsonPlayers[i]));
+                    IPlayer player = Players.Find(p => p.Id == savedPlayer.Id);
+                    player.Deserialize(savedPlayer.Serialize());
                     string playerId = (string)jsonData["playerId"];
 
                     // The current player is taken from playerId.

@@ -72,8 +72,7 @@ namespace BRIREVAN.Campaigns {
 				id = "C1";
 			}
 
-			var m = CampaignMetadata(id);
-			return m.Levels.Count;
+			return CampaignMetadata(id).Levels.Count;
 		}
 
 		public static int PlayerCount(string id) {
@@ -82,8 +81,7 @@ namespace BRIREVAN.Campaigns {
 				id = "C1";
 			}
 
-			var m = CampaignMetadata(id);
-			return m.Players.Count;
+			return CampaignMetadata(id).Players.Count;
 		}
 
 		/// <summary>
@@ -192,10 +190,10 @@ namespace BRIREVAN.Campaigns {
 				int index = 1;
 				while (index > 0) {
 					string filename = $"levelpack{index}";
-					string path2 = string.Join("/", new List<string>() { CampaignPath(id), filename });
-					TextAsset json2 = Resources.Load(path2, typeof(TextAsset)) as TextAsset;
-					if (json2 != null) {
-						LevelPackMetadata levelPackMetadata = JsonConvert.DeserializeObject<LevelPackMetadata>(json2.text);
+					string levelPackPath = string.Join("/", new List<string>() { CampaignPath(id), filename });
+					TextAsset levelPackJson = Resources.Load(levelPackPath, typeof(TextAsset)) as TextAsset;
+					if (levelPackJson != null) {
+						LevelPackMetadata levelPackMetadata = JsonConvert.DeserializeObject<LevelPackMetadata>(levelPackJson.text);
 						metadata.Levels.AddRange(levelPackMetadata.Levels);
 						index++;
 					} else {
@@ -250,8 +248,7 @@ namespace BRIREVAN.Campaigns {
 		/// <param name="id"></param>
 		/// <returns></returns>
 		public static ICampaign Create(string id) {
-			Type t = TypeOf(id);
-			return (ICampaign)Activator.CreateInstance(t);
+			return (ICampaign)Activator.CreateInstance(TypeOf(id));
 		}
 
 		public static ICampaign Create(CampaignMetadata metadata) {

@@ -238,8 +238,7 @@ namespace BRIREVAN.Campaigns {
             int res = 0;
 
             // Campaign Levels only
-            CampaignMetadata cmd = CampaignFactory.CampaignMetadata(campaignId);
-            List<LevelMetadata> levels = cmd.LevelsByKind(LevelKind.Campaign);
+            List<LevelMetadata> levels = CampaignFactory.CampaignMetadata(campaignId).LevelsByKind(LevelKind.Campaign);
 
             // The result is the 1-based position of the last level with an entry, not a count, so
             // gaps do not lower it. Example: entries for levels 1 and 3 of five give 3.

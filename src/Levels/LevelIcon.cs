@@ -83,11 +83,11 @@ namespace BRIREVAN.Levels
                 case TokenKind.Proto:
                     switch (serializer.Number)
                     {
-                        case 16: { c = TokenProtoColors.PiCherry; } break;
-                        case 17: { c = TokenProtoColors.PiLemon; } break;
-                        case 18: { c = TokenProtoColors.PiBlueberry; } break;
-                        case 19: { c = TokenProtoColors.OmPlus; } break;
-                        case 20: { c = TokenProtoColors.OmMinus; } break;
+                        case (int)TokenName.PipLower: { c = TokenProtoColors.PiCherry; } break;
+                        case (int)TokenName.PipMiddle: { c = TokenProtoColors.PiLemon; } break;
+                        case (int)TokenName.PipHigher: { c = TokenProtoColors.PiBlueberry; } break;
+                        case (int)TokenName.OmegaLower: { c = TokenProtoColors.OmPlus; } break;
+                        case (int)TokenName.OmegaHigher: { c = TokenProtoColors.OmMinus; } break;
                         default:
                             {
                                 Log.Warning(string.Format("LevelIcon.TokenColor() unexpected Proto Number={0}", serializer.Number));
@@ -182,7 +182,7 @@ namespace BRIREVAN.Levels
                 int tokenColumns = 8;
 
                 // figure out how big to make the icon
-                int w = (padding + (blockSize * tokenRows) + (padding * tokenRows));
+                int w = (padding + (blockSize * tokenColumns) + (padding * tokenColumns));
                 int h = w;
 
                 // figure out where in the bitmask to start
@@ -214,9 +214,9 @@ namespace BRIREVAN.Levels
                 // write the puzzle buffer into the texture
                 // icon coordinate system starts at bottom left
                 // puzzle coordinate system starts at top left
-                for (int r = tokenColumns - 1; r >= 0; --r)
+                for (int r = tokenRows - 1; r >= 0; --r)
                 {
-                    for (int c = 0; c < tokenRows; ++c)
+                    for (int c = 0; c < tokenColumns; ++c)
                     {
                         // the key into the layout is backwards
                         string key = string.Format("{0}:{1}", c, r);

@@ -76,8 +76,7 @@ namespace BRIREVAN.Levels
             AssignStars(campaignId, level.Id);
 
             // Every listed level can currently be played.
-            bool levelAvailable = true;
-            buttonPlay.Interactable = levelAvailable;
+            buttonPlay.Interactable = true;
         }
 
         public void OnPlay()

@@ -51,7 +51,7 @@ namespace BRIREVAN.Players {
                 gameObject.SetActive(false);
             } else {
                 gameObject.SetActive(player.Kind != PlayerKind.None);
-                badge.color = ((BRIREVAN.Colors.IColorable)player).Color;
+                badge.color = player.Color;
             }
 
             // The score is pushed only while the display stays active.

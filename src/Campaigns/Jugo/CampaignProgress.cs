@@ -47,13 +47,11 @@ namespace BRIREVAN.Campaigns.Jugo {
             // DesignScore is the target a level win has to meet.
             int designScore = e.Game.Campaign.Level.DesignScore;
 
-            BRIREVAN.Players.IPlayer iPlayer = e.Game.Campaign.Player;
             // The casts require the Jugo Player type; any other type will throw.
-            Player player = (Player)iPlayer;
+            Player player = (Player)e.Game.Campaign.Player;
 
             // The last player in the list is taken to be the computer.
-            BRIREVAN.Players.IPlayer cpu = System.Linq.Enumerable.Last(e.Game.Campaign.Players);
-            Player computer = (Player)cpu;
+            Player computer = (Player)System.Linq.Enumerable.Last(e.Game.Campaign.Players);
 
             // DesignScore needs both the target and a strict win; a tie never counts.
             if (player.Score >= designScore && player.Score > computer.Score) {

@@ -50,20 +50,17 @@ namespace BRIREVAN.Campaigns.Poker {
         private int HandsInFullBag() {
             // Takes 48 cards off before dividing into five-card hands. Example: a 52-card bag
             // gives round(4 / 5.0) = 1 hand.
-            int res = (int)Math.Round((Level.ShuffleBag.fullBag.Count - 48) / 5.0);
-            return res;
+            return (int)Math.Round((Level.ShuffleBag.fullBag.Count - 48) / 5.0);
         }
 
         private int HandsInBag() {
             // Math.Round uses banker's rounding, so 2.5 becomes 2.
-            int res = (int)Math.Round(Level.ShuffleBag.contents.Count / 5.0);
-            return res;
+            return (int)Math.Round(Level.ShuffleBag.contents.Count / 5.0);
         }
 
         private int HandsPlayedFromBag() {
             // This can go negative if the bag holds more cards than the full-bag count allows.
-            int res = HandsInFullBag() - HandsInBag();
-            return res;
+            return HandsInFullBag() - HandsInBag();
         }
 
     }

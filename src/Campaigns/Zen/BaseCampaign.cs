@@ -68,14 +68,14 @@ namespace BRIREVAN.Campaigns.Zen {
                 }
 
                 for(int i = 0; i < playerDataList.Count; i++) {
-                    IPlayer _player = PlayerFactory.Create();
+                    IPlayer savedPlayer = PlayerFactory.Create();
                     // A temporary player parses the data first, then the matching campaign player
                     // is updated from it.
-                    res = res && _player.Deserialize(playerDataList[i].ToJson());
+                    res = res && savedPlayer.Deserialize(playerDataList[i].ToJson());
 
-                    IPlayer campaignPlayer = Players.Find(p => p.Id == _player.Id);
+                    IPlayer campaignPlayer = Players.Find(p => p.Id == savedPlayer.Id);
                     // Find returns null for an unknown id, and the catch turns that into false.
-                    campaignPlayer.Deserialize(_player.Serialize(true));
+                    campaignPlayer.Deserialize(savedPlayer.Serialize(true));
 
                     // Current player
                     string playerId = (string)data["playerId"];

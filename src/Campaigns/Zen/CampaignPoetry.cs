@@ -362,9 +362,9 @@ namespace BRIREVAN.Campaigns.Zen
             canRequestSync = false;
             if (Poems != null)
             {
-                foreach (Poem current in Poems)
+                foreach (Poem poem in Poems)
                 {
-                    current.enabled = false;
+                    poem.enabled = false;
                 }
                 Current = null;
             } 
@@ -469,12 +469,7 @@ namespace BRIREVAN.Campaigns.Zen
 
         protected List<Poem> GetEnabledPoems()
         {
-            List<Poem> poems = Poems.Where(p =>
-            {
-                bool b = true;
-                return (p.enabled == b);
-            }).ToList();
-            return poems;
+            return Poems.Where(p => p.enabled).ToList();
         }
     }
 }

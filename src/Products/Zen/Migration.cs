@@ -106,11 +106,11 @@ namespace BRIREVAN.Products.Zen {
 				int score = -1;
 
 				if (jsonSource.Keys.Contains("player")) {
-					JsonData jsonLevel = jsonSource["player"];
+					JsonData jsonPlayer = jsonSource["player"];
 
-					if (jsonLevel.Keys.Contains("score")) {
-						 if (jsonLevel["score"] != null) {
-							score = int.Parse((string)jsonLevel["score"]);
+					if (jsonPlayer.Keys.Contains("score")) {
+						 if (jsonPlayer["score"] != null) {
+							score = int.Parse((string)jsonPlayer["score"]);
 						}
 					}
 				}
