@@ -67,10 +67,9 @@ namespace BRIREVAN.Backgrounds
             #region Scaling
 
             // Fit
-            float scale = canvasWidth / defWidth * scaleFactor;
             // Fit stretches each axis independently. Both factors are multiplied back by
             // scaleFactor.
-            width = scale;
+            width = canvasWidth / defWidth * scaleFactor;
             height = canvasHeight / defHeight * scaleFactor;
 
             // Fill
@@ -103,9 +102,7 @@ namespace BRIREVAN.Backgrounds
             width *= ratio;
             height *= ratio;
 
-            Vector3 localScale2 = new Vector3(width, height, 1.0f);
-
-            transform.localScale = localScale2;
+            transform.localScale = new Vector3(width, height, 1.0f);
             #endregion
         }
         #endregion

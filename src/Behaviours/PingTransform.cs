@@ -25,8 +25,8 @@ namespace BRIREVAN.Behaviours
         {
             // For example, a duration of 2 gives a 1.5 s hold, then a 0.5 s fade that ends with
             // the scale tween.
-            float timeToScale = duration * 0.25f;
-            float timeToFade = duration - timeToScale;
+            float fadeDuration = duration * 0.25f;
+            float timeToFade = duration - fadeDuration;
 
             if(sprite != null)
             {
@@ -47,7 +47,7 @@ namespace BRIREVAN.Behaviours
 
                 // Fade sequence
                 fadeSeq.PrependInterval(timeToFade);
-                fadeSeq.Append(sprite.DOFade(0, timeToScale));
+                fadeSeq.Append(sprite.DOFade(0, fadeDuration));
                 fadeSeq.Play();
             }
         }

@@ -41,7 +41,7 @@ namespace BRIREVAN.Colors
 				{
 					meshFilter = this.GetComponent<MeshFilter>();
 				}
-				mesh = UnityEngine.Object.Instantiate(meshAsset) as Mesh;
+				mesh = UnityEngine.Object.Instantiate(meshAsset);
 				mesh.MarkDynamic();
 				mesh.hideFlags = HideFlags.DontSave;
 				mesh.name = meshAsset.name;

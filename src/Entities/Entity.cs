@@ -84,10 +84,10 @@ namespace BRIREVAN.Entities {
         protected virtual void OnCollisionEnter(Collision collision) {
             // A terminalVelocity of zero or less disables impact deaths.
             if (this.terminalVelocity > 0) {
-                var velocity = collision.relativeVelocity.sqrMagnitude;
+                var sqrSpeed = collision.relativeVelocity.sqrMagnitude;
                 // Squared speeds are compared to avoid a square root, so 4 means relative speed
                 // above 4. The 0.1 floor matters only when terminalVelocity is below about 0.32.
-                if (velocity > 0.1f && velocity > this.terminalVelocity * this.terminalVelocity) {
+                if (sqrSpeed > 0.1f && sqrSpeed > this.terminalVelocity * this.terminalVelocity) {
                     this.Events.Raise(new EntityDiedEvent() {
                         Entity = this
                     });

@@ -61,15 +61,15 @@ namespace BRIREVAN.Huds
             // this component is enabled.
             FillObjectPool();
 
-            GameObject cGo = GameObject.Find("Scene/Canvas");
-            if (cGo == null)
+            GameObject canvasObject = GameObject.Find("Scene/Canvas");
+            if (canvasObject == null)
             {
                 Log.Error(string.Format("HudBark.Start() failed to find MainCanvas gameObject"));
             }
 
-            // If the canvas object was not found, cGo is null and this line throws after the error
+            // If the canvas object was not found, canvasObject is null and this line throws after the error
             // is logged.
-            mainCanvas = cGo.GetComponent<Canvas>();
+            mainCanvas = canvasObject.GetComponent<Canvas>();
             if (mainCanvas == null)
             {
                 Log.Error(string.Format("HudBark.Start() failed to find MainCanvas"));

@@ -68,8 +68,7 @@ namespace BRIREVAN.Scenes
 
 		private void OnGameState(GameStateEvent e)
 		{
-			var gameState = e.State;
-			switch (gameState)
+			switch (e.State)
 			{
 			case GameState.Started:
 				{

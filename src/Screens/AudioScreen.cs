@@ -55,16 +55,14 @@ namespace BRIREVAN.Screens
 		{
 			// Slider positions map to volume by a power curve: volume = position^2.2, so position
 			// 0.5 gives about 0.22 and the low end of the slider covers finer steps.
-			double temp =  Math.Pow(value, scalingExp);
-			return (float)temp;
+			return (float)Math.Pow(value, scalingExp);
 		}
 
 		private float UnScaleSlider(float value)
 		{
 			// Inverse of ScaleSlider, used to put a stored volume back on the slider; 0.22 maps
 			// back to about 0.5.
-			double temp = Math.Pow(value, 1f / scalingExp);
-			return (float)temp;
+			return (float)Math.Pow(value, 1f / scalingExp);
 		}
 
 		public void OnScrollMusicVolume(Slider slider)

@@ -78,7 +78,7 @@ namespace BRIREVAN.Screens
 				dropdownQuality.options.Add(new TMP_Dropdown.OptionData(title));
 			}
 
-			VideoResolution currentSdkResoltion = null;
+			VideoResolution currentResolution = null;
 			dropdownQuality.value = QualitySettings.GetQualityLevel();
 			dropdownQuality.RefreshShownValue();
 			checkboxFullscreen.isOn = UnityEngine.Screen.fullScreen;
@@ -98,17 +98,17 @@ namespace BRIREVAN.Screens
 				{
 					if (videoResolution.RefreshRate == UnityEngine.Screen.currentResolution.refreshRate)
 					{
-						currentSdkResoltion = videoResolution;
+						currentResolution = videoResolution;
 					}
 				}
 			}
 
 			// When windowed or otherwise not in the list, the current size is added so it can
 			// still be selected.
-			if (currentSdkResoltion == null)
+			if (currentResolution == null)
 			{
-				currentSdkResoltion = new VideoResolution(UnityEngine.Screen.width, UnityEngine.Screen.height, UnityEngine.Screen.currentResolution.refreshRate, false);
-				videoResolutions.Insert(0, currentSdkResoltion);
+				currentResolution = new VideoResolution(UnityEngine.Screen.width, UnityEngine.Screen.height, UnityEngine.Screen.currentResolution.refreshRate, false);
+				videoResolutions.Insert(0, currentResolution);
 			}
 
 			// Sorted by width, then height, after the current entry is found, because the dropdown
@@ -121,7 +121,7 @@ namespace BRIREVAN.Screens
 				dropdownResolution.options.Add(new TMP_Dropdown.OptionData(videoResolution.ToString()));
 			}
 
-			SelectedResolution = currentSdkResoltion;
+			SelectedResolution = currentResolution;
 
 			// Set last, so change callbacks fired while the dropdowns are filled do not enable
 			// Apply.

@@ -27,19 +27,18 @@ namespace BRIREVAN.UI
             /// </summary>
             private void Awake()
             {
-                // True means the behaviour gets switched off, despite the name.
-                bool enableBehavior = false;
+                bool disableBehaviour = false;
 
                 // A flag counts only on its own platform: Standalone on any desktop, StandaloneWin
                 // on Windows.
-                enableBehavior |= platformsExcluded.HasFlag(PlatformFlags.Standalone) && ApplicationHelper.IsDesktop();
-                enableBehavior |= platformsExcluded.HasFlag(PlatformFlags.StandaloneWin)
+                disableBehaviour |= platformsExcluded.HasFlag(PlatformFlags.Standalone) && ApplicationHelper.IsDesktop();
+                disableBehaviour |= platformsExcluded.HasFlag(PlatformFlags.StandaloneWin)
                     && (Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.WindowsEditor);
 
                 // A missing reference is logged and nothing is toggled.
                 if (behaviour != null)
                 {
-                    behaviour.enabled = !enableBehavior;
+                    behaviour.enabled = !disableBehaviour;
                 }
                 else
                 {

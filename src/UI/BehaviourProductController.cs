@@ -29,11 +29,11 @@ namespace BRIREVAN.UI
                 // True when the current product code is in the excluded mask, which switches the
                 // behaviour off. A product code of zero always counts as excluded, because HasFlag
                 // of zero is always true.
-                bool enableBehavior = productsExcluded.HasFlag(Product.ProductCode);
+                bool disableBehaviour = productsExcluded.HasFlag(Product.ProductCode);
                 
                 if(behaviour != null)
                 {
-                    behaviour.enabled = !enableBehavior;
+                    behaviour.enabled = !disableBehaviour;
                 }
                 else
                 {

@@ -34,12 +34,9 @@ namespace BRIREVAN.UI
             
             // Float division rounds a partial row up: 7 children in 3 columns gives 3 rows.
             rowCount = Mathf.CeilToInt(transform.childCount / columnCount);
-            // Despite the names, cellWidth holds the height left for rows and cellHeight the width
-            // left for columns.
-            float cellWidth = rectTransform.rect.height - ((rowCount - 1) * spacing.y) - (padding.top + padding.bottom);
-            float cellHeight = rectTransform.rect.width - ((columnCount - 1) * spacing.x) -  (padding.right + padding.left );
-            Vector2 cellSize = new Vector2((cellHeight/columnCount), (cellWidth/rowCount));
-            this.cellSize = cellSize;
+            float parentHeight = rectTransform.rect.height - ((rowCount - 1) * spacing.y) - (padding.top + padding.bottom);
+            float parentWidth = rectTransform.rect.width - ((columnCount - 1) * spacing.x) -  (padding.right + padding.left );
+            this.cellSize = new Vector2((parentWidth/columnCount), (parentHeight/rowCount));
         }
 
     }

@@ -56,11 +56,8 @@ namespace BRIREVAN.UI
             // columns, spacing 10, padding 10+10 leaves 710, so each cell is 88.75 wide.
             float parentWidth = rectTransform.rect.width - ((cols - 1) * spacing.x) - (padding.right + padding.left);
 
-            // divy up the space
-            Vector2 cellSize = new Vector2(parentWidth / cols, parentHeight / rows);
-
-            // assign to what will be used by base
-            this.cellSize = cellSize;
+            // divy up the space and assign to what will be used by base
+            this.cellSize = new Vector2(parentWidth / cols, parentHeight / rows);
         }
 
         /// <summary>

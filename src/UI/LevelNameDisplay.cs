@@ -81,8 +81,7 @@ namespace BRIREVAN.UI
 
         void OnGameState(GameStateEvent e)
         {
-            GameState state = e.State;
-            switch (state)
+            switch (e.State)
             {
                 // The name is refreshed when the game is enabled and when the game becomes Ready,
                 // which is when a newly loaded level is in place.

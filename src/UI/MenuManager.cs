@@ -134,8 +134,7 @@ namespace BRIREVAN.UI {
 				ScreenIds.Pop();
 			}
 			if (ScreenIds.Count > 0) {
-				ScreenId screenId = ScreenIds.Pop();
-				menuOpenEvent.ScreenId = screenId;
+				menuOpenEvent.ScreenId = ScreenIds.Pop();
 			}
 			Events.Raise(menuOpenEvent);
 		}

@@ -186,23 +186,23 @@ namespace BRIREVAN.Huds.Zen
             activeSuperstonesCount = ActiveSuperstoneCount;
             for ( int index = activeSuperstonesCount; index < max; index++ )
             {
-                int sprite;
+                int spriteId;
                 if (index < max - 1)
                 {
                     // Earlier stones use the sprite for levels 8, 16, 24.
-                    sprite = TokenSprites.SpriteId((index + 1) * 8, 1);
+                    spriteId = TokenSprites.SpriteId((index + 1) * 8, 1);
                 }
                 else
                 {
                     // Last one, use the last number:
-                    sprite = TokenSprites.SpriteId(levelNumber - 1, 1);
+                    spriteId = TokenSprites.SpriteId(levelNumber - 1, 1);
                 }
 
                 // Start point in world coordinates, because AnimateImage sets position rather than
                 // localPosition.
                 Vector3 start = new Vector3(0.0f, -10.0f, 0.0f);
 
-                string name = string.Format("Stones-{0}", sprite.ToString());
+                string name = string.Format("Stones-{0}", spriteId.ToString());
                 Sprite pebbleSprite = SpriteManager.Instance.Sprite( name );
                 Image image = superstones[index];
                 image.sprite = pebbleSprite;
@@ -235,8 +235,8 @@ namespace BRIREVAN.Huds.Zen
 
             for( int index = alreadyShowing; index < numberToShow; index++ )
             {
-                int sprite = TokenSprites.SpriteId(Game.Campaign.Level.Number, 1);
-                string name = string.Format("Stones-{0}", sprite.ToString());
+                int spriteId = TokenSprites.SpriteId(Game.Campaign.Level.Number, 1);
+                string name = string.Format("Stones-{0}", spriteId.ToString());
                 Sprite pebbleSprite = SpriteManager.Instance.Sprite( name );
 
                 Vector3 start = new Vector3( -10.0f, 0.0f, 0.0f );

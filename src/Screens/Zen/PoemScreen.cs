@@ -186,7 +186,7 @@ namespace BRIREVAN.Screens.Zen
             // the first enabled poem, or after one full turn, in which case poem is unchanged.
             // For example, with 5 poems and the current one at index 3, the indices checked are
             // 4, 0, 1, 2.
-            int index = CampaignPoetry.Instance.Poems.FindIndex(i => i.number == poem.number);
+            int index = CampaignPoetry.Instance.Poems.FindIndex(p => p.number == poem.number);
             int count = CampaignPoetry.Instance.Poems.Count;
             for (int step = 1; step < count; step++)
             {

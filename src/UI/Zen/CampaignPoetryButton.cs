@@ -48,8 +48,8 @@ namespace BRIREVAN.UI.Zen
             {
                 // Converts the 1-based slot to a list index. Slot 1 shows Poems[0]. A slot larger
                 // than the list count throws.
-                int index = this.index - 1;
-                poem = CampaignPoetry.Instance.Poems[index];
+                int listIndex = this.index - 1;
+                poem = CampaignPoetry.Instance.Poems[listIndex];
                 if (poem != null)
                 {
                     text.text = poem.number.ToString();
