@@ -13,10 +13,10 @@ namespace Example
     {
         public static void Main(string[] args)
         {
-            int product = Array.IndexOf(args, "--product");
-            if (product >= 0 && product + 1 < args.Length)
+            int productFlag = Array.IndexOf(args, "--product");
+            if (productFlag >= 0 && productFlag + 1 < args.Length)
             {
-                BRIREVAN.Products.Product.ProductCode = (BRIREVAN.ProductCode)Enum.Parse(typeof(BRIREVAN.ProductCode), args[product + 1], true);
+                BRIREVAN.Products.Product.ProductCode = (BRIREVAN.ProductCode)Enum.Parse(typeof(BRIREVAN.ProductCode), args[productFlag + 1], true);
             }
             Scenes.Register();
             Commands.Start();

@@ -105,7 +105,7 @@ namespace BRIREVAN
 
         private GameObject Create(string key)
         {
-            GameObject go = Instantiate(prefabs[key]) as GameObject;
+            GameObject go = Instantiate(prefabs[key]);
             go.name = prefabs[key].name;
             keys[go] = key;
             return go;

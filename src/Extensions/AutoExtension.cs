@@ -60,13 +60,11 @@ namespace BRIREVAN.Extensions
             while (elapsed < duration)
             {
                 elapsed = Mathf.MoveTowards(elapsed, duration, Time.deltaTime);
-                Color newColor = new Color(r, g, b, start + (range * ease(elapsed / duration)));
-                renderer.material.color = newColor;
+                renderer.material.color = new Color(r, g, b, start + (range * ease(elapsed / duration)));
                 yield return null;
             }
 
-            Color color = new Color(r, g, b, target);
-            renderer.material.color = color;
+            renderer.material.color = new Color(r, g, b, target);
         }
 
         /// <summary>
@@ -117,13 +115,11 @@ namespace BRIREVAN.Extensions
             while (elapsed < duration)
             {
                 elapsed = Mathf.MoveTowards(elapsed, duration, Time.deltaTime);
-                Color newColor = new Color(r, g, b, start + (range * ease(elapsed / duration)));
-                sprite.color = newColor;
+                sprite.color = new Color(r, g, b, start + (range * ease(elapsed / duration)));
                 yield return null;
             }
 
-            Color color = new Color(r, g, b, target);
-            sprite.color = color;
+            sprite.color = new Color(r, g, b, target);
         }
 
         public static IEnumerator FadeTo(this Image sprite, float target, float duration)
@@ -145,13 +141,11 @@ namespace BRIREVAN.Extensions
             while (elapsed < duration)
             {
                 elapsed = Mathf.MoveTowards(elapsed, duration, Time.deltaTime);
-                Color newColor = new Color(r, g, b, start + (range * ease(elapsed / duration)));
-                sprite.color = newColor;
+                sprite.color = new Color(r, g, b, start + (range * ease(elapsed / duration)));
                 yield return null;
             }
 
-            Color color = new Color(r, g, b, target);
-            sprite.color = color;
+            sprite.color = new Color(r, g, b, target);
         }
 
         public static IEnumerator FadeTo(this SpriteRenderer sprite, float target, float duration)
@@ -173,13 +167,11 @@ namespace BRIREVAN.Extensions
             while (elapsed < duration)
             {
                 elapsed = Mathf.MoveTowards(elapsed, duration, Time.deltaTime);
-                Color newColor = new Color(r, g, b, start + (range * ease(elapsed / duration)));
-                text.color = newColor;
+                text.color = new Color(r, g, b, start + (range * ease(elapsed / duration)));
                 yield return null;
             }
 
-            Color color = new Color(r, g, b, target);
-            text.color = color;
+            text.color = new Color(r, g, b, target);
         }
 
         public static IEnumerator FadeTo(this TMP_Text text, float target, float duration)
@@ -201,13 +193,11 @@ namespace BRIREVAN.Extensions
             while (elapsed < duration)
             {
                 elapsed = Mathf.MoveTowards(elapsed, duration, Time.deltaTime);
-                Color newColor = new Color(r, g, b, start + (range * ease(elapsed / duration)));
-                text.color = newColor;
+                text.color = new Color(r, g, b, start + (range * ease(elapsed / duration)));
                 yield return null;
             }
 
-            Color color = new Color(r, g, b, target);
-            text.color = color;
+            text.color = new Color(r, g, b, target);
         }
 
         public static IEnumerator FadeTo(this Text text, float target, float duration)

@@ -20,11 +20,9 @@ namespace BRIREVAN.Extensions
 
 			RectTransform rectangle = canvas.GetComponent<RectTransform>();
 			
-			Vector2 output = new Vector2(
+			return new Vector2(
 				(viewportPosition.x * rectangle.sizeDelta.x) - (rectangle.sizeDelta.x * 0.5f),
 				(viewportPosition.y * rectangle.sizeDelta.y) - (rectangle.sizeDelta.y * 0.5f));
-
-			return output;
 		}
     }
 }

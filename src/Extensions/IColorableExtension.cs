@@ -30,13 +30,11 @@ namespace BRIREVAN.Extensions
 			while (elapsed < duration)
 			{
 				elapsed = Mathf.MoveTowards(elapsed, duration, Time.deltaTime);
-				Color newColor = new Color(r, g, b, start + (range * ease(elapsed / duration)));
-				colorable.Color = newColor;
+				colorable.Color = new Color(r, g, b, start + (range * ease(elapsed / duration)));
 				yield return null;
 			}
 
-			Color color = new Color(r, g, b, target);
-			colorable.Color = color;
+			colorable.Color = new Color(r, g, b, target);
 		}
 
 		public static IEnumerator ColorTo(this IColorable colorable, Color target, float duration)
@@ -65,17 +63,15 @@ namespace BRIREVAN.Extensions
 			while (elapsed < duration)
 			{
 				elapsed = Mathf.MoveTowards(elapsed, duration, Time.deltaTime);
-				Color newColor = new Color(
+				colorable.Color = new Color(
 					startR + (rangeR * ease(elapsed / duration)),
 					startG + (rangeG * ease(elapsed / duration)),
 					startB + (rangeB * ease(elapsed / duration)), 
 					startA + (rangeA * ease(elapsed / duration)));
-				colorable.Color = newColor;
 				yield return null;
 			}
 
-			Color color = new Color(target.r, target.g, target.b, target.a);
-			colorable.Color = color;
+			colorable.Color = target;
 		}
     }
 }

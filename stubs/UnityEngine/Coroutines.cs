@@ -113,7 +113,7 @@ namespace UnityEngine
 
         internal static void Stop(MonoBehaviour owner, Coroutine routine, IEnumerator enumerator)
         {
-            foreach (var c in running.Where(c => (object)c.owner == owner && ((object)c == routine || (enumerator != null && c.root == enumerator))).ToArray())
+            foreach (var c in running.Where(c => (object)c.owner == owner && (c == routine || (enumerator != null && c.root == enumerator))).ToArray())
                 Finish(c);
         }
         internal static void StopAll(MonoBehaviour owner)

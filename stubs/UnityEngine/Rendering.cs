@@ -68,14 +68,14 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        Material material0;
+        Material ownMaterial;
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
         /// <summary>The renderer's own copy of its material (made on first use, as Unity does).</summary>
         public Material material
         {
-            get { if (material0 == null || material0 == sharedMaterial) material0 = sharedMaterial != null ? new Material(sharedMaterial) : new Material(); return material0; }
-            set => material0 = sharedMaterial = value;
+            get { if (ownMaterial == null || ownMaterial == sharedMaterial) ownMaterial = sharedMaterial != null ? new Material(sharedMaterial) : new Material(); return ownMaterial; }
+            set => ownMaterial = sharedMaterial = value;
         }
         public Material sharedMaterial { get; set; }
         /// <summary>World bounds: the local size of what is drawn, placed by the transform.</summary>
