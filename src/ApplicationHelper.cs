@@ -146,12 +146,12 @@ namespace BRIREVAN
 				Vector3[] corners = new Vector3[4];
 				go.transform.GetScreenCorners(corners);
 
-				Vector3 topLeft = corners[0];
-				Vector3 bottomRight = corners[2];
-				topLeft.x -= margin;
-				topLeft.y -= margin;
-				bottomRight.x += margin;
-				bottomRight.y += margin;
+				Vector3 bottomLeft = corners[0];
+				Vector3 topRight = corners[2];
+				bottomLeft.x -= margin;
+				bottomLeft.y -= margin;
+				topRight.x += margin;
+				topRight.y += margin;
 
 
 				int height;
@@ -159,11 +159,11 @@ namespace BRIREVAN
 
 				// Floor is applied before Abs. With x corners 10.7 and 100.2 and margin 2,
 				// floor(8.7 - 102.2) = -94, so the width is 94.
-				height = Mathf.Abs(Mathf.FloorToInt(topLeft.y - bottomRight.y));
-				width = Mathf.Abs(Mathf.FloorToInt(topLeft.x - bottomRight.x));
+				height = Mathf.Abs(Mathf.FloorToInt(bottomLeft.y - topRight.y));
+				width = Mathf.Abs(Mathf.FloorToInt(bottomLeft.x - topRight.x));
 
-				int startCaptureX = Mathf.FloorToInt(topLeft.x);
-				int startCaptureY = Mathf.FloorToInt(topLeft.y);
+				int startCaptureX = Mathf.FloorToInt(bottomLeft.x);
+				int startCaptureY = Mathf.FloorToInt(bottomLeft.y);
 
 				Rect captureArea = new Rect(startCaptureX, startCaptureY, width, height);
 
@@ -198,14 +198,14 @@ namespace BRIREVAN
 
 				// GetWorldCorners fills corners clockwise from bottom-left, so indices 0 and 2 are
 				// opposite corners. Abs keeps the size positive whichever way round they are.
-				Vector3 topLeft = corners[0];
-				Vector3 bottomRight = corners[2];
+				Vector3 bottomLeft = corners[0];
+				Vector3 topRight = corners[2];
 
-				height = (int)Mathf.Abs(topLeft.y - bottomRight.y);
-				width = (int)Mathf.Abs(topLeft.x - bottomRight.x);
+				height = (int)Mathf.Abs(bottomLeft.y - topRight.y);
+				width = (int)Mathf.Abs(bottomLeft.x - topRight.x);
 
-				xCapture = (int)topLeft.x;
-				yCapture = (int)topLeft.y;
+				xCapture = (int)bottomLeft.x;
+				yCapture = (int)bottomLeft.y;
 			}
 
 			width += margin * 2;

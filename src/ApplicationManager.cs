@@ -940,7 +940,7 @@ namespace BRIREVAN
 
             if (value && backgroundAnimation == null && Product.Instance.Theme.prefabs.productBackgroundAnimation != null)
             {
-                GameObject go = GameObject.Instantiate(Product.Instance.Theme.prefabs.productBackgroundAnimation) as GameObject;
+                GameObject go = GameObject.Instantiate(Product.Instance.Theme.prefabs.productBackgroundAnimation);
                 go.transform.parent = transform;
                 go.transform.position = transform.position;
                 backgroundAnimation = go.GetComponentInChildren<BackgroundAnimation>();

@@ -389,9 +389,9 @@ namespace BRIREVAN.Achievements {
                 achievementDisplayQueue.Dequeue();
 
                 Canvas canvas = go.GetComponent<Canvas>();
-                GameObject prefab = Instantiate(prefabBadge) as GameObject;
-                AchievementBadge badge = prefab.GetComponent<AchievementBadge>();
-                RectTransform rectTransform = prefab.GetComponent<RectTransform>();
+                GameObject badgeObject = Instantiate(prefabBadge);
+                AchievementBadge badge = badgeObject.GetComponent<AchievementBadge>();
+                RectTransform rectTransform = badgeObject.GetComponent<RectTransform>();
 
                 badge.AchievementHandler = achievementHandler;
                 badge.transform.SetParent(canvas.transform, true);

@@ -52,8 +52,7 @@ namespace BRIREVAN.Leaderboards {
 					// On Local and Steamworks the id "1000" is shown under the localized local
 					// player name instead of the raw id.
 					if(UserID == "1000") {
-						LocalizedText t = LocalizedTextIO.Text(LocalizationKey.Player1, "Local Player");
-						name = t.Text;
+						name = LocalizedTextIO.Text(LocalizationKey.Player1, "Local Player").Text;
 					}
 				}
 				return name;
@@ -212,7 +211,7 @@ namespace BRIREVAN.Leaderboards {
 		protected void Initialize() {
 			// Every instance gets a fresh generated ID; Deserialize overwrites it only when the
 			// json has an "ID" key.
-			ID = LUID.Generate(8);
+			ID = LUID.Generate();
 			LeaderboardID = string.Empty;
 			UserID = string.Empty;
 			Rank = 0;

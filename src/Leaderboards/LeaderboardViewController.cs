@@ -231,8 +231,8 @@ namespace BRIREVAN.Leaderboards {
 
 						// Removes the "_Perfect" suffix so the perfect variant shows the same
 						// level icon.
-						string leaderboardIdPrefixLess = e.Id.Replace("_" + LeaderboardGroup.Perfect.ToString(), string.Empty);
-						leaderboardImage.sprite = LevelIcon.IconByLeaderboardId(leaderboardIdPrefixLess);
+						string leaderboardIdWithoutSuffix = e.Id.Replace("_" + LeaderboardGroup.Perfect.ToString(), string.Empty);
+						leaderboardImage.sprite = LevelIcon.IconByLeaderboardId(leaderboardIdWithoutSuffix);
 
 						for(int i = 0; i < e.Leaderboard.scores.Count; i++) {
 							int scoreIndex;

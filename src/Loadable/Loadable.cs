@@ -341,9 +341,9 @@ namespace BRIREVAN.Loadable
 			{
 				JsonData data = JsonMapper.ToObject(json);
 				string storedHash = (string) data["hash"];
-				string productFromHash = (string)data["product"];
+				string storedProduct = (string)data["product"];
 
-				if (productFromHash != BRIREVAN.Products.Product.ProductCode.ToString())
+				if (storedProduct != BRIREVAN.Products.Product.ProductCode.ToString())
 				{
 				}
 				else

@@ -110,19 +110,18 @@ namespace BRIREVAN.Localization
                         {
                             foreach (LocalizedText lt in baseText)
                             {
-                                LocalizedText l = lt;
-                                int index = localizedText.FindIndex(t => t.Id == l.Id);
+                                int index = localizedText.FindIndex(t => t.Id == lt.Id);
                                 if (testMode)
                                 {
-                                    l.Text = string.Format("[{0}/{1}:{2}]", folder, filename, l.Id);
+                                    lt.Text = string.Format("[{0}/{1}:{2}]", folder, filename, lt.Id);
                                 }
                                 if (index > -1)
                                 {
-                                    localizedText[index] = l;
+                                    localizedText[index] = lt;
                                 }
                                 else
                                 {
-                                    localizedText.Add(l);
+                                    localizedText.Add(lt);
                                 }
                             }
                         }
@@ -147,19 +146,18 @@ namespace BRIREVAN.Localization
                         {
                             foreach (LocalizedText lt in productText)
                             {
-                                LocalizedText l = lt;
-                                int index = localizedText.FindIndex(t => t.Id == l.Id);
+                                int index = localizedText.FindIndex(t => t.Id == lt.Id);
                                 if (testMode)
                                 {
-                                    l.Text = string.Format("[{0}/{1}:{2}]", folder, filename, l.Id);
+                                    lt.Text = string.Format("[{0}/{1}:{2}]", folder, filename, lt.Id);
                                 }
                                 if (index > -1)
                                 {
-                                    localizedText[index] = l;
+                                    localizedText[index] = lt;
                                 }
                                 else
                                 {
-                                    localizedText.Add(l);
+                                    localizedText.Add(lt);
                                 }
                             }
                         }

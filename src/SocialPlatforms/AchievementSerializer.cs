@@ -122,8 +122,8 @@ namespace BRIREVAN.SocialPlatforms
                     // another.
                     if (jData.Keys.Contains("id"))
                     {
-                        string _id = (string)jData["id"];
-                        if (_id != id)
+                        string storedId = (string)jData["id"];
+                        if (storedId != id)
                         {
                             throw new InvalidOperationException("loading data for wrong achievement");
                         }

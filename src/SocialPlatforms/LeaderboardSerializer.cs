@@ -146,10 +146,10 @@ namespace BRIREVAN.SocialPlatforms
 
                     if (jData.Keys.Contains("id"))
                     {
-                        string _id = (string)jData["id"];
+                        string storedId = (string)jData["id"];
                         // Data saved under another id is rejected, so id must be set before
                         // calling.
-                        if (_id != id)
+                        if (storedId != id)
                         {
                             throw new InvalidOperationException("loading data for wrong leaderboard");
                         }
@@ -163,15 +163,14 @@ namespace BRIREVAN.SocialPlatforms
                     // not duplicate entries.
                     if (jData.Keys.Contains("scores"))
                     {
-                        JsonData scoresReader = jData["scores"];
+                        JsonData jsonScores = jData["scores"];
                         scores.Clear();
 
-                        for (int i = 0; i < scoresReader.Count; i++ )
+                        for (int i = 0; i < jsonScores.Count; i++ )
                         {
                             // Each entry is turned back into JSON text for LeaderboardScore's
                             // string constructor.
-                            json = scoresReader[i].ToJson();
-                            scores.Add(new LeaderboardScore(json));
+                            scores.Add(new LeaderboardScore(jsonScores[i].ToJson()));
                         }
                     }
 
