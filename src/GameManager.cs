@@ -197,7 +197,7 @@ namespace BRIREVAN {
   /// With a single campaign the menu is skipped and the campaign id "C1" is chosen directly.
   /// </summary>
   public void SelectNewGame() {
-   if (Campaign.Count > 1) {
+   if (Campaign.CampaignCount > 1) {
     Events.Raise(new MenuOpenEvent {
      ScreenId = ScreenId.NewGame
     });

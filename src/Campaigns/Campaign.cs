@@ -112,7 +112,7 @@ namespace BRIREVAN.Campaigns
 
         public GameRules Rules { get; set; }
 
-        public int Count { get; set; }
+        public int CampaignCount { get; set; }
 
         public EventManager Events {
             get {
@@ -572,7 +572,7 @@ namespace BRIREVAN.Campaigns
 
         public override string ToString()
         {
-            return string.Format("{0}, Id {1}, Campaign Count {2}, Current Level {3}", base.ToString(), Id, Count, Level);
+            return string.Format("{0}, Id {1}, Campaign Count {2}, Current Level {3}", base.ToString(), Id, CampaignCount, Level);
         }
 
         #endregion

@@ -25,7 +25,7 @@ namespace BRIREVAN.Campaigns
             
             bool state = true;
             // Hides buttons for campaign numbers the current campaign set does not hold.
-            if (campaignNumber > Game.Campaign.Count)
+            if (campaignNumber > Game.Campaign.CampaignCount)
             {
                 state = false;
             }

@@ -25,7 +25,7 @@ namespace BRIREVAN.Campaigns
         /// <summary>
         /// The number of campaigns offered; above one the new game menu is shown.
         /// </summary>
-        int Count { get; }
+        int CampaignCount { get; }
 
         /// <summary>
         /// All levels of the campaign.

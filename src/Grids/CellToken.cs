@@ -19,7 +19,6 @@ namespace BRIREVAN.Grids
         /// </summary>
         public List<string> Names;
 
-        static private Dictionary<string, int> aug;
         #region Public
         /// <summary>
         /// Looks only at the direct parent and returns null when the token is not parented to a

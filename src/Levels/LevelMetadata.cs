@@ -48,7 +48,7 @@ namespace BRIREVAN.Levels
 
         public virtual void Initialize()
         {
-            Id = LUID.Generate(8);
+            Id = LUID.Generate();
             Kind = LevelKind.Campaign;
             Number = 0;
             ClassName = string.Empty;

@@ -45,9 +45,9 @@ namespace BRIREVAN.Screens
 					Game.CampaignId = Game.Campaign.Id;
 					Events.Raise(new GamePlayCommandEvent() { Handled = false });
 				}
-				else if (Game.Campaign.Count > 1)
+				else if (Game.Campaign.CampaignCount > 1)
 				{
-					// The new game screen opens only when the campaign has more than one entry.
+					// The new game screen opens only when the product offers more than one campaign.
 					Events.Raise(new Events.UI.MenuOpenEvent() { ScreenId = ScreenId.NewGame });
 				}
 				else

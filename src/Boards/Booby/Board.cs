@@ -232,11 +232,10 @@ namespace BRIREVAN.Boards.Booby
                 if (serializers.Count == 4)
                 {
                     // Check if any two had the same token off the same type
-                    var kindFlavorNumberProducts =
-                        from s in serializers
+                    var distinctTokens =
+                        (from s in serializers
                         group s by new { Kind = s.Kind, Flavor = s.Flavor, Number = s.Number } into g
-                        select g.First();
-                    var distinctTokens = kindFlavorNumberProducts.ToList();
+                        select g.First()).ToList();
                     // A single Kind, Flavor and Number group means all four tokens are identical.
                     if (distinctTokens.Count == 1)
                     {

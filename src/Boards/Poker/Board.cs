@@ -125,7 +125,7 @@ namespace BRIREVAN.Boards.Poker {
         /// (cascades).
         /// </summary>
         protected override IEnumerator DoResolveMove() {
-            var newHoleCards = new HashSet<string>();
+            var newHoleCardOwners = new HashSet<string>();
             List<Hand> hands;
             List<List<string>> matches = Matches(Tokens, HoleCards, out hands);
             while (matches.Count > 0) {
@@ -135,7 +135,7 @@ namespace BRIREVAN.Boards.Poker {
                     yield return StartCoroutine(AnimateHand(hands[i], matches[i]));
                     // The owner of each hand earns a new hole card.
                     if (hands[i].Owner != null) {
-                        newHoleCards.Add(hands[i].Owner);
+                        newHoleCardOwners.Add(hands[i].Owner);
                     }
                 }
 
@@ -162,7 +162,7 @@ namespace BRIREVAN.Boards.Poker {
 
                 //  check for new hole cards
                 foreach (var player in Campaign.Players) {
-                    if (newHoleCards.Remove(player.Id)) {
+                    if (newHoleCardOwners.Remove(player.Id)) {
                         DealHoleCard(player);
                     }
                 }
@@ -268,8 +268,7 @@ namespace BRIREVAN.Boards.Poker {
                 hand = evaluator.Evaluate(tokenGroup);
             } else {
                 Hand bestHand = null;
-                IEnumerable<IEnumerable<TokenSerializer>> combinations = tokenGroup.Combinations(4);
-                foreach (var combo in combinations) {
+                foreach (var combo in tokenGroup.Combinations(4)) {
                     List<TokenSerializer> cards = combo.ToList();
                     cards.Add(holeCard);
                     hand = evaluator.Evaluate(cards); 
@@ -445,10 +444,10 @@ namespace BRIREVAN.Boards.Poker {
             }
 
             //  only allow swap with a non-owned token or one that belongs to the player
-            string othersOwner = TokenAt(to).Owner;
+            string targetOwner = TokenAt(to).Owner;
             // The target must be unclaimed or the mover's own card; opponents' claims cannot be
             // displaced.
-            if (!string.IsNullOrEmpty(othersOwner) && othersOwner != Player.Id) {
+            if (!string.IsNullOrEmpty(targetOwner) && targetOwner != Player.Id) {
                 return BoardMove.None;
             }
 

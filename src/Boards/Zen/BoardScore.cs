@@ -79,7 +79,7 @@ namespace BRIREVAN.Boards.Zen
 
             int totalRowMatches = 0;
             int totalColumnMatches = 0;
-            int totalExtraMatches = 0;
+            int bonusPoints = 0;
 
             // how many matches
             int count = e.Matches.Count;
@@ -98,8 +98,8 @@ namespace BRIREVAN.Boards.Zen
             }
 
             // track extra matches
-            totalExtraMatches = totalRowMatches * totalColumnMatches * 400;
-            total += totalExtraMatches;
+            bonusPoints = totalRowMatches * totalColumnMatches * 400;
+            total += bonusPoints;
 
             /*
              * feels like a simpler formula should work, but playtesting consistently
@@ -107,12 +107,12 @@ namespace BRIREVAN.Boards.Zen
              */
 
             // row match bonus
-            totalExtraMatches = Mathf.FloorToInt(totalRowMatches / 2) * 200;
+            bonusPoints = Mathf.FloorToInt(totalRowMatches / 2) * 200;
 
             // column bonus match
-            totalExtraMatches += Mathf.FloorToInt(totalColumnMatches / 2) * 200;
+            bonusPoints += Mathf.FloorToInt(totalColumnMatches / 2) * 200;
 
-            total += totalExtraMatches;
+            total += bonusPoints;
 
             return total;
         }

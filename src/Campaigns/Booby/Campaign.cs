@@ -14,7 +14,7 @@ namespace BRIREVAN.Campaigns.Booby
         public BaseCampaign()
         {
             // Two campaigns in this set; CampaignButton hides buttons numbered above this count.
-            Count = 2;
+            CampaignCount = 2;
         }
     }
 

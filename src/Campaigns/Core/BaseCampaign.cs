@@ -11,10 +11,10 @@ namespace BRIREVAN.Campaigns.Core {
         #region Constructors
 
         /// <summary>
-        /// Core campaigns have two players.
+        /// Core has two campaigns, C1 and C2.
         /// </summary>
         public BaseCampaign() {
-            Count = 2;
+            CampaignCount = 2;
         }
 
         #endregion

@@ -9,8 +9,8 @@ namespace BRIREVAN.Campaigns.Jugo {
         #region Constructors
 
         public BaseCampaign() {
-            // Jugo campaigns have one player in the scene "BoardJugo".
-            Count = 1;
+            // Jugo has one campaign, played in the scene "BoardJugo".
+            CampaignCount = 1;
             Scene = "BoardJugo";
         }
 

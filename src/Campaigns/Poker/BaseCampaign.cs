@@ -12,8 +12,8 @@ namespace BRIREVAN.Campaigns.Poker {
         #region Constructors
 
         public BaseCampaign() {
-            // Poker campaigns have four players in the scene "RoomPoker".
-            Count = 4;
+            // Poker has four campaigns, C1 to C4, all played in the scene "RoomPoker".
+            CampaignCount = 4;
             Scene = "RoomPoker";
         }
 

@@ -7,8 +7,8 @@ namespace BRIREVAN.Campaigns.Puz {
         #region Constructors
 
         public BaseCampaign() {
-            // Puz campaigns have two players.
-            Count = 2;
+            // Puz has two campaigns, C1 and C2.
+            CampaignCount = 2;
         }
         #endregion
     }

@@ -12,7 +12,7 @@ namespace BRIREVAN.Campaigns.Zen {
         #region Constructors
 
         public BaseCampaign() {
-            Count = 1;
+            CampaignCount = 1;
             Scene = "BoardZen";
         }
 

@@ -418,8 +418,7 @@ namespace BRIREVAN.Campaigns.Zen
                     var poems = data["poems"];
                     for (int index = 0; index < poems.Count; index++)
                     {
-                        raw = poems[index].ToJson();
-                        Poems.Add(new Poem(raw));
+                        Poems.Add(new Poem(poems[index].ToJson()));
                     }
 
                     rc = true;

@@ -40,8 +40,7 @@ namespace BRIREVAN.Campaigns.Zen
             CloudKey = CloudKey.CampaignPoetry;
             // Reading Current may itself unlock the first poem and call Save.
             CurrentNumber = poetry.Current.number;
-            List<Poem> poems = poetry.EnabledPoems;
-            foreach(Poem p in poems)
+            foreach(Poem p in poetry.EnabledPoems)
             {
                 Status[p.number] = true;
             }

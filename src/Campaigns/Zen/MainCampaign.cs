@@ -21,7 +21,7 @@ namespace BRIREVAN.Campaigns.Zen
         /// <summary>
         /// Forces campaign levels whatever kind the caller passes.
         /// </summary>
-        public override int GotoLevelIndex(int index, LevelKind kind = default(LevelKind))
+        public override int GotoLevelIndex(int index, LevelKind kind = LevelKind.Campaign)
         {
             return base.GotoLevelIndex(index, LevelKind.Campaign);
         }

@@ -37,7 +37,7 @@ namespace BRIREVAN.Players.Poker {
                 Hands.Clear();
                 string h = (string)data["hands"];
                 if (string.IsNullOrEmpty(h) == false) {
-                    List<String> hs = h.Split(',').Select(s => s).ToList();
+                    List<String> hs = h.Split(',').ToList();
                     foreach (string hand in hs) {
                         Hands.Add((PokerHand)Enum.Parse(typeof(PokerHand), hand, true));
                     }
