@@ -32,7 +32,7 @@ namespace BRIREVAN.Panels {
         private const string OpenTransitionName = "Open";
         private const string ClosedStateName = "Closed";
 
-        private Animator openAnimation;
+        private Animator openAnimator;
         private int openParameterId;
 
         /// <summary>
@@ -115,7 +115,7 @@ namespace BRIREVAN.Panels {
         protected override void OnDisable() {
             // Cleared so that the OpenPanel call on the next enable is not skipped as "already
             // open".
-            openAnimation = null;
+            openAnimator = null;
             base.OnDisable();
         }
 
@@ -189,7 +189,7 @@ namespace BRIREVAN.Panels {
         /// </summary>
         public void OpenPanel(Panel panel) {
             Animator anim = panel.animator;
-            if (openAnimation == anim) {
+            if (openAnimator == anim) {
                 return;
             }
 
@@ -214,8 +214,8 @@ namespace BRIREVAN.Panels {
                 inputMode = ConfigureInputMode();
             }
 
-            openAnimation = anim;
-            openAnimation.SetBool(openParameterId, true);
+            openAnimator = anim;
+            openAnimator.SetBool(openParameterId, true);
 
             ConfigureUIWidgets();
         }
@@ -258,13 +258,13 @@ namespace BRIREVAN.Panels {
         /// once its close animation ends.
         /// </summary>
         public void CloseCurrent() {
-            if (openAnimation == null) {
+            if (openAnimator == null) {
                 return;
             }
 
-            openAnimation.SetBool(openParameterId, false); // start animation
-            StartCoroutine(DisablePanelDelayed(openAnimation)); // start coroutine checking the state of the animation
-            openAnimation = null;
+            openAnimator.SetBool(openParameterId, false); // start animation
+            StartCoroutine(DisablePanelDelayed(openAnimator)); // start coroutine checking the state of the animation
+            openAnimator = null;
         }
 
         /// <summary>

@@ -26,9 +26,6 @@ namespace BRIREVAN.UI
         }
 
         public ScreenId ScreenId { get; set; }
-        /// <summary>
-        /// Declared as a field rather than a property, unlike ScreenId.
-        /// </summary>
         [BitMask(typeof(ScreenFlags))] public ScreenFlags Flags;
     }
 }
