@@ -29,8 +29,7 @@ namespace BRIREVAN.Events
         //
         public GameObject GameObject { get; set; }
         /// <summary>
-        /// The lowercase name is also the serialized and bound property name, so renaming it
-        /// changes that contract.
+        /// Text shown before the score (e.g. "Bonus: "), or null to show the score alone.
         /// </summary>
         public string label { get; set; }
 

@@ -20,8 +20,7 @@ namespace BRIREVAN.Extensions
         public static IEnumerator FadeTo(this AudioSource audioSource, float target, float duration, AutoMotion.EaseType easeType)
         {
             float elapsed = 0;
-            float volume = audioSource.volume;
-            float start = (target > 0) ? 0 : volume;
+            float start = (target > 0) ? 0 : audioSource.volume;
             float range = target - start;
             Easer ease = AutoMotion.Ease.FromType(easeType);
 
@@ -31,8 +30,7 @@ namespace BRIREVAN.Extensions
                 // duration of zero or less skips the loop and snaps straight to target, with no
                 // division by zero.
                 elapsed = Mathf.MoveTowards(elapsed, duration, Time.deltaTime);
-                volume = start + (range * ease(elapsed / duration));
-                audioSource.volume = volume;
+                audioSource.volume = start + (range * ease(elapsed / duration));
                 yield return null;
             }
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Color and Color32: RGBA colours with Unity's named colours, LerpUnclamped and HSV.
+// Stand-in for UnityEngine.Color and Color32: RGBA colours with Unity's named colours and LerpUnclamped.
 using System;
 using System.Globalization;
 
