@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using AutoMotion;
+using BRIREVAN.Boards;
 using BRIREVAN.Events;
 using UnityEngine;
 using EventHandler = BRIREVAN.Events.EventHandler;
@@ -197,7 +198,7 @@ namespace BRIREVAN.Tokens
 
         /// <summary>
         /// A picked token follows the held pointer; released, it goes back home, is Ready and
-        /// lowered, and TokenTouchUpEvent is raised.
+        /// lowered, and TokenTouchUpEvent and its board's BoardReleaseEvent are raised.
         /// </summary>
         protected virtual void Update()
         {
@@ -219,6 +220,7 @@ namespace BRIREVAN.Tokens
             State = TokenState.Ready;
             Lower();
             Events.Raise(new TokenTouchUpEvent());
+            Events.Raise(new BoardReleaseEvent() { Board = GetComponentInParent<IBoard>(), Token = this });
         }
 
         /// <summary>

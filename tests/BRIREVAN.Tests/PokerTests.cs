@@ -81,6 +81,18 @@ namespace BRIREVAN.Tests
         }
 
         [Fact]
+        public void ACardMovedByTwoClicksStandsAtItsNewTile()
+        {
+            Run("call StartScreen.OnPlay", "wait 1");
+            var moved = Board.TokenAt(new Coordinate("3:5"));
+
+            Run("click 3:5", "click 4:5", "wait 2");
+
+            Assert.Same(moved, Board.TokenAt(new Coordinate("4:5")));
+            Assert.Equal(moved.Location, moved.transform.localPosition);
+        }
+
+        [Fact]
         public void TheComputerAnswersEachMoveWithItsBestOne()
         {
             LocalPlay(computerFirst: false);
